@@ -1,0 +1,295 @@
+using System; using System.IO;
+using System.Collections.Generic;
+using System.Text;
+using System.Diagnostics;
+using System.Resources;
+using System.ComponentModel;
+using System.Drawing;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using DVDVideoSoft.Utils;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.PresetEditor;
+using DVDVideoSoft.Controls;
+using DVDVideoSoft.DialogForms;
+using DVDVideoSoft.VideoUtils;
+
+
+namespace FreeVideoToApp
+{
+	/// <summary>
+	/// Main window of the app.
+	/// </summary>
+	public sealed partial class Main : DvsMain
+	{
+		#region Conversion Form Handling
+		/// <summary>
+		/// Called when conversion file list completed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private void AllFilesCompleted(object e, RunWorkerCompletedEventArgs o)
+		{
+			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1004));
+
+			pTQvwgbDMF.RemoveLastProcessString();
+			Text = GetAppTitleWithVersion();
+
+			if (o.Cancelled)
+			{
+				// Conversion cancelled.
+				GetProgressDlg().HideAndClear();
+				// A cancelled batch skips the error count, sound, actions and shutdown.
+				showOfferScreen = false;
+				return;
+			}
+
+			showOfferScreen = true;
+
+			// Count errors.
+			int errCount = 0;
+			foreach (BasicErrorInfo errInfo in GetConverter().ErrorInfos)
+			{
+				// Null entries in the error list mean no error for that slot, so only non-null
+				// entries are counted.
+				if (errInfo != null) ++errCount;
+			}
+
+			StringBuilder sb = new StringBuilder();
+			Functions.FinishSound finishSound;
+
+			if (errCount > 0)
+			{
+				finishSound = Functions.FinishSound.Stopped;
+				sb.AppendFormat(Localizer.Get(1050), errCount.ToString(), GetErrorDetails());
+				if (Log.IsErrorEnabled) Log.Error(sb.ToString());
+			}
+			else
+			{
+				finishSound = Functions.FinishSound.Success;
+				sb.Append(GetCompletedDetails());
+				if (Log.IsInfoEnabled) Log.Info(sb.ToString());
+			}
+
+			// Completion sound.
+			Functions.PlayFinishSound(finishSound);
+
+			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1142));
+
+			// Invoke OnComplete action.
+			DYyvgmYnok.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(GetPreset().VideoWidth, GetPreset().VideoHeight), null);
+
+			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1232));
+
+			// Invoke after-convert action.
+			DYyvgmYnok.DoAction(Defs.ACT.PostConvert.ToString(), this, GetPostConvertData(), errCount);
+
+			// The shutdown check runs after both completion actions have been invoked, so those
+			// actions still run when the machine is about to shut down; the result line is then
+			// never added.
+			if (v8Hv8NUkeH.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
+			{
+				// If user choosed Shutdown option, we do it in any case.
+				GetProgressDlg().HideAndClear();
+				if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1308));
+				Functions.Shutdown(false, true);
+				UpdateConvertionProgress(50);
+				return;
+			}
+
+			if (errCount == 0)
+			{
+				GetProgressDlg().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
+			}
+			else if (errCount >= ARjvAtjXZs.Items.Count)
+			{
+				// All files failed.
+				GetProgressDlg().AddProcessString(GetAllFailedText(), FormProgress.CommonIcons.Error, GetProgressDlg().GetColor(ProgressColorKind.Error));
+			}
+			else
+			{
+				// Conversion completed with errors.
+				GetProgressDlg().AddProcessString(GetSomeFailedText(), FormProgress.CommonIcons.Info, GetProgressDlg().GetColor(ProgressColorKind.Current));
+			}
+
+			GetProgressDlg().DisplayMode = ProgressDisplayMode.Completed;
+
+			// When this flag is set the completed dialog is hidden at once and progress is reset
+			// to 0, after the result line has already been added.
+			if (nqavrbnP18)
+			{
+				GetProgressDlg().HideAndClear();
+				if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1366));
+				UpdateConvertionProgress(0);
+			}
+
+			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1418));
+		} // AllFilesCompleted()
+		#endregion // Conversion Form Handling
+
+		#region Progress Updating while Converting
+		/// <summary>
+		/// Update conversion progress.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private void UpdateConvertionProgress(int percentage)
+		{
+			// Invoke is needed because this can be called from the conversion completion path, and
+			// the timer and fields below belong to the UI thread; the call re-enters this method
+			// on that thread and returns.
+			if (InvokeRequired)
+			{
+				Invoke(new VoidIntDelegate(UpdateConvertionProgress), new object[] { percentage });
+				return;
+			}
+
+			r = 0;
+			q = percentage;
+			y.Enabled = true;
+		}
+		#endregion // Progress Updating while Converting
+
+		#region Presets initializing and combo handling
+		/// <summary>
+		/// Init preset category combo box.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private void PresetCategoryCombo_Init()
+		{
+			int index = TFvbnsnicG.SelectedIndex;
+
+			TFvbnsnicG.Items.Clear();
+			foreach (string categoryName in BAwvNlKPrH.Categories)
+			{
+				string localizedName = wObv2RlWB4.GetString(categoryName);
+				TFvbnsnicG.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
+			}
+
+			// The stored last index is read only when the combo had no selection before the
+			// refill; a live selection is kept across the refill.
+			if (index == -1) index = HjLvxx3qG1.Get<int>(LastCategoryIndex_PN, TFvbnsnicG.SelectedIndex);
+
+			// An index that is out of range for the current category list, or still -1, falls back
+			// to the default category, which itself may resolve to -1 if its name is not in the
+			// list.
+			if (index >= TFvbnsnicG.Items.Count || index == -1)
+			{
+				// Get default category index.
+				TFvbnsnicG.SelectedIndex = indexOfCategory(BAwvNlKPrH.DefaultCategory);
+				return;
+			}
+
+			TFvbnsnicG.SelectedIndex = index;
+		} // PresetCategoryCombo_Init()
+
+		/// <summary>
+		/// Then preset category combo box selection changed, re-init presets combo box.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private void RefillVideoFormatPresetCombo(int categoryIndex)
+		{
+			// An index past the end of the category list is reset to the first category; -1 means
+			// no category is selected and leaves the preset list untouched.
+			if (categoryIndex >= BAwvNlKPrH.Categories.Count) categoryIndex = 0;
+			if (categoryIndex == -1) return;
+
+			int formatIndex = e3UbqvmuFP.SelectedIndex;
+
+			IList<Preset> allPresets = BAwvNlKPrH.Presets;
+			IList<Preset> presets = new List<Preset>();
+			string selectedCategory = BAwvNlKPrH.Categories[categoryIndex];
+
+			// Copy only presets of the matching category.
+			foreach (Preset preset in allPresets)
+			{
+				if (preset.Category == selectedCategory) presets.Add(preset);
+			}
+			e3UbqvmuFP.SetItems(GuiLib.CreateCustomItemsList(presets));
+
+			// The previous preset position is reused only when it still fits the new list, even
+			// though that position may now point at a different preset of another category.
+			if (formatIndex != -1 && formatIndex < e3UbqvmuFP.Items.Count)
+			{
+				// Select preset index as it was before refill.
+				e3UbqvmuFP.SelectedIndex = formatIndex;
+			}
+			else if (e3UbqvmuFP.Items.Count > 0)
+			{
+				// Select last used format preset.
+				int lastPresetIndex = HjLvxx3qG1.Get<int>(LastPresetIndex_PN, 0);
+				// A stored preset index that does not fit this category's list is replaced by 0.
+				if (lastPresetIndex == -1 || lastPresetIndex >= e3UbqvmuFP.Items.Count) lastPresetIndex = 0;
+				e3UbqvmuFP.SelectedIndex = lastPresetIndex;
+			}
+
+			e3UbqvmuFP.Refresh();
+		} // RefillVideoFormatPresetCombo()
+
+		/// <summary>
+		/// Find category index by its name.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private int indexOfCategory(string name)
+		{
+			// if the name is in fact a codename, get the actual name
+			string newName = wObv2RlWB4.GetString(name);
+			// The combo holds localized names, so the lookup must use the localized form when one
+			// exists, matching how items were added.
+			if (!string.IsNullOrEmpty(newName)) name = newName;
+
+			return TFvbnsnicG.Items.IndexOf(name);
+		}
+		#endregion
+
+		/// <summary>
+		/// Init preset category combo box items.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private void InitPresetCategoryCombo()
+		{
+			TalvVi6sU6 = NativeMethods.IsThemeActive() == 0;
+
+			TFvbnsnicG.Items.Clear();
+			foreach (string categoryName in BAwvNlKPrH.Categories)
+			{
+				string localizedName = wObv2RlWB4.GetString(categoryName);
+				TFvbnsnicG.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
+			}
+
+			// The handler is attached before the selection is set, so the initial selection below
+			// also refills the preset list.
+			TFvbnsnicG.SelectedIndexChanged += new EventHandler(OnPresetCategoryChanged);
+			PresetCategoryCombo_Init();
+		}
+
+		#region Buttons and Dialog
+		/// <summary>
+		/// Init button images and Browse for Input Media File dialog.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] private void InitButtonsAndDialog()
+		{
+			// Failure to load any button image is ignored, and the images after the failing one
+			// are not set.
+			try
+			{
+				mt4bNvBXSH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1464)));
+				Vmublj5tfH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1530)));
+				sw9brPB2oi.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1600)));
+				lRCbgTZ3y7.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1698)));
+			}
+			catch
+			{
+			}
+
+			if (!FormattingFunctions.IsTrueValue(propman[DvsMain.App_TagsEditingEnabled_EN]))
+			{
+				pSNv6BhNWu.Enabled = false;
+			}
+
+			UPZvUDAvaU.Filter = GetInputFileFilter();
+
+			// An empty filter from the app falls back to the generic video filter so the dialog
+			// always has one.
+			if (string.IsNullOrEmpty(UPZvUDAvaU.Filter))
+			{
+				// Set default video format filter
+				UPZvUDAvaU.Filter = VideoDefs.AllVideoFormatsFileDialogFilter;
+			}
+		} // InitButtonsAndDialog()
+		#endregion
+	}
+}

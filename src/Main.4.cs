@@ -1,0 +1,390 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Text;
+using System.Windows.Forms;
+using System.IO;
+
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.Controls;
+using DVDVideoSoft.Utils;
+using DVDVideoSoft.DialogForms;
+using DVDVideoSoft.Resources;
+using DVDVideoSoft.VideoUtils;
+
+namespace FreeVideoToApp {
+    public sealed partial class Main : DvsMain {
+
+        private Preset SelectedPreset {
+            get {
+                if (e3UbqvmuFP.SelectedItem == null) {
+                    return null;
+                }
+
+                return (e3UbqvmuFP.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
+            }
+        }
+
+        private ConversionItem ConvertFileNameForPreset(ConversionItem videoFile) {
+            // The output name is the source file name (without its folder) run through NameMaker,
+            // made safe and placed under OutputFolder. OutputFolder is joined by plain
+            // concatenation, so it must already end with a separator.
+            videoFile.OutFileName = OutputFolder + FileUtils.MakeSafeName(NameMaker.MakeName(Path.GetFileName(videoFile.FileName), true));
+
+            return videoFile;
+        }
+
+        private ConversionItem CreateVideoFileItem(int videoFileIdx, string exportExtension, bool isSelected,
+            List<string> addedNames) {
+            ConversionItem videoFile;
+
+            if (isSelected == true) {
+                videoFile = (ConversionItem)ARjvAtjXZs.SelectedItems[videoFileIdx].Tag;
+            } else {
+                videoFile = (ConversionItem)ARjvAtjXZs.Items[videoFileIdx].Tag;
+            }
+
+            ConvertFileNameForPreset(videoFile);
+
+            // Names are made unique in three steps, in this order: first against files already on
+            // disk, then against names earlier in this batch, then the extension is forced to the
+            // preset's. Reordering them lets a later step undo an earlier one.
+            if (File.Exists(videoFile.OutFileName)){
+                videoFile.OutFileName = FileUtils.AppendIndexToFileName(videoFile.OutFileName);
+            }
+
+            string fileName = Path.GetFileNameWithoutExtension(videoFile.OutFileName);
+
+            // addedNames holds names without extension, so the check ignores extensions; the index
+            // goes onto the bare name and the original folder and extension are put back around
+            // it.
+            if (addedNames.Contains(fileName) == true) {
+                videoFile.OutFileName = Path.GetDirectoryName(videoFile.OutFileName) + '\\' +
+                    FileUtils.AppendIndexToFileName(fileName) + Path.GetExtension(videoFile.OutFileName);
+            }
+
+            // The comparison ignores case, so ".MP4" and ".mp4" count as the same extension and
+            // the name is left alone.
+            if (Path.GetExtension(videoFile.OutFileName).ToLower() != exportExtension.ToLower()) {
+                videoFile.OutFileName = Path.ChangeExtension(videoFile.OutFileName, exportExtension);
+            }
+
+            return videoFile;
+        }
+
+        private void UpdateOutputFilePattern(IList<ConversionItem> items) {
+            // Assumes items is in the same order as SelectedItems and holds at least as many
+            // entries. Each entry is written back to the Tag of the row at the same position.
+            for (int i = 0; i < ARjvAtjXZs.SelectedItems.Count; i++) {
+                ARjvAtjXZs.SelectedItems[i].Tag = items[i];
+            }
+        }
+
+        private IList<ConversionItem> CreateOutputFileNameList(bool isSelected) {
+            List<ConversionItem> items = new List<ConversionItem>();
+
+            Preset preset = SelectedPreset;
+
+            List<string> addedNames = new List<string>();
+
+            if (isSelected == true) {
+                for (int i = 0; i < ARjvAtjXZs.SelectedItems.Count; i++) {
+                    items.Add(CreateVideoFileItem(i, preset.Extension, isSelected, addedNames));
+                    // Each new name is recorded right after its item is built, so the following
+                    // items are checked against all earlier ones.
+                    addedNames.Add(Path.GetFileNameWithoutExtension(items[i].OutFileName));
+                }
+            } else {
+                for (int i = 0; i < ARjvAtjXZs.Items.Count; i++) {
+                    items.Add(CreateVideoFileItem(i, preset.Extension, isSelected, addedNames));
+                    addedNames.Add(Path.GetFileNameWithoutExtension(items[i].OutFileName));
+                }
+            }
+
+            return items;
+        }
+
+        #region Methods
+
+        public void AddFileToList(string fileName) {
+            double
+                duration;
+            ConversionInfo
+                cInfo;
+            string
+                durationStr;
+            ListViewItem
+                plistItem = null;
+            TrackSet
+                ats;
+            BasicInfo
+                oi;
+
+            // Files are matched by full text, ignoring case. A duplicate throws before the file is
+            // opened, so nothing is read or added.
+            foreach (ListViewItem lItem in ARjvAtjXZs.Items) {
+                if (string.Compare(lItem.Text, fileName, true) == 0) {
+                    throw new FileAdditionException("", FileAdditionException.ErrorTypeEnum.AlreadyExist);
+                }
+            }
+
+            FileReader.Open(fileName);
+
+            duration = H1fvlXgUhL.Duration;
+
+            cInfo = new ConversionInfo();
+
+            // A failure to read track info or duration is only logged; the file is still added
+            // with the defaults of ConversionInfo.
+            try {
+                cInfo.SelectedVideoTrackId = FileReader.FirstVideoTrackIndex;
+            } catch (Exception ex) {
+                if (Log.IsErrorEnabled) {
+                    Log.Error("Error reading video track index;" + ex.Message);
+                }
+            }
+
+            try {
+                cInfo.Duration = FileReader.Duration;
+                cInfo.OriginalFrameRate = FileReader.OriginalFrameRate;
+            } catch (Exception ex) {
+                if (Log.IsErrorEnabled) {
+                    Log.Error("Error reading file duration;" + ex.Message);
+                }
+            }
+
+            // A duration of -1 means unknown and shows the localized text instead of a time.
+            if (duration == -1) {
+                durationStr = (string)loc.GetObject("strUnknownDuration");
+            } else {
+                // Seconds are turned into ticks and cut to the first 8 characters, "hh:mm:ss". For
+                // example, 3725.5 s gives "01:02:05.5000000", shown as "01:02:05".
+                TimeSpan ts = new TimeSpan((long)(duration * TimeSpan.TicksPerSecond));
+                durationStr = ts.ToString().Substring(0, 8);
+            }
+
+            plistItem = ARjvAtjXZs.Items.Add(fileName);
+
+            plistItem.SubItems.Add(durationStr);
+
+            NameMaker.Extension = PresetExtension;
+
+            // The audio tracks must be read before FileReader.Close().
+            ats = FileReader.GetAudioTracks() as TrackSet;
+
+            FileReader.Close();
+
+            // With audio, the first track is selected; with none, the selection is emptied.
+            if (ats.Tracks.Count > 0) {
+                cInfo.SelectedAudioTrackIds[0] = 0;
+            } else {
+                cInfo.SelectedAudioTrackIds.Clear();
+            }
+
+            oi = null;
+
+            // Tag reading is optional. If it fails, or the format takes no tags, the item keeps
+            // empty tags.
+            try {
+                if (MediaTagsReader != null && VideoDefs.IsTaggableFormat(fileName)) {
+                    oi = (MediaTagsReader as IMediaTagsReader).Read(fileName);
+
+                    if (oi != null) {
+                        cInfo.TagTrack = oi.TagTrack;
+                        cInfo.TagTitle = oi.TagTitle;
+                        cInfo.TagComment = oi.TagComment;
+                        cInfo.TagYear = oi.TagYear;
+                        cInfo.TagArtWork = oi.TagArtWork;
+                        cInfo.TagAlbum = oi.TagAlbum;
+                        cInfo.TagArtist = oi.TagArtist;
+                        cInfo.TagGenreName = oi.TagGenreName;
+                    }
+                }
+            } catch (Exception exc) {
+                if (Log.IsErrorEnabled) {
+                    Log.Error("Error reading media tags;" + exc.Message);
+                }
+            }
+
+            plistItem.Tag = new ConversionItem(
+                    fileName,
+                    Path.GetFileName(fileName),
+                    cInfo, ats
+                );
+
+            A9VvQBwVpR = plistItem.Index;
+
+            if (Log.IsTraceEnabled) {
+                Log.Trace("Add file : Actions.OnAddItem");
+            }
+
+            DYyvgmYnok.DoAction(Defs.ACT.AddItem.ToString(), this, null, null);
+        }
+
+        private bool ConnectPlayer {
+            get {
+                // The result is cached after the first check. It is set to false before the check,
+                // so a throwing check counts as "not alive" and is not retried.
+                if (q8WvKsc9aW == null) {
+                    q8WvKsc9aW = false;
+
+                    try {
+                        q8WvKsc9aW = CheckPlayerAlive();
+                    } catch { }
+                }
+
+                return (bool)q8WvKsc9aW;
+            }
+        }
+
+        private string PresetExtension {
+            get {
+                Preset preset = SelectedPreset;
+
+                if (preset != null) {
+                    return preset.Extension;
+                }
+
+                // Returns an empty extension when no preset is selected.
+                return "";
+            }
+        }
+
+        private ConversionItem firstSelectedItem {
+            get {
+                // Null unless exactly one row is selected.
+                if (ARjvAtjXZs.SelectedItems.Count == 1) {
+                    return ARjvAtjXZs.SelectedItems[0].Tag as ConversionItem;
+                }
+
+                return null;
+            }
+        }
+
+        #endregion Methods
+
+        #region Events
+
+        private void SelectPreset(Preset preset) {
+            int
+                index = 0;
+
+            index = e3UbqvmuFP.IndexOf(preset);
+
+            // If the preset is not in the list shown now, the matching category is switched in and
+            // the preset is looked up again. Presets unknown to BAwvNlKPrH are ignored.
+            if (index == -1) {
+                if (BAwvNlKPrH.Presets.IndexOf(preset) == -1) {
+                    return;
+                }
+
+                TFvbnsnicG.SelectedIndex = GetCategoryIndex(preset.Category);
+
+                index = e3UbqvmuFP.IndexOf(preset);
+            }
+
+            e3UbqvmuFP.SelectedIndex = index;
+            e3UbqvmuFP.Refresh();
+        }
+
+        private void cmdBrowseUserDir_Click(object sender, EventArgs e) {
+            if (GCAvMRGc2U.ShowDialog() == DialogResult.OK) {
+                jZuvDMAmWK.Text = GCAvMRGc2U.SelectedPath;
+                jZuvDMAmWK.Tag = true;
+                jZuvDMAmWK.Focus();
+            }
+        }
+
+        private void cmdOpenOutputDir_Click(object sender, EventArgs e)
+        {
+            string
+                txtDir = OutputFolder;
+
+            // The folder is created first so that opening it works even before any conversion;
+            // nothing happens if it already exists.
+            Directory.CreateDirectory(txtDir);
+
+            FileUtils.OpenDirectory(txtDir);
+        }
+
+        private void cmdConvert_Click(object sender, EventArgs e) {
+            if (Log.IsTraceEnabled) {
+                Log.Trace("starting conversion...");
+            }
+
+            if (Log.IsTraceEnabled) {
+                Log.Trace("calling main action");
+            }
+
+            object
+                o;
+
+            o = DYyvgmYnok.DoAction(Defs.ACT.OnMainAction.ToString(), this, SelectedPreset, null);
+
+            // A non-null true result means the main action took over the conversion, and nothing
+            // else is done here.
+            bool handled = o != null && (bool)o;
+
+            if (handled) {
+                if (Log.IsInfoEnabled) {
+                    Log.Info("conversion handled by main action");
+                }
+
+                return;
+            }
+
+            Directory.CreateDirectory(OutputFolder);
+
+            if (ARjvAtjXZs.SelectedItems.Count > 1) {
+                Ui.DisplayMode = ProgressDisplayMode.ProgressDetailed;
+            } else {
+                Ui.DisplayMode = ProgressDisplayMode.ProgressSimple;
+            }
+
+            // Output names are built for every row in the list, not only the selected ones.
+            p = CreateOutputFileNameList(false);
+
+            StringBuilder sb = new StringBuilder();
+
+            if (Log.IsDebugEnabled) {
+                Log.Debug("checking for empty tracksets");
+            }
+
+            foreach (ConversionItem ci in p) {
+                sb.Remove(0, sb.Length);
+                sb.AppendFormat("output file : {0}", ci.OutFileName);
+
+                TrackSet ts = ci.TrackSet as TrackSet;
+
+                // Only track sets with no tracks or with several tracks have their count logged.
+                if (ts != null && (ts.Tracks.Count > 1 || ts.Tracks.Count == 0)) {
+                    sb.AppendFormat("; tracks : {0}", ts.Tracks.Count);
+                }
+
+                if (Log.IsDebugEnabled) {
+                    Log.Debug(sb.ToString());
+                }
+            }
+
+            if (Log.IsTraceEnabled) {
+                Log.Trace("creating conversion items");
+            }
+
+            DYyvgmYnok.DoAction(Defs.ACT.OnCreateConversionItems.ToString(), this, p, null);
+
+            // This replaces the mode set above from the selection count: the mode now depends on
+            // how many items actually go to conversion.
+            Ui.DisplayMode = p.Count > 1 ? ProgressDisplayMode.ProgressDetailed : ProgressDisplayMode.ProgressSimple;
+
+            PrepareConversion(p);
+
+            Ui.ShowProgressForm(OutputFolder);
+
+            p = null;
+        }
+        #endregion Events
+    }
+}

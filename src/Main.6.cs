@@ -1,0 +1,336 @@
+using System;
+using System.Windows.Forms;
+using System.Threading;
+using System.Diagnostics;
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+
+using DVDVideoSoft.Utils;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.PresetEditor;
+using DVDVideoSoft.Controls;
+
+namespace FreeVideoToApp
+{
+	public sealed partial class Main : DvsMain
+	{
+		private void cmbFormatList_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			l8dgQaNXh( ( sender as ComboBox ).SelectedIndex );
+			HjLvxx3qG1.Set( Main.LastCategoryIndex_PN , ( sender as ComboBox ).SelectedIndex );
+		}
+
+		private void cmbPresets_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			if (Log.IsTraceEnabled)
+			{
+				Log.Trace( "Enabling button" );
+			}
+			DYyvgmYnok.DoAction( Defs.ACT.CheckButtonsState.ToString() , null , null , null );
+		}
+
+		private void cmbFormatList_DropDown(object sender, System.EventArgs e)
+		{
+
+		}
+
+		private void Main_DragDrop(Object sender, DragEventArgs e)
+		{
+			string[] objs;
+			string obj;
+
+			// Drops that carry no file list, such as plain text, are ignored.
+			if( !e.Data.GetDataPresent( DataFormats.FileDrop ) )
+				return;
+
+			objs = (string[])e.Data.GetData( DataFormats.FileDrop );
+
+			for( int i = 0 ; i < objs.Length ; i++ )
+			{
+				obj = objs[ i ];
+				// Path.GetExtension keeps the leading dot and is lower-cased here, so "clip.AVI"
+				// is looked up as ".avi". Dropped files whose extension is not in the filter are
+				// skipped without notice.
+				if( UPZvUDAvaU.Filter.Contains( Path.GetExtension( obj ).ToLower() ) )
+				{
+					AddFileToList( obj );
+				}
+			}
+			// Scrolls to the last row, where newly added files appear, but only when the list has
+			// any rows.
+			if( ARjvAtjXZs.Items.Count > 0 )
+			{
+				ARjvAtjXZs.EnsureVisible( ARjvAtjXZs.Items.Count - 1 );
+			}
+			mZLlLF0HSVuYkVxlPs( tT8veWOK07 );
+			IaQ2x7xS6();
+		}
+
+		private void Main_DragOver(Object sender, DragEventArgs e)
+		{
+			e.Effect = DragDropEffects.Copy;
+		}
+
+		private void btnMoveUp_Click(object sender, System.EventArgs e)
+		{
+			int from;
+			ListViewItem pItem;
+
+			ARjvAtjXZs.BeginUpdate();
+			// Moving up stops as a whole when the first selected item is already at the top, so no
+			// selected item moves and their spacing stays the same.
+			if( ARjvAtjXZs.SelectedIndices.Count != 0 && ARjvAtjXZs.SelectedIndices[0] < 1 )
+			{
+				ARjvAtjXZs.EndUpdate();
+				return;
+			}
+
+			// Selected indices are walked in ascending order, so each item is swapped into the
+			// slot above before the next selected item below reaches that slot.
+			IEnumerator enu = ARjvAtjXZs.SelectedIndices.GetEnumerator();
+			try
+			{
+				while( enu.MoveNext() )
+				{
+					from = (int)enu.Current;
+					// Clones are swapped in because a ListViewItem can belong to only one list
+					// position at a time. Assigning the live items across would place one item in
+					// two slots.
+					pItem = ARjvAtjXZs.Items[from].Clone() as ListViewItem;
+					ARjvAtjXZs.Items[from] = ARjvAtjXZs.Items[from - 1].Clone() as ListViewItem;
+					ARjvAtjXZs.Items[from - 1] = pItem;
+					ARjvAtjXZs.EndUpdate();
+					ARjvAtjXZs.Items[from].Selected = false;
+					ARjvAtjXZs.Items[from - 1].Focused = true;
+					ARjvAtjXZs.Items[from - 1].Selected = true;
+					ARjvAtjXZs.Items[from - 1].EnsureVisible();
+				}
+			}
+			finally
+			{
+				System.IDisposable disposableEnu = enu as System.IDisposable;
+				if ( disposableEnu != null ) disposableEnu.Dispose();
+			}
+			ARjvAtjXZs.EndUpdate();
+		}
+
+		private void btnMoveDown_Click(object sender, System.EventArgs e)
+		{
+			int count;
+			int itemIndex;
+			ListViewItem item;
+
+			ARjvAtjXZs.BeginUpdate();
+			count = ARjvAtjXZs.SelectedIndices.Count;
+			// Moving down stops as a whole when the last selected index is the final row. With 5
+			// items, index 4 is greater than 3 and nothing moves.
+			if( count != 0 && ARjvAtjXZs.SelectedIndices[count - 1] > ARjvAtjXZs.Items.Count - 2 )
+			{
+				ARjvAtjXZs.EndUpdate();
+				return;
+			}
+
+			// Selected indices are walked from the bottom up, so a lower selected item moves down
+			// before the one above takes its old place.
+			for( int i = count - 1 ; i >= 0 ; i-- )
+			{
+				itemIndex = ARjvAtjXZs.SelectedIndices[i];
+				item = ARjvAtjXZs.Items[itemIndex].Clone() as ListViewItem;
+				ARjvAtjXZs.Items[itemIndex] = ARjvAtjXZs.Items[itemIndex + 1].Clone() as ListViewItem;
+				ARjvAtjXZs.Items[itemIndex + 1] = item;
+				ARjvAtjXZs.EndUpdate();
+				ARjvAtjXZs.Items[itemIndex].Selected = false;
+				ARjvAtjXZs.Items[itemIndex + 1].Focused = true;
+				ARjvAtjXZs.Items[itemIndex + 1].Selected = true;
+				ARjvAtjXZs.Items[itemIndex + 1].EnsureVisible();
+			}
+			ARjvAtjXZs.EndUpdate();
+		}
+
+		/// <summary>
+		/// Cmb_preset_list_selected_index_changed
+		/// </summary>
+		private void Cmb_preset_list_selected_index_changed(object sender, System.EventArgs e)
+		{
+			IPresetEditor presetEditor = J5o4YGN79();
+			if( presetEditor == null )
+			{
+				return;
+			}
+
+			int selectedConfigFormat = TFvbnsnicG.SelectedIndex;
+			int selectedIndex = e3UbqvmuFP.SelectedIndex;
+
+			// These entries are written before the editor opens, so it sees the current formats,
+			// codecs and extensions. The extender entry is added only once and never for a
+			// DummyExtender.
+			n.Set( (string)CdKOECb1k62cSCa9Z37( presetEditor ) , af().SupportedVideoFormats );
+			n.Set( (string)xRnrnEbWFnp23WSvg8q( presetEditor ) , af().SupportedVideoCodecs );
+			if( !( DYyvgmYnok is DummyExtender ) )
+			{
+				if( !n.ContainsKey( (string)UgTGe9bOCYLJsLGgCf8( presetEditor ) ) )
+				{
+					n.Set( (string)UgTGe9bOCYLJsLGgCf8( presetEditor ) , DYyvgmYnok );
+				}
+			}
+			n.Set( (string)XrvJ4WbY52F0BAbs921( presetEditor ) , af().VideoExtensions );
+			KrSnBFbKkQMcFGfdP3a( presetEditor , BAwvNlKPrH );
+
+			Preset selectedPreset;
+			if( e3UbqvmuFP.SelectedItem != null )
+			{
+				selectedPreset = ( e3UbqvmuFP.SelectedItem as CustomListItem<CustomListItemRow> ).Object as Preset;
+			}
+			else
+			{
+				selectedPreset = new Preset();
+			}
+
+			Preset result;
+
+			if( presetEditor.ShowModal( this , n , selectedPreset , out result ) )
+			{
+				BAwvNlKPrH = (PresetCollection)yp1JiUbedqVOw8Rjq2D( presetEditor );
+				BAwvNlKPrH.Save();
+				l8dgQaNXh( TFvbnsnicG.SelectedIndex );
+
+				TFvbnsnicG.Items.Clear();
+				foreach( string category in BAwvNlKPrH.Categories )
+				{
+					TFvbnsnicG.Items.Add( category );
+				}
+
+				// Editing can remove categories, so a saved category index that is now out of
+				// range falls back to the first one.
+				if( selectedConfigFormat >= TFvbnsnicG.Items.Count )
+				{
+					selectedConfigFormat = 0;
+				}
+				pZCXWo6VL();
+				TFvbnsnicG.SelectedIndex = selectedConfigFormat;
+
+				// Index 0 is not restored here, but the else branch picks 0 anyway when the list
+				// has items and -1 when it is empty.
+				if( selectedIndex < e3UbqvmuFP.Items.Count && selectedIndex > 0 )
+				{
+					e3UbqvmuFP.SelectedIndex = selectedIndex;
+				}
+				else
+				{
+					e3UbqvmuFP.SelectedIndex = e3UbqvmuFP.Items.Count > 0 ? 0 : -1;
+				}
+				jHoSoxvbdSdQ9D0Fiin( e3UbqvmuFP );
+				jHoSoxvbdSdQ9D0Fiin( TFvbnsnicG );
+			}
+
+			// This check runs even when ShowModal returned false, so any returned preset is still
+			// applied.
+			if( result != null )
+			{
+				G40L2L1Fd( result );
+			}
+		}
+
+		private void Main_Timeout(object sender, EventArgs e)
+		{
+			// r adds up the elapsed milliseconds of each tick. With a 500 ms interval and q =
+			// 3000, the call runs from the seventh tick on.
+			r += ( sender as System.Windows.Forms.Timer ).Interval;
+
+			if( r > q )
+			{
+				JOGKvabLdiFPFbfY1bp( this );
+			}
+		}
+
+		private void OptionsForm_Click(object sender, EventArgs e)
+		{
+			string iTunesSupport;
+
+			if (Log.IsDebugEnabled)
+			{
+				Log.Debug("Main.OptionsForm_Click called");
+			}
+
+			iTunesSupport = propman[iTunesPlaylistEnabled_PN];
+			// The iTunes check runs only when the stored playlist setting equals the true value.
+			// Any other value, including a missing one, reports iTunes as not installed.
+			if (!string.IsNullOrEmpty(iTunesSupport) && iTunesSupport == csTrueRegValue)
+			{
+				v8Hv8NUkeH.Set(OptionsForm.ITunesInstalled_PN,OwhjgqAPR());
+			}
+			else
+			{
+				v8Hv8NUkeH.Set(OptionsForm.ITunesInstalled_PN,false);
+			}
+
+			v8Hv8NUkeH.Set(Defs.PN.AvailableThemes.ToString(),availableThemes);
+
+			if (themeLoader != null)
+			{
+				v8Hv8NUkeH.Set(Defs.PN.CurrentTheme.ToString(),themeLoader.Name);
+			}
+			else
+			{
+				v8Hv8NUkeH.Set(Defs.PN.CurrentTheme.ToString(),"");
+			}
+
+			v8Hv8NUkeH.Set(Defs.PN.CurrentCulture.ToString(),locMgr.CurrentCulture);
+			v8Hv8NUkeH.Set(Defs.PN.VersionStr.ToString(),versionStr);
+			KR4BAVyug();
+
+			if (Log.IsTraceEnabled)
+			{
+				Log.Trace("Main.OptionsForm_Click()");
+			}
+
+			// Both configuration actions fire whether the dialog is confirmed or cancelled.
+			// Settings are written to the registry only on OK.
+			this.DYyvgmYnok.DoAction(Defs.ACT.BeforeConfigurationChanged.ToString(),this,this.HjLvxx3qG1,null);
+
+			if (KR4BAVyug().ShowModal(v8Hv8NUkeH) == DialogResult.OK)
+			{
+				((IPropsSaveToHelper)v8Hv8NUkeH).SaveTo(new RegistryPropsWriter(appRegKey));
+			}
+
+			if (Log.IsTraceEnabled)
+			{
+				Log.Trace("Main::OptionsForm_Click : OptionsForm closed");
+			}
+			this.DYyvgmYnok.DoAction(Defs.ACT.ConfigurationChanged.ToString(),this,this.HjLvxx3qG1,null);
+
+			if (Log.IsDebugEnabled)
+			{
+				Log.Debug("Main.OptionsForm_Click finished");
+			}
+		}
+
+		private void ShowExtensionDialog_Click(object sender, EventArgs e)
+		{
+			IqIS6M76K().Extension = UIPOrdNc5();
+			KIvDTZbV1iItnx61AIK( IqIS6M76K() , this );
+		}
+
+		#region new layout events
+
+		private void bntConvert_Click(object sender, EventArgs e)
+		{
+			IList<DVDVideoSoft.Utils.ConversionItem> items;
+
+			items = dWqiOllbi(true);
+			// If the dialog returns false, conversion is cancelled and the collected items are not
+			// used.
+			if(ZvvFhN4lK().ShowModal( this , items )==false)
+				return;
+			aj(items);
+		}
+
+		private void Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+		}
+
+		#endregion
+	}
+}
