@@ -33,10 +33,6 @@ public sealed partial class Main : DvsMain
     {
         ((System.Windows.Forms.Form)form).MaximizeBox = value;
     }
-    internal static void SetControlName(object control, object name)
-    {
-        ((System.Windows.Forms.Control)control).Name = (string)name;
-    }
     internal static void AddActivatedHandler(object form, object handler)
     {
         ((System.Windows.Forms.Form)form).Activated += (System.EventHandler)handler;

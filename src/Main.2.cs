@@ -29,7 +29,7 @@ namespace FreeVideoToApp
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] private void AllFilesCompleted(object e, RunWorkerCompletedEventArgs o)
 		{
-			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1004));
+			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1004));
 
 			pTQvwgbDMF.RemoveLastProcessString();
 			Text = GetAppTitleWithVersion();
@@ -37,7 +37,7 @@ namespace FreeVideoToApp
 			if (o.Cancelled)
 			{
 				// Conversion cancelled.
-				GetProgressDlg().HideAndClear();
+				GetProgressForm().HideAndClear();
 				// A cancelled batch skips the error count, sound, actions and shutdown.
 				showOfferScreen = false;
 				return;
@@ -60,7 +60,7 @@ namespace FreeVideoToApp
 			if (errCount > 0)
 			{
 				finishSound = Functions.FinishSound.Stopped;
-				sb.AppendFormat(Localizer.Get(1050), errCount.ToString(), GetErrorDetails());
+				sb.AppendFormat(StringTable.Get(1050), errCount.ToString(), GetErrorDetails());
 				if (Log.IsErrorEnabled) Log.Error(sb.ToString());
 			}
 			else
@@ -73,12 +73,12 @@ namespace FreeVideoToApp
 			// Completion sound.
 			Functions.PlayFinishSound(finishSound);
 
-			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1142));
+			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1142));
 
 			// Invoke OnComplete action.
-			DYyvgmYnok.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(GetPreset().VideoWidth, GetPreset().VideoHeight), null);
+			DYyvgmYnok.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(SelectedPreset.VideoWidth, SelectedPreset.VideoHeight), null);
 
-			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1232));
+			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1232));
 
 			// Invoke after-convert action.
 			DYyvgmYnok.DoAction(Defs.ACT.PostConvert.ToString(), this, GetPostConvertData(), errCount);
@@ -89,8 +89,8 @@ namespace FreeVideoToApp
 			if (v8Hv8NUkeH.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
 			{
 				// If user choosed Shutdown option, we do it in any case.
-				GetProgressDlg().HideAndClear();
-				if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1308));
+				GetProgressForm().HideAndClear();
+				if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1308));
 				Functions.Shutdown(false, true);
 				UpdateConvertionProgress(50);
 				return;
@@ -98,31 +98,31 @@ namespace FreeVideoToApp
 
 			if (errCount == 0)
 			{
-				GetProgressDlg().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
+				GetProgressForm().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
 			}
 			else if (errCount >= ARjvAtjXZs.Items.Count)
 			{
 				// All files failed.
-				GetProgressDlg().AddProcessString(GetAllFailedText(), FormProgress.CommonIcons.Error, GetProgressDlg().GetColor(ProgressColorKind.Error));
+				GetProgressForm().AddProcessString(GetAllFailedText(), FormProgress.CommonIcons.Error, GetProgressForm().GetColor(ProgressColorKind.Error));
 			}
 			else
 			{
 				// Conversion completed with errors.
-				GetProgressDlg().AddProcessString(GetSomeFailedText(), FormProgress.CommonIcons.Info, GetProgressDlg().GetColor(ProgressColorKind.Current));
+				GetProgressForm().AddProcessString(GetSomeFailedText(), FormProgress.CommonIcons.Info, GetProgressForm().GetColor(ProgressColorKind.Current));
 			}
 
-			GetProgressDlg().DisplayMode = ProgressDisplayMode.Completed;
+			GetProgressForm().DisplayMode = ProgressDisplayMode.Completed;
 
 			// When this flag is set the completed dialog is hidden at once and progress is reset
 			// to 0, after the result line has already been added.
 			if (nqavrbnP18)
 			{
-				GetProgressDlg().HideAndClear();
-				if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1366));
+				GetProgressForm().HideAndClear();
+				if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1366));
 				UpdateConvertionProgress(0);
 			}
 
-			if (Log.IsTraceEnabled) Log.Trace(Localizer.Get(1418));
+			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1418));
 		} // AllFilesCompleted()
 		#endregion // Conversion Form Handling
 
@@ -252,7 +252,7 @@ namespace FreeVideoToApp
 
 			// The handler is attached before the selection is set, so the initial selection below
 			// also refills the preset list.
-			TFvbnsnicG.SelectedIndexChanged += new EventHandler(OnPresetCategoryChanged);
+			TFvbnsnicG.SelectedIndexChanged += new EventHandler(cmbFormatList_SelectedIndexChanged);
 			PresetCategoryCombo_Init();
 		}
 
@@ -266,10 +266,10 @@ namespace FreeVideoToApp
 			// are not set.
 			try
 			{
-				mt4bNvBXSH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1464)));
-				Vmublj5tfH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1530)));
-				sw9brPB2oi.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1600)));
-				lRCbgTZ3y7.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(Localizer.Get(1698)));
+				mt4bNvBXSH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1464)));
+				Vmublj5tfH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1530)));
+				sw9brPB2oi.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1600)));
+				lRCbgTZ3y7.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1698)));
 			}
 			catch
 			{

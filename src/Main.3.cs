@@ -60,7 +60,7 @@ namespace FreeVideoToApp
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         protected override bool CheckForPrerequisites() {
-            bool prereqsSatisfied = MediaTool.IsUsable;
+            bool prereqsSatisfied = GetConverter().IsUsable;
             // A missing media module throws rather than returning false, so a false return never
             // happens.
             if ( !prereqsSatisfied )
@@ -210,13 +210,13 @@ namespace FreeVideoToApp
             if ( tT8veWOK07.Initialized )
                 tT8veWOK07.SingleCategory = BAwvNlKPrH.Categories.Count == 1 && BAwvNlKPrH.Categories[0] == "All";
 
-            Progress.SetCaptionBase( Application.ProductName, true );
+            GetProgressForm().SetCaptionBase( Application.ProductName, true );
 
             // Detaching the handler keeps the refill of the combo box from firing a selection
             // change for every item. It is attached again right after.
-            TFvbnsnicG.SelectedIndexChanged -= new EventHandler( presetComboBox_SelectedIndexChanged );
-            FillPresetComboBox();
-            TFvbnsnicG.SelectedIndexChanged += new EventHandler( presetComboBox_SelectedIndexChanged );
+            TFvbnsnicG.SelectedIndexChanged -= new EventHandler( cmbFormatList_SelectedIndexChanged );
+            PresetCategoryCombo_Init();
+            TFvbnsnicG.SelectedIndexChanged += new EventHandler( cmbFormatList_SelectedIndexChanged );
 
             if ( tT8veWOK07.Initialized )
                 tT8veWOK07.Rebuild( themeLoader.IsBorderless );
@@ -259,7 +259,7 @@ namespace FreeVideoToApp
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void CancelProcessing()
         {
-            MediaTool.Cancel();
+            GetConverter().Cancel();
 
             if ( Log.IsTraceEnabled )
                 Log.Trace( "MediaTool cancelled." );
@@ -273,7 +273,7 @@ namespace FreeVideoToApp
             if ( Log.IsDebugEnabled )
                 Log.Debug( "Preparing to start conversion..." );
 
-            bool extraAudio = CurrentPreset.Extension.ToLower() == AudioFormat.GetFormatExt( AudioFormat.ID.MP3 );
+            bool extraAudio = SelectedPreset.Extension.ToLower() == AudioFormat.GetFormatExt( AudioFormat.ID.MP3 );
 
             bool iTunesPlaylistEnabled = false;
 
@@ -296,20 +296,20 @@ namespace FreeVideoToApp
             // application property true, and an MP3 or .m4v preset.
             iTunesPlaylistEnabled = iTunesPlaylistEnabled && allowiTunesSettings;
 
-            iTunesPlaylistEnabled = iTunesPlaylistEnabled && ( extraAudio || CurrentPreset.Extension.ToLower() == ".m4v" );
+            iTunesPlaylistEnabled = iTunesPlaylistEnabled && ( extraAudio || SelectedPreset.Extension.ToLower() == ".m4v" );
 
-            pTQvwgbDMF = Progress;
+            pTQvwgbDMF = GetProgressForm();
             // Both progress values are set to 1 before MediaTool.Convert starts.
             pTQvwgbDMF.SetProgress( 1 );
             pTQvwgbDMF.SetTotalProgress( 1 );
 
-            Preset currentPreset = CurrentPreset;
+            Preset currentPreset = SelectedPreset;
 
             if ( Log.IsInfoEnabled )
                 Log.Info( string.Format( "Prepare to start conversion using the following preset '{0} ({1})'",
                     currentPreset.Name, currentPreset.Description ) );
 
-            MediaTool.Convert( items, currentPreset, iTunesPlaylistEnabled );
+            GetConverter().Convert( items, currentPreset, iTunesPlaylistEnabled );
 
             if ( Log.IsDebugEnabled )
                 Log.Debug( "Conversion completed!" );

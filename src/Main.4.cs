@@ -32,7 +32,7 @@ namespace FreeVideoToApp {
             // The output name is the source file name (without its folder) run through NameMaker,
             // made safe and placed under OutputFolder. OutputFolder is joined by plain
             // concatenation, so it must already end with a separator.
-            videoFile.OutFileName = OutputFolder + FileUtils.MakeSafeName(NameMaker.MakeName(Path.GetFileName(videoFile.FileName), true));
+            videoFile.OutFileName = GetAndCreatePersonalPresetsDir() + FileUtils.MakeSafeName(GetNameFormatForm().MakeName(Path.GetFileName(videoFile.FileName), true));
 
             return videoFile;
         }
@@ -131,7 +131,7 @@ namespace FreeVideoToApp {
                 }
             }
 
-            FileReader.Open(fileName);
+            GetConverter().Open(fileName);
 
             duration = H1fvlXgUhL.Duration;
 
@@ -140,7 +140,7 @@ namespace FreeVideoToApp {
             // A failure to read track info or duration is only logged; the file is still added
             // with the defaults of ConversionInfo.
             try {
-                cInfo.SelectedVideoTrackId = FileReader.FirstVideoTrackIndex;
+                cInfo.SelectedVideoTrackId = GetConverter().FirstVideoTrackIndex;
             } catch (Exception ex) {
                 if (Log.IsErrorEnabled) {
                     Log.Error("Error reading video track index;" + ex.Message);
@@ -148,8 +148,8 @@ namespace FreeVideoToApp {
             }
 
             try {
-                cInfo.Duration = FileReader.Duration;
-                cInfo.OriginalFrameRate = FileReader.OriginalFrameRate;
+                cInfo.Duration = GetConverter().Duration;
+                cInfo.OriginalFrameRate = GetConverter().OriginalFrameRate;
             } catch (Exception ex) {
                 if (Log.IsErrorEnabled) {
                     Log.Error("Error reading file duration;" + ex.Message);
@@ -170,12 +170,12 @@ namespace FreeVideoToApp {
 
             plistItem.SubItems.Add(durationStr);
 
-            NameMaker.Extension = PresetExtension;
+            GetNameFormatForm().Extension = PresetExtension;
 
             // The audio tracks must be read before FileReader.Close().
-            ats = FileReader.GetAudioTracks() as TrackSet;
+            ats = GetConverter().GetAudioTracks() as TrackSet;
 
-            FileReader.Close();
+            GetConverter().Close();
 
             // With audio, the first track is selected; with none, the selection is emptied.
             if (ats.Tracks.Count > 0) {
@@ -189,8 +189,8 @@ namespace FreeVideoToApp {
             // Tag reading is optional. If it fails, or the format takes no tags, the item keeps
             // empty tags.
             try {
-                if (MediaTagsReader != null && VideoDefs.IsTaggableFormat(fileName)) {
-                    oi = (MediaTagsReader as IMediaTagsReader).Read(fileName);
+                if (GetTagsWriter() != null && VideoDefs.IsTaggableFormat(fileName)) {
+                    oi = (GetTagsWriter() as IMediaTagsReader).Read(fileName);
 
                     if (oi != null) {
                         cInfo.TagTrack = oi.TagTrack;
@@ -281,7 +281,7 @@ namespace FreeVideoToApp {
                     return;
                 }
 
-                TFvbnsnicG.SelectedIndex = GetCategoryIndex(preset.Category);
+                TFvbnsnicG.SelectedIndex = indexOfCategory(preset.Category);
 
                 index = e3UbqvmuFP.IndexOf(preset);
             }
@@ -301,7 +301,7 @@ namespace FreeVideoToApp {
         private void cmdOpenOutputDir_Click(object sender, EventArgs e)
         {
             string
-                txtDir = OutputFolder;
+                txtDir = GetAndCreatePersonalPresetsDir();
 
             // The folder is created first so that opening it works even before any conversion;
             // nothing happens if it already exists.
@@ -336,12 +336,12 @@ namespace FreeVideoToApp {
                 return;
             }
 
-            Directory.CreateDirectory(OutputFolder);
+            Directory.CreateDirectory(GetAndCreatePersonalPresetsDir());
 
             if (ARjvAtjXZs.SelectedItems.Count > 1) {
-                Ui.DisplayMode = ProgressDisplayMode.ProgressDetailed;
+                GetProgressForm().DisplayMode = ProgressDisplayMode.ProgressDetailed;
             } else {
-                Ui.DisplayMode = ProgressDisplayMode.ProgressSimple;
+                GetProgressForm().DisplayMode = ProgressDisplayMode.ProgressSimple;
             }
 
             // Output names are built for every row in the list, not only the selected ones.
@@ -377,11 +377,11 @@ namespace FreeVideoToApp {
 
             // This replaces the mode set above from the selection count: the mode now depends on
             // how many items actually go to conversion.
-            Ui.DisplayMode = p.Count > 1 ? ProgressDisplayMode.ProgressDetailed : ProgressDisplayMode.ProgressSimple;
+            GetProgressForm().DisplayMode = p.Count > 1 ? ProgressDisplayMode.ProgressDetailed : ProgressDisplayMode.ProgressSimple;
 
-            PrepareConversion(p);
+            PerformConversion(p);
 
-            Ui.ShowProgressForm(OutputFolder);
+            GetProgressForm().ShowProgressForm(GetAndCreatePersonalPresetsDir());
 
             p = null;
         }

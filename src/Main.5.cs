@@ -6,13 +6,13 @@ using System.Text;
 using System.Linq;
 using System.Diagnostics;
 
-using AlnoZa.AppFx;
-using AlnoZa.Resources;
-using AlnoZa.Controls;
-using AlnoZa.Utils;
-using AlnoZa.AppFxApi;
-using AlnoZa.VideoUtils;
-using AlnoZa.DialogForms;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.Resources;
+using DVDVideoSoft.Controls;
+using DVDVideoSoft.Utils;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.VideoUtils;
+using DVDVideoSoft.DialogForms;
 
 namespace FreeVideoToApp
 {
@@ -78,14 +78,14 @@ namespace FreeVideoToApp
 				ARjvAtjXZs.Focus();
 				ARjvAtjXZs.Items[lastIndex].Focused = true;
 				ARjvAtjXZs.EnsureVisible(lastIndex);
-				tT8veWOK07();
+				tT8veWOK07.UpdateListBackground();
 			}
 
 			Cursor.Current = Cursors.Default;
 			UseWaitCursor = false;
 
 			if (errors.Length > 0)
-				MessageBox.Show(this, string.Concat(Strings.FilesNotAdded, "", errors.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(this, string.Concat(CommonData.FilesNotOpened, "", errors.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("");
@@ -99,7 +99,7 @@ namespace FreeVideoToApp
 			int count = ARjvAtjXZs.Items.Count;
 			if (count != 0 && ARjvAtjXZs.SelectedItems.Count == 1)
 				A9VvQBwVpR = ARjvAtjXZs.SelectedItems[0].Index;
-			IaQ2x7xS6();
+			UpdateButtonsState();
 		}
 
 		private void RemoveFiles_Click(object sender, EventArgs e)
@@ -122,7 +122,7 @@ namespace FreeVideoToApp
 				// If the item being removed is the file open in the player, the play/stop handler
 				// runs first so playback stops before its row is gone.
 				if (string.Equals(rAWv3lYTw9.FileName, ARjvAtjXZs.SelectedItems[0].Name))
-					Avwvs9LvXh(I0cboVZ1Uw, new EventArgs());
+					m_miListenFile_Click(I0cboVZ1Uw, new EventArgs());
 				ARjvAtjXZs.SelectedItems[0].Remove();
 			}
 
@@ -141,7 +141,7 @@ namespace FreeVideoToApp
 
 			ARjvAtjXZs.Focus();
 			ARjvAtjXZs.EndUpdate();
-			tT8veWOK07();
+			tT8veWOK07.UpdateListBackground();
 			UpdateSelectedIndex();
 
 			if (Log.IsTraceEnabled)
@@ -160,13 +160,13 @@ namespace FreeVideoToApp
 			if (rAWv3lYTw9.IsOpen)
 			{
 				rAWv3lYTw9.Close();
-				I0cboVZ1Uw.Text = Strings.Play;
+				I0cboVZ1Uw.Text = CommonData.Play;
 			}
 		}
 
 		private void AudioTrackMenuItem_Click(object sender, EventArgs e)
 		{
-			ConversionItem item = ak();
+			ConversionItem item = firstSelectedItem;
 			if (item == null)
 				return;
 
@@ -181,7 +181,7 @@ namespace FreeVideoToApp
 		private void ClearList_Click(object sender, EventArgs e)
 		{
 			ARjvAtjXZs.Items.Clear();
-			tT8veWOK07();
+			tT8veWOK07.UpdateListBackground();
 			UpdateSelectedIndex();
 		}
 
@@ -232,7 +232,7 @@ namespace FreeVideoToApp
 			reader.Close();
 
 			if (errors.Length > 0)
-				MessageBox.Show(string.Concat(Strings.FilesNotAdded, "", errors.ToString()), Application.ProductName);
+				MessageBox.Show(string.Concat(CommonData.FilesNotOpened, "", errors.ToString()), Application.ProductName);
 		}
 
 		#endregion

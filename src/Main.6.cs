@@ -18,7 +18,7 @@ namespace FreeVideoToApp
 	{
 		private void cmbFormatList_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			l8dgQaNXh( ( sender as ComboBox ).SelectedIndex );
+			RefillVideoFormatPresetCombo( ( sender as ComboBox ).SelectedIndex );
 			HjLvxx3qG1.Set( Main.LastCategoryIndex_PN , ( sender as ComboBox ).SelectedIndex );
 		}
 
@@ -64,8 +64,8 @@ namespace FreeVideoToApp
 			{
 				ARjvAtjXZs.EnsureVisible( ARjvAtjXZs.Items.Count - 1 );
 			}
-			mZLlLF0HSVuYkVxlPs( tT8veWOK07 );
-			IaQ2x7xS6();
+			tT8veWOK07.UpdateListBackground();
+			UpdateButtonsState();
 		}
 
 		private void Main_DragOver(Object sender, DragEventArgs e)
@@ -154,7 +154,7 @@ namespace FreeVideoToApp
 		/// </summary>
 		private void Cmb_preset_list_selected_index_changed(object sender, System.EventArgs e)
 		{
-			IPresetEditor presetEditor = J5o4YGN79();
+			IPresetEditor presetEditor = GetPresetEditor();
 			if( presetEditor == null )
 			{
 				return;
@@ -166,17 +166,17 @@ namespace FreeVideoToApp
 			// These entries are written before the editor opens, so it sees the current formats,
 			// codecs and extensions. The extender entry is added only once and never for a
 			// DummyExtender.
-			n.Set( (string)CdKOECb1k62cSCa9Z37( presetEditor ) , af().SupportedVideoFormats );
-			n.Set( (string)xRnrnEbWFnp23WSvg8q( presetEditor ) , af().SupportedVideoCodecs );
+			n.Set( (string)GetFormatListName( presetEditor ) , GetConverter().SupportedVideoFormats );
+			n.Set( (string)GetCodecListName( presetEditor ) , GetConverter().SupportedVideoCodecs );
 			if( !( DYyvgmYnok is DummyExtender ) )
 			{
-				if( !n.ContainsKey( (string)UgTGe9bOCYLJsLGgCf8( presetEditor ) ) )
+				if( !n.ContainsKey( (string)GetAppExtenderName( presetEditor ) ) )
 				{
-					n.Set( (string)UgTGe9bOCYLJsLGgCf8( presetEditor ) , DYyvgmYnok );
+					n.Set( (string)GetAppExtenderName( presetEditor ) , DYyvgmYnok );
 				}
 			}
-			n.Set( (string)XrvJ4WbY52F0BAbs921( presetEditor ) , af().VideoExtensions );
-			KrSnBFbKkQMcFGfdP3a( presetEditor , BAwvNlKPrH );
+			n.Set( (string)GetVideoExtensionListName( presetEditor ) , GetConverter().VideoExtensions );
+			InitPresetEditor( presetEditor , BAwvNlKPrH );
 
 			Preset selectedPreset;
 			if( e3UbqvmuFP.SelectedItem != null )
@@ -192,9 +192,9 @@ namespace FreeVideoToApp
 
 			if( presetEditor.ShowModal( this , n , selectedPreset , out result ) )
 			{
-				BAwvNlKPrH = (PresetCollection)yp1JiUbedqVOw8Rjq2D( presetEditor );
+				BAwvNlKPrH = (PresetCollection)GetEditorPresetCollection( presetEditor );
 				BAwvNlKPrH.Save();
-				l8dgQaNXh( TFvbnsnicG.SelectedIndex );
+				RefillVideoFormatPresetCombo( TFvbnsnicG.SelectedIndex );
 
 				TFvbnsnicG.Items.Clear();
 				foreach( string category in BAwvNlKPrH.Categories )
@@ -208,7 +208,7 @@ namespace FreeVideoToApp
 				{
 					selectedConfigFormat = 0;
 				}
-				pZCXWo6VL();
+				UpdateButtonsState();
 				TFvbnsnicG.SelectedIndex = selectedConfigFormat;
 
 				// Index 0 is not restored here, but the else branch picks 0 anyway when the list
@@ -221,15 +221,15 @@ namespace FreeVideoToApp
 				{
 					e3UbqvmuFP.SelectedIndex = e3UbqvmuFP.Items.Count > 0 ? 0 : -1;
 				}
-				jHoSoxvbdSdQ9D0Fiin( e3UbqvmuFP );
-				jHoSoxvbdSdQ9D0Fiin( TFvbnsnicG );
+				e3UbqvmuFP.Refresh();
+				TFvbnsnicG.Refresh();
 			}
 
 			// This check runs even when ShowModal returned false, so any returned preset is still
 			// applied.
 			if( result != null )
 			{
-				G40L2L1Fd( result );
+				SelectPreset( result );
 			}
 		}
 
@@ -241,7 +241,7 @@ namespace FreeVideoToApp
 
 			if( r > q )
 			{
-				JOGKvabLdiFPFbfY1bp( this );
+				CloseForm( this );
 			}
 		}
 
@@ -259,7 +259,7 @@ namespace FreeVideoToApp
 			// Any other value, including a missing one, reports iTunes as not installed.
 			if (!string.IsNullOrEmpty(iTunesSupport) && iTunesSupport == csTrueRegValue)
 			{
-				v8Hv8NUkeH.Set(OptionsForm.ITunesInstalled_PN,OwhjgqAPR());
+				v8Hv8NUkeH.Set(OptionsForm.ITunesInstalled_PN,IsiTunesInstalled());
 			}
 			else
 			{
@@ -279,7 +279,7 @@ namespace FreeVideoToApp
 
 			v8Hv8NUkeH.Set(Defs.PN.CurrentCulture.ToString(),locMgr.CurrentCulture);
 			v8Hv8NUkeH.Set(Defs.PN.VersionStr.ToString(),versionStr);
-			KR4BAVyug();
+			GetOptionsForm();
 
 			if (Log.IsTraceEnabled)
 			{
@@ -290,7 +290,7 @@ namespace FreeVideoToApp
 			// Settings are written to the registry only on OK.
 			this.DYyvgmYnok.DoAction(Defs.ACT.BeforeConfigurationChanged.ToString(),this,this.HjLvxx3qG1,null);
 
-			if (KR4BAVyug().ShowModal(v8Hv8NUkeH) == DialogResult.OK)
+			if (GetOptionsForm().ShowModal(v8Hv8NUkeH) == DialogResult.OK)
 			{
 				((IPropsSaveToHelper)v8Hv8NUkeH).SaveTo(new RegistryPropsWriter(appRegKey));
 			}
@@ -309,8 +309,8 @@ namespace FreeVideoToApp
 
 		private void ShowExtensionDialog_Click(object sender, EventArgs e)
 		{
-			IqIS6M76K().Extension = UIPOrdNc5();
-			KIvDTZbV1iItnx61AIK( IqIS6M76K() , this );
+			GetNameFormatForm().Extension = PresetExtension;
+			ShowFormDialog( GetNameFormatForm() , this );
 		}
 
 		#region new layout events
@@ -319,12 +319,12 @@ namespace FreeVideoToApp
 		{
 			IList<DVDVideoSoft.Utils.ConversionItem> items;
 
-			items = dWqiOllbi(true);
+			items = CreateOutputFileNameList(true);
 			// If the dialog returns false, conversion is cancelled and the collected items are not
 			// used.
-			if(ZvvFhN4lK().ShowModal( this , items )==false)
+			if(GetTagsForm().ShowModal( this , items )==false)
 				return;
-			aj(items);
+			UpdateOutputFilePattern(items);
 		}
 
 		private void Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)

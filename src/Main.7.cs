@@ -54,7 +54,7 @@ namespace FreeVideoToApp
 		{
 			// One-shot timer: disabling first keeps the refresh from repeating on every tick.
 			m_tmrRefreshControlsState.Enabled = false;
-			RefreshControlsState();
+			UpdateButtonsState();
 		}
 
 		private void m_lvFormat_MouseWheel(object sender, MouseEventArgs e)
@@ -74,7 +74,7 @@ namespace FreeVideoToApp
 		{
 			// Assumes at least one format is selected; with an empty selection SelectedIndices[0]
 			// throws, which the mouse-wheel and shown handlers try to prevent.
-			string target = (string)m_lvFormat.Items[m_lvFormat.SelectedIndices[0]].Tag;
+			string target = ((ConversionItem)m_lvFormat.Items[m_lvFormat.SelectedIndices[0]].Tag).FileName;
 
 			bool isAudio = !VideoDefs.IsVideoFormat(target);
 

@@ -91,47 +91,47 @@ namespace FreeVideoToApp
 
 			menuItem1.Name = StringTable.Get(4550);
 			resources.ApplyResources(menuItem1, StringTable.Get(4586));
-			menuItem1.Click += new EventHandler(button8_Click);
+			menuItem1.Click += new EventHandler(AddFiles_Click);
 
 			separator1.Name = StringTable.Get(4622);
 			resources.ApplyResources(separator1, StringTable.Get(4664));
 
 			menuItem2.Name = StringTable.Get(4706);
 			resources.ApplyResources(menuItem2, StringTable.Get(4744));
-			menuItem2.Click += new EventHandler(menuItem2_Click);
+			menuItem2.Click += new EventHandler(m_miListenFile_Click);
 
 			menuItem3.Name = StringTable.Get(4782);
 			resources.ApplyResources(menuItem3, StringTable.Get(4814));
-			menuItem3.Click += new EventHandler(button7_Click);
+			menuItem3.Click += new EventHandler(RemoveFiles_Click);
 
 			menuItem4.Name = StringTable.Get(4846);
 			resources.ApplyResources(menuItem4, StringTable.Get(4884));
-			menuItem4.Click += new EventHandler(menuItem4_Click);
+			menuItem4.Click += new EventHandler(ClearList_Click);
 
 			separator2.Name = StringTable.Get(4922);
 			resources.ApplyResources(separator2, StringTable.Get(4964));
 
 			menuItem5.Name = StringTable.Get(5006);
 			resources.ApplyResources(menuItem5, StringTable.Get(5034));
-			menuItem5.Click += new EventHandler(button10_Click);
+			menuItem5.Click += new EventHandler(bntConvert_Click);
 
 			separator3.Name = StringTable.Get(5062);
 			resources.ApplyResources(separator3, StringTable.Get(5104));
 
 			menuItem6.Name = StringTable.Get(5146);
 			resources.ApplyResources(menuItem6, StringTable.Get(5182));
-			menuItem6.Click += new EventHandler(menuItem6_Click);
+			menuItem6.Click += new EventHandler(SaveList_Click);
 
 			menuItem7.Name = StringTable.Get(5218);
 			resources.ApplyResources(menuItem7, StringTable.Get(5272));
-			menuItem7.Click += new EventHandler(menuItem7_Click);
+			menuItem7.Click += new EventHandler(LoadList_Click);
 
 			separator4.Name = StringTable.Get(5326);
 			resources.ApplyResources(separator4, StringTable.Get(5368));
 
 			menuItem8.Name = StringTable.Get(5410);
 			resources.ApplyResources(menuItem8, StringTable.Get(5456));
-			menuItem8.Click += new EventHandler(menuItem8_Click);
+			menuItem8.Click += new EventHandler(m_miRegisterApp_Click);
 
 			separator5.Name = StringTable.Get(5502);
 			resources.ApplyResources(separator5, StringTable.Get(5578));
@@ -141,50 +141,50 @@ namespace FreeVideoToApp
 
 			menuItem10.Name = StringTable.Get(5742);
 			resources.ApplyResources(menuItem10, StringTable.Get(5806));
-			menuItem10.Click += new EventHandler(menuItem10_Click);
+			menuItem10.Click += new EventHandler(OnClick_miNewTask);
 
 			menuItem11.Name = StringTable.Get(5870);
 			resources.ApplyResources(menuItem11, StringTable.Get(5934));
-			menuItem11.Click += new EventHandler(menuItem11_Click);
+			menuItem11.Click += new EventHandler(cmdConvert_Click);
 
 			saveFileDialog.DefaultExt = StringTable.Get(5998);
 			resources.ApplyResources(saveFileDialog, StringTable.Get(6010));
 
 			resources.ApplyResources(openFileDialog, StringTable.Get(6050));
 
-			timer1.Tick += new EventHandler(timer1_Tick);
+			timer1.Tick += new EventHandler(Main_Timeout);
 
 			resources.ApplyResources(button1, StringTable.Get(6090));
 			button1.Name = StringTable.Get(6130);
 			toolTip.SetToolTip(button1, resources.GetString(StringTable.Get(6170)));
 			button1.UseVisualStyleBackColor = true;
-			button1.Click += new EventHandler(button1_Click);
+			button1.Click += new EventHandler(Cmb_preset_list_selected_index_changed);
 
 			resources.ApplyResources(button2, StringTable.Get(6226));
 			button2.Name = StringTable.Get(6254);
 			toolTip.SetToolTip(button2, resources.GetString(StringTable.Get(6282)));
 			button2.UseVisualStyleBackColor = true;
-			button2.Click += new EventHandler(button2_Click);
+			button2.Click += new EventHandler(OptionsForm_Click);
 
 			resources.ApplyResources(button3, StringTable.Get(6326));
 			button3.Name = StringTable.Get(6358);
 			toolTip.SetToolTip(button3, resources.GetString(StringTable.Get(6390)));
 			button3.UseVisualStyleBackColor = true;
-			button3.Click += new EventHandler(button3_Click);
+			button3.Click += new EventHandler(ShowExtensionDialog_Click);
 
 			resources.ApplyResources(button4, StringTable.Get(6438));
 			button4.Name = StringTable.Get(6466);
 			toolTip.SetToolTip(button4, resources.GetString(StringTable.Get(6494)));
 			button4.UseVisualStyleBackColor = true;
-			button4.Click += new EventHandler(button4_Click);
+			button4.Click += new EventHandler(btnMoveUp_Click);
 
 			resources.ApplyResources(button5, StringTable.Get(6538));
 			button5.Name = StringTable.Get(6566);
 			toolTip.SetToolTip(button5, resources.GetString(StringTable.Get(6594)));
 			button5.UseVisualStyleBackColor = true;
-			button5.Click += new EventHandler(button5_Click);
+			button5.Click += new EventHandler(btnMoveDown_Click);
 
-			timer2.Tick += new EventHandler(timer2_Tick);
+			timer2.Tick += new EventHandler(OnTimer_m_tmrRefreshControlsState);
 
 			label1.ForeColor = Color.DimGray;
 			resources.ApplyResources(label1, StringTable.Get(6638));
@@ -195,7 +195,7 @@ namespace FreeVideoToApp
 			comboBox1.FormattingEnabled = true;
 			comboBox1.Name = StringTable.Get(6728);
 			comboBox1.Tag = "";
-			comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+			comboBox1.SelectedIndexChanged += new EventHandler(cmbFormatList_SelectedIndexChanged);
 
 			resources.ApplyResources(label2, StringTable.Get(6758));
 			label2.ForeColor = Color.Gray;
@@ -208,39 +208,39 @@ namespace FreeVideoToApp
 			resources.ApplyResources(button6, StringTable.Get(6878));
 			button6.Name = StringTable.Get(6908);
 			button6.UseVisualStyleBackColor = true;
-			button6.Click += new EventHandler(button6_Click);
+			button6.Click += new EventHandler(cmdBrowseUserDir_Click);
 
 			resources.ApplyResources(button7, StringTable.Get(6938));
 			button7.Name = StringTable.Get(6966);
 			button7.UseVisualStyleBackColor = true;
-			button7.Click += new EventHandler(button7_Click);
+			button7.Click += new EventHandler(RemoveFiles_Click);
 
 			button8.ForeColor = Color.Black;
 			resources.ApplyResources(button8, StringTable.Get(6994));
 			button8.Name = StringTable.Get(7026);
 			button8.UseVisualStyleBackColor = true;
-			button8.Click += new EventHandler(button8_Click);
+			button8.Click += new EventHandler(AddFiles_Click);
 
 			resources.ApplyResources(button9, StringTable.Get(7058));
 			button9.Name = StringTable.Get(7088);
 			button9.UseVisualStyleBackColor = true;
-			button9.Click += new EventHandler(button9_Click);
+			button9.Click += new EventHandler(cmdOpenOutputDir_Click);
 
 			textBox1.ForeColor = SystemColors.GrayText;
 			resources.ApplyResources(textBox1, StringTable.Get(7118));
 			textBox1.Name = StringTable.Get(7154);
-			textBox1.KeyDown += new KeyEventHandler(textBox1_KeyDown);
-			textBox1.TextChanged += new EventHandler(textBox1_TextChanged);
+			textBox1.KeyDown += new KeyEventHandler(OutputFolderTextBox_KeyDown);
+			textBox1.Leave += new EventHandler(OutputFolderTextBox_Leave);
 
 			resources.ApplyResources(button10, StringTable.Get(7190));
 			button10.Name = StringTable.Get(7214);
 			button10.UseVisualStyleBackColor = true;
-			button10.Click += new EventHandler(button10_Click);
+			button10.Click += new EventHandler(bntConvert_Click);
 
 			resources.ApplyResources(button11, StringTable.Get(7238));
 			button11.Name = StringTable.Get(7274);
 			button11.UseVisualStyleBackColor = true;
-			button11.Click += new EventHandler(button11_Click);
+			button11.Click += new EventHandler(cmdConvert_Click);
 
 			resources.ApplyResources(label4, StringTable.Get(7310));
 			label4.ForeColor = Color.Gray;
@@ -273,9 +273,9 @@ namespace FreeVideoToApp
 			fileListView.UseCompatibleStateImageBehavior = false;
 			fileListView.View = View.Details;
 			fileListView.SelectedIndexChanged += new EventHandler(fileListView_SelectedIndexChanged);
-			fileListView.DragDrop += new DragEventHandler(fileListView_DragDrop);
-			fileListView.DragEnter += new DragEventHandler(fileListView_DragEnter);
-			fileListView.MouseDoubleClick += new MouseEventHandler(fileListView_MouseDoubleClick);
+			fileListView.DragDrop += new DragEventHandler(Main_DragDrop);
+			fileListView.DragEnter += new DragEventHandler(Main_DragOver);
+			fileListView.MouseDoubleClick += new MouseEventHandler(m_miListenFile_Click);
 
 			resources.ApplyResources(columnHeader1, StringTable.Get(7494));
 
@@ -304,7 +304,7 @@ namespace FreeVideoToApp
 			MaximizeBox = false;
 			Name = StringTable.Get(7538);
 			Load += new EventHandler(Main_Load);
-			Shown += new EventHandler(Main_Shown);
+			Shown += new EventHandler(OnShown_m_lvFormat);
 			fileContextMenu.ResumeLayout(false);
 			ResumeLayout(false);
 			PerformLayout();

@@ -23,16 +23,16 @@ namespace FreeVideoToApp
 				// when it failed to initialise.
 				this.H1fvlXgUhL.Init(this.GetTagsWriter(), this.FvIvEAKE2N, false);
 				this.H1fvlXgUhL.ProgressChanged += new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged);
-				this.H1fvlXgUhL.Complete += new EventHandler<RunWorkerCompletedEventArgs>(this.nf0NB72lo);
+				this.H1fvlXgUhL.Complete += new EventHandler<RunWorkerCompletedEventArgs>(this.AllFilesCompleted);
 				this.H1fvlXgUhL.ItemProcessed += new EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed);
 				this.H1fvlXgUhL.ProceedToNextItem += new EventHandler<EventArgs<int>>(this.OnProceedToNextItem);
 				// Links the progress form to the converter's ClientIsReadyToReceiveNotifications
 				// handler, so the converter learns when the window can take updates.
-				HAyZeTPrCn3hpr2ZmG(this.GetProgressForm(), new EventHandler(this.H1fvlXgUhL.ClientIsReadyToReceiveNotifications));
+				AddLoadHandler(this.GetProgressForm(), new EventHandler(this.H1fvlXgUhL.ClientIsReadyToReceiveNotifications));
 			}
 			// The temp path is reapplied on every call, not just at creation, so a changed setting
 			// reaches the existing converter.
-			this.H1fvlXgUhL.SetTempPath(this.ah());
+			this.H1fvlXgUhL.SetTempPath(this.GetAndCreatePersonalPresetsDir());
 			return this.H1fvlXgUhL;
 		}
 
@@ -41,9 +41,9 @@ namespace FreeVideoToApp
 		{
 			if (this.WG9vof18ca == null)
 			{
-				this.WG9vof18ca = new FormProgress(new FormProgress.StopProgressHandler(this.iCoYLC4mJ), this);
+				this.WG9vof18ca = new FormProgress(new FormProgress.StopProgressHandler(this.CancelProcessing), this);
 				this.WG9vof18ca.ShowProgressInCaption = false;
-				Y6BS9HCc6SZdQTu6Oj(this.WG9vof18ca, lqiIm2rfOO4rfod7rJ(this));
+				this.WG9vof18ca.Icon = Icon;
 				this.locMgr.Add(this.WG9vof18ca);
 			}
 			return this.WG9vof18ca;
@@ -81,10 +81,10 @@ namespace FreeVideoToApp
 			{
 				this.systemThemeChangedEvent += new LocalizableForm.SystemThemeChangedHandler((this.LiTvYKvXh5 as ILocalizable).OnSystemThemeChanged);
 				this.locMgr.Add((ILocalizable)this.LiTvYKvXh5);
-				av(this.LiTvYKvXh5, lqiIm2rfOO4rfod7rJ(this));
+				this.LiTvYKvXh5.Icon = Icon;
 			}
 			this.n = new PropsProvider(new RegistryPropsReader(this.appRegKey));
-			this.UJYvLXnZwR = new ToolTip(this.YFjvarj8nT);
+			this.UJYvLXnZwR = new ToolTip(this.components);
 			return this.LiTvYKvXh5;
 		}
 
@@ -94,11 +94,11 @@ namespace FreeVideoToApp
 			if (this.vnBvCfSPuG == null)
 			{
 				this.vnBvCfSPuG = new OptionsForm(this);
-				Y6BS9HCc6SZdQTu6Oj(this.vnBvCfSPuG, lqiIm2rfOO4rfod7rJ(this));
-				this.vnBvCfSPuG.CultureChanged += new VoidStringDelegate(this.mnQChOEvt);
-				this.vnBvCfSPuG.AppThemeChanged += new VoidStringDelegate(this.Ye1ZQmjlJ);
-				this.vnBvCfSPuG.CheckUpdatesClicked += new EventHandler<EventArgs>(this.aIlPp4eKh);
-				Log.Trace(qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(672));
+				this.vnBvCfSPuG.Icon = Icon;
+				this.vnBvCfSPuG.CultureChanged += new VoidStringDelegate(this.SetCultureTo);
+				this.vnBvCfSPuG.AppThemeChanged += new VoidStringDelegate(this.SetTheme);
+				this.vnBvCfSPuG.CheckUpdatesClicked += new EventHandler<EventArgs>(this.checkUpdatesButton_Click);
+				Log.Trace(StringTable.Get(672));
 				this.DYyvgmYnok.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), this.vnBvCfSPuG, null, null);
 				this.locMgr.Add(this.vnBvCfSPuG);
 			}
@@ -126,7 +126,7 @@ namespace FreeVideoToApp
 			if (this.M9SvPsyTOi == null)
 			{
 				this.M9SvPsyTOi = new TagsForm(Log);
-				Y6BS9HCc6SZdQTu6Oj(this.M9SvPsyTOi, lqiIm2rfOO4rfod7rJ(this));
+				this.M9SvPsyTOi.Icon = Icon;
 				this.locMgr.Add(this.M9SvPsyTOi);
 				this.Zhqvjl8dre = new PropsProvider(new RegistryPropsReader(this.appRegKey));
 			}
@@ -138,8 +138,8 @@ namespace FreeVideoToApp
 		{
 			if (this.ROjvZri7YH == null)
 			{
-				this.ROjvZri7YH = new NameFormatForm(qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(760), this.appRegKey, false);
-				Y6BS9HCc6SZdQTu6Oj(this.ROjvZri7YH, lqiIm2rfOO4rfod7rJ(this));
+				this.ROjvZri7YH = new NameFormatForm(StringTable.Get(760), this.appRegKey, false);
+				this.ROjvZri7YH.Icon = Icon;
 				this.locMgr.Add(this.ROjvZri7YH);
 			}
 			return this.ROjvZri7YH;
@@ -150,7 +150,7 @@ namespace FreeVideoToApp
 		{
 			base.OnSystemThemeChanged(visualStylesEnabled);
 			this.e3UbqvmuFP.AdjustTheme();
-			this.MjfhbDE6r(true);
+			this.UpdateThemeControls(true);
 			// Reads the field updated by the base call, so it must come after it.
 			this.TalvVi6sU6 = !this.visualStylesEnabled;
 			this.SetTheme(false);
@@ -173,11 +173,6 @@ namespace FreeVideoToApp
 				{
 					this.pTQvwgbDMF.SetProgress((int)progressState.Value);
 				}
-				// At 100 percent the helper is applied to this field before the UI-thread pass.
-				if (e.ProgressPercentage == 100)
-				{
-					f8LtT7Wcbk2UetIyBg(this.nemvyYt0tW);
-				}
 				this.Invoke(new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged), new object[] { sender, e });
 				return;
 			}
@@ -186,8 +181,8 @@ namespace FreeVideoToApp
 				StringBuilder builder = new StringBuilder();
 				// The caption shows the total value together with the title and version, and is
 				// updated only for total progress.
-				builder.AppendFormat(qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(766), progressState.Value, this.GetAppTitleWithVersion());
-				OgpKR4p0Xg4lPvNbxe(this, builder.ToString());
+				builder.AppendFormat(StringTable.Get(766), progressState.Value, this.GetAppTitleWithVersion());
+				Text = builder.ToString();
 			}
 		}
 
@@ -202,7 +197,7 @@ namespace FreeVideoToApp
 			}
 			if (Log.IsTraceEnabled)
 			{
-				Log.Trace(qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(796));
+				Log.Trace(StringTable.Get(796));
 			}
 			// The last argument reports whether the item failed, that is, whether State is a
 			// BasicErrorInfo.
@@ -223,7 +218,7 @@ namespace FreeVideoToApp
 					// name alone.
 					if (dVSConverterError == VideoDefs.DVSConverterError.INVALID_PRESET)
 					{
-						builder.AppendFormat(qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(878), qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(894));
+						builder.AppendFormat(StringTable.Get(878), StringTable.Get(894));
 					}
 				}
 				this.pTQvwgbDMF.AddProcessString(new ProcessingString(builder.ToString(), this.pTQvwgbDMF.GetColor(ProgressColorKind.Error)));
@@ -231,7 +226,7 @@ namespace FreeVideoToApp
 			}
 			if (Log.IsTraceEnabled)
 			{
-				Log.Trace(qimB1iBs93crGWGvjn.pZCWo64VLl8dQaNXhe.dc(944));
+				Log.Trace(StringTable.Get(944));
 			}
 		}
 

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Text;
+using System.Windows.Forms;
+using Microsoft.Win32;
+
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.Utils;
+
+namespace FreeVideoToApp
+{
+	public sealed partial class Main : DvsMain
+	{
+		public Main()
+		{
+			InitializeComponent();
+			wObv2RlWB4 = loc = new ComponentResourceManager(typeof(Main));
+			HjLvxx3qG1 = new PropsProvider(new RegistryPropsReader(appRegKey));
+			v8Hv8NUkeH = new PropsProvider(new RegistryPropsReader(appRegKey));
+			FvIvEAKE2N = propman[Defs.PN.AppPath.ToString()];
+			DYyvgmYnok = new DummyExtender();
+			tT8veWOK07 = new MainLayoutAdjuster();
+		}
+
+		private void Main_Load(object sender, EventArgs e)
+		{
+			tT8veWOK07.Init(this);
+			InitPresetCategoryCombo();
+			InitButtonsAndDialog();
+			string lastFolder = HjLvxx3qG1.GetString(LastOutputFolder_PN);
+			jZuvDMAmWK.Text = string.IsNullOrEmpty(lastFolder) ? appPersonalProfileDir : lastFolder;
+			tT8veWOK07.ArrangeFormatCombo(tT8veWOK07.SingleCategory);
+			ARjvAtjXZs.MouseWheel += new MouseEventHandler(m_lvFormat_MouseWheel);
+			m_tmrRefreshControlsState.Start();
+		}
+
+		private void fileListView_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			UpdateSelectedIndex();
+		}
+
+		private void fileContextMenu_Opening(object sender, CancelEventArgs e)
+		{
+			menuItem9.DropDownItems.Clear();
+			ConversionItem item = firstSelectedItem;
+			menuItem9.Enabled = item != null && ((TrackSet)item.TrackSet).Tracks.Count > 0;
+			if (!menuItem9.Enabled)
+				return;
+
+			List<int> selected = ((ConversionInfo)item.Info).SelectedAudioTrackIds;
+			IList<Track> tracks = ((TrackSet)item.TrackSet).Tracks;
+			for (int i = 0; i < tracks.Count; i++)
+			{
+				ToolStripMenuItem trackItem = new ToolStripMenuItem(tracks[i].ToString(), null, AudioTrackMenuItem_Click);
+				trackItem.Tag = i;
+				trackItem.Checked = selected.Count > 0 && selected[0] == i;
+				menuItem9.DropDownItems.Add(trackItem);
+			}
+		}
+
+		private string GetErrorDetails()
+		{
+			StringBuilder sb = new StringBuilder();
+			IList<BasicErrorInfo> errors = GetConverter().ErrorInfos;
+			for (int i = 0; i < errors.Count; i++)
+			{
+				if (errors[i] != null)
+					sb.AppendLine(p[i].FileName + ": " + errors[i].Exc.Message);
+			}
+			return sb.ToString();
+		}
+
+		private string GetCompletedDetails()
+		{
+			return string.Format("{0} file(s) converted to {1}", p.Count, GetAndCreatePersonalPresetsDir());
+		}
+
+		private object GetPostConvertData()
+		{
+			return p;
+		}
+
+		private string GetAllFailedText()
+		{
+			return "All files failed to convert.";
+		}
+
+		private string GetSomeFailedText()
+		{
+			return "Some files failed to convert.";
+		}
+
+		private string GetInputFileFilter()
+		{
+			List<string> patterns = new List<string>();
+			foreach (string extension in GetConverter().VideoExtensions)
+				patterns.Add("*" + extension);
+			return patterns.Count == 0 ? "" : "Video files|" + string.Join(";", patterns);
+		}
+
+		private bool IsiTunesInstalled()
+		{
+			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Apple Computer, Inc.\iTunes"))
+				return key != null;
+		}
+
+		private bool CheckPlayerAlive()
+		{
+			return rAWv3lYTw9 != null;
+		}
+	}
+}

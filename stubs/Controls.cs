@@ -1,0 +1,117 @@
+// Stand-in for the maker's DVDVideoSoft.Controls: a skinnable list view and an owner-drawn two-line combo box.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DVDVideoSoft.Utils;
+
+namespace DVDVideoSoft.Controls
+{
+	public class SkinListView : ListView
+	{
+		public bool DrawBackgroundImage { get; set; }
+
+		public void SetBackground(Bitmap background)
+		{
+			BackgroundImage = DrawBackgroundImage ? background : null;
+		}
+
+		public void Refresh(bool backgroundOnly)
+		{
+			if (backgroundOnly)
+				Invalidate();
+			else
+				Refresh();
+		}
+	}
+
+	public class CustomListItemRow
+	{
+		public CustomListItemRow(string line1, string line2) { Line1 = line1; Line2 = line2; }
+		public string Line1 { get; private set; }
+		public string Line2 { get; private set; }
+	}
+
+	public class CustomListItem<T>
+	{
+		public CustomListItem(object obj, T row) { Object = obj; Row = row; }
+		public object Object { get; private set; }
+		public T Row { get; private set; }
+		public override string ToString() { return Object.ToString(); }
+	}
+
+	public static class GuiLib
+	{
+		public static IList<CustomListItem<CustomListItemRow>> CreateCustomItemsList(IList<Preset> presets)
+		{
+			List<CustomListItem<CustomListItemRow>> items = new List<CustomListItem<CustomListItemRow>>();
+			foreach (Preset preset in presets)
+				items.Add(new CustomListItem<CustomListItemRow>(preset, new CustomListItemRow(preset.Name, preset.Description)));
+			return items;
+		}
+	}
+
+	/// <summary>A combo box whose items show a bold first line and a smaller second line.</summary>
+	public class DoubleCombo : ComboBox
+	{
+		public DoubleCombo()
+		{
+			Line1Font = Font;
+			Line2Font = Font;
+			PreciseHeight = 30;
+		}
+
+		public bool DynamicItemHeight { get; set; }
+		public Font Line1Font { get; set; }
+		public Font Line2Font { get; set; }
+		public int PreciseHeight { get; set; }
+
+		public void SetItems(IList<CustomListItem<CustomListItemRow>> items)
+		{
+			BeginUpdate();
+			Items.Clear();
+			foreach (CustomListItem<CustomListItemRow> item in items)
+				Items.Add(item);
+			EndUpdate();
+		}
+
+		public int IndexOf(object obj)
+		{
+			for (int i = 0; i < Items.Count; i++)
+				if (((CustomListItem<CustomListItemRow>)Items[i]).Object == obj)
+					return i;
+			return -1;
+		}
+
+		public void AdjustTheme()
+		{
+			Invalidate();
+		}
+
+		public void OnSystemThemeChanged(bool visualStylesEnabled)
+		{
+			FlatStyle = visualStylesEnabled ? FlatStyle.Standard : FlatStyle.Flat;
+		}
+
+		protected override void OnMeasureItem(MeasureItemEventArgs e)
+		{
+			e.ItemHeight = PreciseHeight;
+			base.OnMeasureItem(e);
+		}
+
+		protected override void OnDrawItem(DrawItemEventArgs e)
+		{
+			e.DrawBackground();
+			if (e.Index >= 0)
+			{
+				CustomListItemRow row = ((CustomListItem<CustomListItemRow>)Items[e.Index]).Row;
+				bool selected = (e.State & DrawItemState.Selected) != 0;
+				Color color = selected ? SystemColors.HighlightText : ForeColor;
+				TextRenderer.DrawText(e.Graphics, row.Line1, new Font(Line1Font, FontStyle.Bold), new Point(e.Bounds.X + 2, e.Bounds.Y + 1), color);
+				TextRenderer.DrawText(e.Graphics, row.Line2, Line2Font, new Point(e.Bounds.X + 2, e.Bounds.Y + e.Bounds.Height / 2), color);
+			}
+			e.DrawFocusRectangle();
+			base.OnDrawItem(e);
+		}
+	}
+}
