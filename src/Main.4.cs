@@ -167,6 +167,7 @@ namespace FreeVideoToApp {
             }
 
             plistItem = ARjvAtjXZs.Items.Add(fileName);
+            plistItem.Name = fileName;
 
             plistItem.SubItems.Add(durationStr);
 

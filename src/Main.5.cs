@@ -170,7 +170,7 @@ namespace FreeVideoToApp
 			if (item == null)
 				return;
 
-			int trackId = 0;
+			int trackId = (int)(sender as ToolStripMenuItem).Tag;
 			ConversionInfo info = (ConversionInfo)item.Info;
 			// Only the first selected audio track id is changed; the sender is assumed to be a
 			// ToolStripMenuItem.

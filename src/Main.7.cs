@@ -40,7 +40,7 @@ namespace FreeVideoToApp
 
 			sbUrl.Append(Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
 
-            Process.Start(sbUrl.ToString());
+            Functions.OpenUrl(sbUrl.ToString());
 		}
 		private void OnShown_m_lvFormat(object sender, EventArgs e)
 		{

@@ -20,6 +20,7 @@ namespace DVDVideoSoft.AVConverter
 	{
 		private readonly Logger log;
 		private readonly ManualResetEvent clientReady = new ManualResetEvent(false);
+		private readonly object sync = new object();
 		private IMediaTagsWriter tagsWriter;
 		private TrackSet tracks;
 		private Process process;
@@ -102,7 +103,7 @@ namespace DVDVideoSoft.AVConverter
 		{
 			cancelled = true;
 			clientReady.Set();
-			lock (clientReady)
+			lock (sync)
 			{
 				try { if (process != null && !process.HasExited) process.Kill(); }
 				catch (Exception ex) { log?.Warn("Could not stop ffmpeg: " + ex.Message); }
@@ -160,10 +161,10 @@ namespace DVDVideoSoft.AVConverter
 			args.Append(" -sn -progress pipe:1 " + Quote(output));
 			log?.Debug("ffmpeg " + args);
 
-			Queue<string> errors = new Queue<string>();
+			string lastError = "";
 			Process p = new Process { StartInfo = StartInfo("ffmpeg", args.ToString()) };
-			p.ErrorDataReceived += (s, e) => { if (!string.IsNullOrWhiteSpace(e.Data)) lock (errors) { errors.Enqueue(e.Data.Trim()); if (errors.Count > 3) errors.Dequeue(); } };
-			lock (clientReady)
+			p.ErrorDataReceived += (s, e) => { if (!string.IsNullOrWhiteSpace(e.Data)) lastError = e.Data.Trim(); };
+			lock (sync)
 			{
 				if (cancelled)
 					return null;
@@ -190,17 +191,17 @@ namespace DVDVideoSoft.AVConverter
 					return null;
 				}
 				if (p.ExitCode != 0)
-					lock (errors) return new MediaConvertionException(VideoDefs.DVSConverterError.CONVERT_FAILED, string.Join(" ", errors.ToArray()));
+					return new MediaConvertionException(VideoDefs.DVSConverterError.CONVERT_FAILED, "ffmpeg exit code " + p.ExitCode + ": " + lastError);
 			}
 			finally
 			{
-				lock (clientReady) process = null;
+				lock (sync) process = null;
 				p.Dispose();
 			}
 			Report(100, 0, index, count);
-			if (tagsWriter != null && VideoDefs.IsTaggableFormat(item.OutFileName) && item.Info is BasicInfo)
+			if (tagsWriter != null && VideoDefs.IsTaggableFormat(output) && item.Info is BasicInfo)
 			{
-				try { tagsWriter.Write(item.OutFileName, (BasicInfo)item.Info); }
+				try { tagsWriter.Write(output, (BasicInfo)item.Info); }
 				catch (Exception ex) { log?.Warn("Could not write tags to " + item.OutFileName + ": " + ex.Message); }
 			}
 			return null;

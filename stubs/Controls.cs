@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using DVDVideoSoft.Utils;
 
@@ -14,6 +15,28 @@ namespace DVDVideoSoft.Controls
 		public void SetBackground(Bitmap background)
 		{
 			BackgroundImage = DrawBackgroundImage ? background : null;
+		}
+
+		private static readonly FieldInfo monoFocusedIndex = typeof(ListView).GetField("focused_item_index", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		protected override void OnGotFocus(EventArgs e)
+		{
+			ForgetStaleFocus();
+			base.OnGotFocus(e);
+		}
+
+		protected override void OnLostFocus(EventArgs e)
+		{
+			ForgetStaleFocus();
+			base.OnLostFocus(e);
+		}
+
+		/// <summary>Mono keeps a stale focused row index when rows are removed between BeginUpdate and EndUpdate,
+		/// and its own focus and paint code then fail on it: such an index is dropped.</summary>
+		private void ForgetStaleFocus()
+		{
+			if (monoFocusedIndex != null && (int)monoFocusedIndex.GetValue(this) >= Items.Count)
+				monoFocusedIndex.SetValue(this, -1);
 		}
 
 		public void Refresh(bool backgroundOnly)

@@ -23,7 +23,7 @@ namespace DVDVideoSoft.DialogForms
 			pattern = registry.GetValue(NameFormat_PN);
 			if (string.IsNullOrEmpty(pattern))
 				pattern = DefaultPattern;
-			Button ok = DialogLayout.Setup(this, caption, 400, 3);
+			Button ok = DialogLayout.Setup(this, caption, 460, 3);
 			patternBox = DialogLayout.AddBox(this, 0, "patternBox", "Name pattern:");
 			Controls.Add(new Label { Name = "hintLabel", AutoSize = true, Location = new Point(115, 43), Text = "<name> file name, <ext> source extension, <date> today" });
 			Controls.Add(new Label { Name = "exampleCaption", AutoSize = true, Location = new Point(12, 71), Text = "Example:" });

@@ -25,13 +25,12 @@ namespace DVDVideoSoft.PresetEditor.Core
 	public class PresetEditorForm : LocalizableForm, IPresetEditor
 	{
 		private PresetCollection presets;
-		private readonly Button okButton;
 		private readonly TextBox nameBox, descriptionBox, extensionBox, widthBox, heightBox, videoBitrateBox, audioBitrateBox;
 		private readonly ComboBox categoryCombo, formatCombo, videoCodecCombo, audioCodecCombo;
 
 		public PresetEditorForm()
 		{
-			okButton = DialogLayout.Setup(this, "Preset", 380, 11);
+			DialogLayout.Setup(this, "Preset", 380, 11);
 			nameBox = DialogLayout.AddBox(this, 0, "nameBox", "Name:");
 			descriptionBox = DialogLayout.AddBox(this, 1, "descriptionBox", "Description:");
 			categoryCombo = DialogLayout.AddCombo(this, 2, "categoryCombo", "Category:", true);
@@ -43,8 +42,6 @@ namespace DVDVideoSoft.PresetEditor.Core
 			heightBox = DialogLayout.AddBox(this, 8, "heightBox", "Video height:");
 			videoBitrateBox = DialogLayout.AddBox(this, 9, "videoBitrateBox", "Video kbps:");
 			audioBitrateBox = DialogLayout.AddBox(this, 10, "audioBitrateBox", "Audio kbps:");
-			foreach (Control control in new Control[] { nameBox, categoryCombo, widthBox, heightBox, videoBitrateBox, audioBitrateBox })
-				control.TextChanged += delegate { okButton.Enabled = nameBox.Text.Trim() != "" && categoryCombo.Text.Trim() != "" && Number(widthBox) >= 0 && Number(heightBox) >= 0 && Number(videoBitrateBox) >= 0 && Number(audioBitrateBox) >= 0; };
 		}
 
 		public string FormatList_PN { get { return "FormatList"; } }
@@ -87,8 +84,7 @@ namespace DVDVideoSoft.PresetEditor.Core
 			result.Name = nameBox.Text.Trim();
 			result.Description = descriptionBox.Text.Trim();
 			result.Category = categoryCombo.Text.Trim();
-			string extension = extensionBox.Text.Trim();
-			result.Extension = extension == "" || extension.StartsWith(".") ? extension : "." + extension;
+			result.Extension = extensionBox.Text.Trim();
 			result.Format = formatCombo.SelectedItem as string;
 			result.VideoCodec = videoCodecCombo.SelectedItem as string == "" ? null : videoCodecCombo.SelectedItem as string;
 			result.AudioCodec = audioCodecCombo.SelectedItem as string;
@@ -105,11 +101,11 @@ namespace DVDVideoSoft.PresetEditor.Core
 			return true;
 		}
 
-		/// <summary>The box's whole number; 0 for an empty box, -1 when it holds something else.</summary>
+		/// <summary>The box's whole number, 0 when it holds none.</summary>
 		private static int Number(TextBox box)
 		{
 			int value;
-			return box.Text.Trim() == "" ? 0 : int.TryParse(box.Text.Trim(), out value) && value >= 0 ? value : -1;
+			return int.TryParse(box.Text.Trim(), out value) ? value : 0;
 		}
 	}
 }

@@ -15,13 +15,16 @@ namespace FreeVideoToApp.Tests
 	{
 		public readonly Main Form;
 
-		public MainDriver()
+		/// <summary>Starts Main with a clean registry key and roaming folder; a culture, when given, is stored first as a person's choice.</summary>
+		public MainDriver(string culture = null)
 		{
 			string roaming = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FreeVideoToApp");
 			Assert.StartsWith("/tmp/FreeVideoToApp.Tests/", roaming);
 			Registry.CurrentUser.DeleteSubKeyTree(@"Software\FreeVideoToApp", false);
 			if (Directory.Exists(roaming))
 				Directory.Delete(roaming, true);
+			if (culture != null)
+				Registry.CurrentUser.CreateSubKey(@"Software\FreeVideoToApp").SetValue("CurrentCulture", culture);
 			Form = new Main();
 			Form.Show();
 			Application.DoEvents();
@@ -58,6 +61,23 @@ namespace FreeVideoToApp.Tests
 
 		/// <summary>Clicks a control's handler as the form wires it: (sender, EventArgs.Empty).</summary>
 		public void Click(string handler) { Call(handler, Form, EventArgs.Empty); Application.DoEvents(); }
+
+		/// <summary>Answers the next showing of a file dialog (Mono's own dialog form) with these files, as a person picking them.</summary>
+		public static void AnswerDialog(FileDialog dialog, params string[] files)
+		{
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += delegate
+			{
+				Form form = (Form)typeof(FileDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				if (form == null || !form.Visible)
+					return;
+				timer.Dispose();
+				Control name = (Control)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				name.Text = files.Length == 1 ? files[0] : "\"" + string.Join("\" \"", files) + "\"";
+				((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+			};
+			timer.Start();
+		}
 
 		public void Dispose()
 		{
