@@ -244,7 +244,7 @@ namespace DVDVideoSoft.AppFx
 	/// <summary>
 	/// The base of the main window: its settings (registry key, roaming and profile folders, App.config properties),
 	/// culture, theme, logging and start-up. At load, before the Load event, it checks the prerequisites and loads
-	/// the presets; after it, it applies the stored theme and culture.
+	/// the presets; after it, it applies the stored culture, then the theme (a culture change shows every control again).
 	/// </summary>
 	public class DvsMain : LocalizableForm
 	{
@@ -298,13 +298,13 @@ namespace DVDVideoSoft.AppFx
 			LoadPresets();
 			base.OnLoad(e);
 
+			locMgr.ApplyCultureForAll(registry.GetValue(Defs.PN.CurrentCulture.ToString()) ?? locMgr.CurrentCulture);
 			string theme = registry.GetValue(Defs.PN.CurrentTheme.ToString());
 			if (!string.IsNullOrEmpty(theme) && Array.IndexOf(availableThemes, theme) >= 0)
 			{
 				themeLoader.Load(theme);
 				SetTheme(true);
 			}
-			locMgr.ApplyCultureForAll(registry.GetValue(Defs.PN.CurrentCulture.ToString()) ?? locMgr.CurrentCulture);
 		}
 
 		protected virtual bool CheckForPrerequisites() { return true; }

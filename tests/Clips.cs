@@ -12,6 +12,16 @@ namespace FreeVideoToApp.Tests
 		public static readonly string Tone = Make("tone.mp3", "-f lavfi -i sine=frequency=440:duration=2 -c:a libmp3lame");
 		public static readonly string NotMedia = Write("not_media.mp4", "this is not a video");
 
+		public static readonly string Long = Make("long.mp4", "-f lavfi -i testsrc=duration=60:size=640x480:rate=25 -f lavfi -i sine=frequency=440:duration=60 -c:v libx264 -preset ultrafast -c:a aac -shortest");
+
+		/// <summary>What ffprobe says of a file's streams: codec,width,height a line.</summary>
+		public static string Probe(string file)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("ffprobe", "-v error -show_entries stream=codec_name,width,height -of csv=p=0 \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+			using (Process process = Process.Start(start))
+				return process.StandardOutput.ReadToEnd().Trim();
+		}
+
 		private static string Make(string name, string arguments)
 		{
 			Directory.CreateDirectory(Folder);

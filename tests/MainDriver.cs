@@ -15,16 +15,23 @@ namespace FreeVideoToApp.Tests
 	{
 		public readonly Main Form;
 
-		/// <summary>Starts Main with a clean registry key and roaming folder; a culture, when given, is stored first as a person's choice.</summary>
-		public MainDriver(string culture = null)
+		/// <summary>Starts Main with a clean registry key and roaming folder; the name/value pairs given are stored first, as a person's earlier choices.</summary>
+		public MainDriver(params string[] stored) : this(true, stored)
+		{
+		}
+
+		/// <summary>Starts Main again after another run when clean is false: what that run stored stays.</summary>
+		public MainDriver(bool clean, params string[] stored)
 		{
 			string roaming = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FreeVideoToApp");
 			Assert.StartsWith("/tmp/FreeVideoToApp.Tests/", roaming);
-			Registry.CurrentUser.DeleteSubKeyTree(@"Software\FreeVideoToApp", false);
-			if (Directory.Exists(roaming))
+			if (clean)
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FreeVideoToApp", false);
+			if (clean && Directory.Exists(roaming))
 				Directory.Delete(roaming, true);
-			if (culture != null)
-				Registry.CurrentUser.CreateSubKey(@"Software\FreeVideoToApp").SetValue("CurrentCulture", culture);
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\FreeVideoToApp"))
+				for (int i = 0; i < stored.Length; i += 2)
+					key.SetValue(stored[i], stored[i + 1]);
 			Form = new Main();
 			Form.Show();
 			Application.DoEvents();
@@ -62,21 +69,47 @@ namespace FreeVideoToApp.Tests
 		/// <summary>Clicks a control's handler as the form wires it: (sender, EventArgs.Empty).</summary>
 		public void Click(string handler) { Call(handler, Form, EventArgs.Empty); Application.DoEvents(); }
 
-		/// <summary>Answers the next showing of a file dialog (Mono's own dialog form) with these files, as a person picking them.</summary>
+		/// <summary>Answers the next showing of a file dialog (Mono's own dialog form) with these files, as a person typing them.</summary>
 		public static void AnswerDialog(FileDialog dialog, params string[] files)
+		{
+			WhenShown(() => DialogForm(dialog), form =>
+			{
+				Control name = (Control)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				name.Text = files.Length == 1 ? files[0] : "\"" + string.Join("\" \"", files) + "\"";
+				((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+			});
+		}
+
+		/// <summary>Answers the next showing of a folder dialog with this folder, as a person choosing it.</summary>
+		public static void AnswerDialog(FolderBrowserDialog dialog, string folder)
+		{
+			dialog.SelectedPath = folder;
+			WhenShown(() => DialogForm(dialog), form => ((Button)typeof(FolderBrowserDialog).GetField("okButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick());
+		}
+
+		private static Form DialogForm(CommonDialog dialog)
+		{
+			return (Form)typeof(CommonDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+		}
+
+		/// <summary>Acts on a form as soon as it is shown (a modal one included), the way a person would.</summary>
+		public static void WhenShown(Func<Form> find, Action<Form> act)
 		{
 			Timer timer = new Timer { Interval = 100 };
 			timer.Tick += delegate
 			{
-				Form form = (Form)typeof(FileDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				Form form = find();
 				if (form == null || !form.Visible)
 					return;
 				timer.Dispose();
-				Control name = (Control)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
-				name.Text = files.Length == 1 ? files[0] : "\"" + string.Join("\" \"", files) + "\"";
-				((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+				act(form);
 			};
 			timer.Start();
+		}
+
+		public static T Find<T>(Form form, string name) where T : Control
+		{
+			return (T)form.Controls.Find(name, true)[0];
 		}
 
 		public void Dispose()

@@ -14,7 +14,7 @@ namespace FreeVideoToApp.Tests
 		[Fact]
 		public void ProductPageOpensTheSiteInTheCurrentLanguage()
 		{
-			using (MainDriver main = new MainDriver("de-DE"))
+			using (MainDriver main = new MainDriver("CurrentCulture", "de-DE"))
 			{
 				StandIn.Requests.Clear();
 				main.Click("m_miRegisterApp_Click");
@@ -33,7 +33,7 @@ namespace FreeVideoToApp.Tests
 			Process.Start("chmod", "+x " + helper).WaitForExit();
 			try
 			{
-				using (MainDriver main = new MainDriver("de-DE"))
+				using (MainDriver main = new MainDriver("CurrentCulture", "de-DE"))
 				{
 					StandIn.Requests.Clear();
 					main.Click("m_miRegisterApp_Click");
