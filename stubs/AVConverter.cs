@@ -45,8 +45,7 @@ namespace DVDVideoSoft.AVConverter
 		public string[] VideoExtensions { get { return VideoDefs.VideoExtensions; } }
 
 		public void Init(IMediaTagsWriter tagsWriter, string appFolder, bool verbose) { this.tagsWriter = tagsWriter; }
-		public void SetTempPath(string path) { TempPath = path; }
-		public string TempPath { get; private set; }
+		public void SetTempPath(string path) { }
 		public void ClientIsReadyToReceiveNotifications(object sender, EventArgs e) { clientReady.Set(); }
 		public object GetAudioTracks() { return tracks; }
 

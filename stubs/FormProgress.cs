@@ -60,7 +60,6 @@ namespace DVDVideoSoft.DialogForms
 		}
 
 		public bool ShowProgressInCaption { get; set; }
-		public string OutputFolder { get; private set; }
 
 		public ProgressDisplayMode DisplayMode
 		{
@@ -72,8 +71,6 @@ namespace DVDVideoSoft.DialogForms
 				stopButton.Text = value == ProgressDisplayMode.Completed ? "Close" : "Stop";
 			}
 		}
-
-		public ListBox.ObjectCollection Lines { get { return lines.Items; } }
 
 		public void SetCaptionBase(string caption, bool showProgress)
 		{
@@ -119,7 +116,6 @@ namespace DVDVideoSoft.DialogForms
 		/// <summary>Shows the window modally until the batch ends and the user closes it.</summary>
 		public void ShowProgressForm(string outputFolder)
 		{
-			OutputFolder = outputFolder;
 			if (!Visible)
 				ShowDialog(Owner);
 		}

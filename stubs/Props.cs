@@ -11,8 +11,6 @@ namespace DVDVideoSoft.Utils
 	{
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-		public PropsProvider() { }
-
 		public PropsProvider(IPropsReader reader)
 		{
 			foreach (KeyValuePair<string, object> pair in reader.ReadAll())

@@ -34,7 +34,7 @@ namespace FreeVideoToApp.Tests
 		{
 			MainDriver.WhenShown(() => progress.DisplayMode == ProgressDisplayMode.Completed ? progress : null, form =>
 			{
-				lines.AddRange(progress.Lines.Cast<ProcessingString>().Select(l => l.Text));
+				lines.AddRange(MainDriver.Find<ListBox>(form, "lines").Items.Cast<ProcessingString>().Select(l => l.Text));
 				MainDriver.Find<Button>(form, "stop").PerformClick();
 			});
 		}
