@@ -121,7 +121,7 @@ namespace DVDVideoSoft.Utils
 
 		public static readonly string[] VideoExtensions = { ".avi", ".mp4", ".m4v", ".mkv", ".mov", ".wmv", ".flv", ".mpg", ".mpeg", ".webm", ".3gp", ".ts", ".vob" };
 		public static readonly string[] TaggableExtensions = { ".mp3", ".mp4", ".m4a", ".m4v", ".mov", ".mkv", ".webm", ".ogg", ".flac", ".wma", ".wmv" };
-		public const string AllVideoFormatsFileDialogFilter = "Video files|*.avi;*.mp4;*.m4v;*.mkv;*.mov;*.wmv;*.flv;*.mpg;*.mpeg;*.webm;*.3gp;*.ts;*.vob";
+		public static readonly string AllVideoFormatsFileDialogFilter = "Video files|*" + string.Join(";*", VideoExtensions);
 
 		public static bool IsVideoFormat(string fileName)
 		{

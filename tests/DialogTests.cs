@@ -14,7 +14,7 @@ namespace FreeVideoToApp.Tests
 {
 	public class DialogTests
 	{
-		private static readonly string RoamingPresets = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FreeVideoToApp", "Presets.xml");
+		private static readonly string RoamingPresets = Path.Combine(MainDriver.Roaming, "Presets.xml");
 
 		private static RegistryKey Settings() { return Registry.CurrentUser.OpenSubKey(@"Software\FreeVideoToApp"); }
 

@@ -15,6 +15,9 @@ namespace FreeVideoToApp.Tests
 	{
 		public readonly Main Form;
 
+		/// <summary>The program's roaming folder, under the tests' own home.</summary>
+		public static readonly string Roaming = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FreeVideoToApp");
+
 		/// <summary>Starts Main with a clean registry key and roaming folder; the name/value pairs given are stored first, as a person's earlier choices.</summary>
 		public MainDriver(params string[] stored) : this(true, stored)
 		{
@@ -23,12 +26,11 @@ namespace FreeVideoToApp.Tests
 		/// <summary>Starts Main again after another run when clean is false: what that run stored stays.</summary>
 		public MainDriver(bool clean, params string[] stored)
 		{
-			string roaming = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FreeVideoToApp");
-			Assert.StartsWith("/tmp/FreeVideoToApp.Tests/", roaming);
+			Assert.StartsWith("/tmp/FreeVideoToApp.Tests/", Roaming);
 			if (clean)
 				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FreeVideoToApp", false);
-			if (clean && Directory.Exists(roaming))
-				Directory.Delete(roaming, true);
+			if (clean && Directory.Exists(Roaming))
+				Directory.Delete(Roaming, true);
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\FreeVideoToApp"))
 				for (int i = 0; i < stored.Length; i += 2)
 					key.SetValue(stored[i], stored[i + 1]);

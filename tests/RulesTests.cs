@@ -12,18 +12,16 @@ namespace FreeVideoToApp.Tests
 {
 	public class RulesTests
 	{
-		private static readonly string Roaming = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FreeVideoToApp");
-
 		[Fact]
 		public void UnreadablePresetsAreMovedAsideAndFreshOnesLoaded()
 		{
 			using (new MainDriver())
 			{
 			}
-			File.WriteAllText(Path.Combine(Roaming, "Presets.xml"), "<Presets");
+			File.WriteAllText(Path.Combine(MainDriver.Roaming, "Presets.xml"), "<Presets");
 			using (MainDriver main = new MainDriver(false))
 			{
-				Assert.Equal("<Presets", File.ReadAllText(Path.Combine(Roaming, "Presets.deprecated (1).xml")));
+				Assert.Equal("<Presets", File.ReadAllText(Path.Combine(MainDriver.Roaming, "Presets.deprecated (1).xml")));
 				Assert.Equal(3, main.Get<ComboBox>("comboBox1").Items.Count);
 			}
 		}
