@@ -346,6 +346,7 @@ namespace FreeVideoToApp {
             }
 
             // Output names are built for every row in the list, not only the selected ones.
+            GetNameFormatForm().Extension = PresetExtension;
             p = CreateOutputFileNameList(false);
 
             StringBuilder sb = new StringBuilder();

@@ -230,6 +230,8 @@ namespace FreeVideoToApp
 				fileName = reader.ReadLine();
 			}
 			reader.Close();
+			tT8veWOK07.UpdateListBackground();
+			UpdateButtonsState();
 
 			if (errors.Length > 0)
 				MessageBox.Show(string.Concat(CommonData.FilesNotOpened, "", errors.ToString()), Application.ProductName);

@@ -329,6 +329,8 @@ namespace FreeVideoToApp
 
 		private void Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			registry.SetValueSafe(LastCategoryIndex_PN, TFvbnsnicG.SelectedIndex);
+			registry.SetValueSafe(LastPresetIndex_PN, e3UbqvmuFP.SelectedIndex);
 		}
 
 		#endregion

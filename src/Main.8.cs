@@ -304,6 +304,7 @@ namespace FreeVideoToApp
 			MaximizeBox = false;
 			Name = StringTable.Get(7538);
 			Load += new EventHandler(Main_Load);
+			Closing += new CancelEventHandler(Main_Closing);
 			Shown += new EventHandler(OnShown_m_lvFormat);
 			fileContextMenu.ResumeLayout(false);
 			ResumeLayout(false);

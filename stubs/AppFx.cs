@@ -341,7 +341,7 @@ namespace DVDVideoSoft.AppFx
 				yield return control;
 		}
 
-		/// <summary>Stand-in for the update server: asks the address in the UpdateServerUrl setting and reports the answer.</summary>
+		/// <summary>Stand-in for the update server: reports the request it would send to the address in the UpdateServerUrl setting; it sends nothing.</summary>
 		public void CheckForUpdates(bool silent)
 		{
 			StandIn.Report("check for updates " + propman["UpdateServerUrl"] + "?version=" + versionStr);

@@ -75,10 +75,10 @@ namespace FreeVideoToApp.Tests
 				main.Form.AddFileToList(Clips.OneAudio);
 				main.Get<ComboBox>("comboBox1").SelectedItem = "Audio";
 
-				List<string> lines = Convert(main);
-
-				Assert.Equal("Done.", lines.Last());
+				Assert.Equal("Done.", Convert(main).Last());
+				Assert.Equal("Done.", Convert(main).Last());
 				Assert.Equal("mp3", Clips.Probe(Path.Combine(output, "one_audio.mp3")));
+				Assert.Equal("mp3", Clips.Probe(Path.Combine(output, "one_audio (1).mp3")));
 			}
 		}
 

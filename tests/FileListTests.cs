@@ -118,6 +118,7 @@ namespace FreeVideoToApp.Tests
 				main.Click("LoadList_Click");
 
 				Assert.Equal(new[] { Clips.OneAudio, Clips.Tone }, Rows(main));
+				Assert.True(main.Get<Button>("button11").Enabled);
 			}
 		}
 

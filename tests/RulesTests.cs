@@ -27,9 +27,14 @@ namespace FreeVideoToApp.Tests
 		}
 
 		[Fact]
-		public void StoredCategoryAndPresetAreChosenAtStart()
+		public void ChosenCategoryAndPresetAreKeptAfterARestart()
 		{
-			using (MainDriver main = new MainDriver("LastCategoryIndex", "2", "LastPresetIndex", "1"))
+			using (MainDriver main = new MainDriver())
+			{
+				main.Get<ComboBox>("comboBox1").SelectedItem = "Audio";
+				main.Get<DoubleCombo>("presetCombo").SelectedIndex = 1;
+			}
+			using (MainDriver main = new MainDriver(false))
 			{
 				Assert.Equal("Audio", main.Get<ComboBox>("comboBox1").SelectedItem);
 				Assert.Equal("MP3 128 kbps", main.Get<DoubleCombo>("presetCombo").SelectedItem.ToString());
