@@ -88,16 +88,13 @@ namespace DVDVideoSoft.Controls
 		public Font Line1Font { get; set; }
 		public Font Line2Font { get; set; }
 
-		private int preciseHeight;
-
 		/// <summary>The height of each item and of the closed box. Mono sizes the open list from ItemHeight and the
 		/// closed box from the combo's own font (its height plus 8), so both follow it; the lines keep their fonts.</summary>
 		public int PreciseHeight
 		{
-			get { return preciseHeight; }
+			get { return ItemHeight; }
 			set
 			{
-				preciseHeight = value;
 				ItemHeight = value;
 				Font = new Font(Font.FontFamily, Font.Size * (value - 8) / Font.Height, Font.Style, Font.Unit);
 			}
