@@ -94,12 +94,11 @@ public sealed partial class Main : DvsMain
         }
         protected override void AdjustOnThemeChange(bool e)
         {
-            // A call whose flag differs from the last one only records the flag and does not
-            // redraw the background.
+            // A call whose flag differs from the last one records the new flag; the background is
+            // redrawn on every call.
             if (e != lastStylesEnabled)
             {
                 lastStylesEnabled = e;
-                return;
             }
             SkinListView listView = mainForm.ARjvAtjXZs;
             Bitmap background = (Bitmap)mainForm.BackgroundImage;

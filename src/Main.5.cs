@@ -208,28 +208,29 @@ namespace FreeVideoToApp
 			// Loading replaces the current list rather than adding to it.
 			ClearList_Click(sender, e);
 			StringBuilder errors = new StringBuilder();
-			TextReader reader = new StreamReader(jDVbBDgXMO.FileName);
-
-			string fileName = reader.ReadLine();
-			// Reading stops at end of file or at the first empty line, so entries after a blank
-			// line are not loaded.
-			while (!string.IsNullOrEmpty(fileName))
+			using (TextReader reader = new StreamReader(jDVbBDgXMO.FileName))
 			{
-				try
+				string fileName = reader.ReadLine();
+				// Reading stops at end of file or at the first empty line, so entries after a blank
+				// line are not loaded.
+				while (!string.IsNullOrEmpty(fileName))
 				{
-					AddFileToList(fileName);
+					try
+					{
+						AddFileToList(fileName);
+					}
+					catch (FileAdditionException ex)
+					{
+						errors.AppendFormat("", Path.GetFileName(fileName));
+						if (ex.ErrorType == FileAdditionException.ErrorTypeEnum.AlreadyExist)
+							errors.Append("");
+						else if (Log.IsErrorEnabled)
+							Log.Error(string.Concat("", ex.Message));
+					}
+					fileName = reader.ReadLine();
 				}
-				catch (FileAdditionException ex)
-				{
-					errors.AppendFormat("", Path.GetFileName(fileName));
-					if (ex.ErrorType == FileAdditionException.ErrorTypeEnum.AlreadyExist)
-						errors.Append("");
-					else if (Log.IsErrorEnabled)
-						Log.Error(string.Concat("", ex.Message));
-				}
-				fileName = reader.ReadLine();
+				reader.Close();
 			}
-			reader.Close();
 			tT8veWOK07.UpdateListBackground();
 			UpdateButtonsState();
 

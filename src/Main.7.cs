@@ -27,18 +27,19 @@ namespace FreeVideoToApp
             {
                 process.StartInfo.Arguments = CultureInfo.CurrentUICulture.Name;
                 process.Start();
+                process.Dispose();
                 return;
             }
+            process.Dispose();
 
 			StringBuilder sbUrl = new StringBuilder(Programs.CompanyRootUrl);
+			sbUrl.Append(Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
 
             string curLang = LocaleUtils.GetDvsLocaleId(CultureInfo.CurrentUICulture.Name, false);
 			if (!string.IsNullOrEmpty(curLang))
 			{
 				sbUrl.AppendFormat("?lang={0}", curLang);
 			}
-
-			sbUrl.Append(Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
 
             Functions.OpenUrl(sbUrl.ToString());
 		}

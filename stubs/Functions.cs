@@ -126,7 +126,7 @@ namespace DVDVideoSoft.Utils
 
 		public static string GetProgramPageUrlSubstring(ID id)
 		{
-			return "#" + id.ToString().ToLowerInvariant();
+			return id.ToString().ToLowerInvariant();
 		}
 	}
 

@@ -19,7 +19,7 @@ namespace FreeVideoToApp.Tests
 				StandIn.Requests.Clear();
 				main.Click("m_miRegisterApp_Click");
 
-				Assert.Equal(new[] { "open page http://127.0.0.1:8080/?lang=de#freedvdvideoconverter" }, StandIn.Requests.ToArray());
+				Assert.Equal(new[] { "open page http://127.0.0.1:8080/freedvdvideoconverter?lang=de" }, StandIn.Requests.ToArray());
 			}
 		}
 
