@@ -62,17 +62,17 @@ public sealed partial class Main : DvsMain
         {
             base.Init(e);
             mainForm = (object)form as Main;
-            initialDimensions[mainForm.jZuvDMAmWK.Name] = mainForm.jZuvDMAmWK.Width;
-            ColumnHeader firstColumn = mainForm.ARjvAtjXZs.Columns[0];
+            initialDimensions[mainForm.outputFolderTextBox.Name] = mainForm.outputFolderTextBox.Width;
+            ColumnHeader firstColumn = mainForm.fileList.Columns[0];
             // The column width is keyed by the header's ToString text, and UpdateListBackground
             // looks it up with the same key.
             initialDimensions[firstColumn.ToString()] = firstColumn.Width;
-            initialLocations[mainForm.jZuvDMAmWK.Name] = mainForm.jZuvDMAmWK.Location;
-            initialDimensions[mainForm.e3UbqvmuFP.Name] = mainForm.e3UbqvmuFP.Width;
+            initialLocations[mainForm.outputFolderTextBox.Name] = mainForm.outputFolderTextBox.Location;
+            initialDimensions[mainForm.presetComboBox.Name] = mainForm.presetComboBox.Width;
         }
         public void AdjustControlPositions(bool stylesEnabled)
         {
-            System.Windows.Forms.Control panel = mainForm.jZuvDMAmWK;
+            System.Windows.Forms.Control panel = mainForm.outputFolderTextBox;
             System.Drawing.Point initialLocation = initialLocations[panel.Name];
             int initialWidth = initialDimensions[panel.Name];
             if (stylesEnabled)
@@ -100,7 +100,7 @@ public sealed partial class Main : DvsMain
             {
                 lastStylesEnabled = e;
             }
-            SkinListView listView = mainForm.ARjvAtjXZs;
+            SkinListView listView = mainForm.fileList;
             Bitmap background = (Bitmap)mainForm.BackgroundImage;
             if (e)
             {
@@ -125,8 +125,8 @@ public sealed partial class Main : DvsMain
             {
                 // The height is set so this control's bottom sits 1 px below the bottom of the
                 // category combo.
-                mainForm.sw9brPB2oi.Height = mainForm.TFvbnsnicG.Top + mainForm.TFvbnsnicG.Height - mainForm.sw9brPB2oi.Top + 1;
-                mainForm.e3UbqvmuFP.PreciseHeight = 34;
+                mainForm.editPresetsButton.Height = mainForm.categoryComboBox.Top + mainForm.categoryComboBox.Height - mainForm.editPresetsButton.Top + 1;
+                mainForm.presetComboBox.PreciseHeight = 34;
             }
         }
         public override void Adjust(bool e, bool o)
@@ -135,14 +135,14 @@ public sealed partial class Main : DvsMain
             // set.
             if (o)
             {
-                mainForm.e3UbqvmuFP.OnSystemThemeChanged(mainForm.visualStylesEnabled);
+                mainForm.presetComboBox.OnSystemThemeChanged(mainForm.visualStylesEnabled);
                 AdjustOnThemeChange(e);
             }
             AdjustControlPositions(e);
         }
         public void UpdateListBackground()
         {
-            SkinListView listView = mainForm.ARjvAtjXZs;
+            SkinListView listView = mainForm.fileList;
             ColumnHeader firstColumn = listView.Columns[0];
             int itemCount = listView.Items.Count;
             // This triggers when the rows would be taller than the list. For example, 10 rows of
@@ -161,7 +161,7 @@ public sealed partial class Main : DvsMain
         }
         public void ArrangeFormatCombo(bool hideCategory)
         {
-            DoubleCombo combo = mainForm.e3UbqvmuFP;
+            DoubleCombo combo = mainForm.presetComboBox;
             // Zero marks the left edge as not yet recorded, so a combo sitting at X = 0 gets
             // re-recorded on every call.
             if (comboOriginalLeft == 0)
@@ -184,8 +184,8 @@ public sealed partial class Main : DvsMain
             {
                 return;
             }
-            System.Windows.Forms.ComboBox categoryCombo = mainForm.TFvbnsnicG;
-            mainForm.BYZb0mS4Bn.Visible = false;
+            System.Windows.Forms.ComboBox categoryCombo = mainForm.categoryComboBox;
+            mainForm.categoryLabel.Visible = false;
             categoryCombo.Visible = false;
             // The combo grows by the gap it gives up to the hidden category combo. For example,
             // with a base width of 200, a combo at X 150 and the category at X 40, the new width

@@ -30,23 +30,23 @@ namespace FreeVideoToApp
 			InitPresetCategoryCombo();
 			InitButtonsAndDialog();
 			string lastFolder = HjLvxx3qG1.GetString(LastOutputFolder_PN);
-			jZuvDMAmWK.Text = string.IsNullOrEmpty(lastFolder) ? appPersonalProfileDir : lastFolder;
+			outputFolderTextBox.Text = string.IsNullOrEmpty(lastFolder) ? appPersonalProfileDir : lastFolder;
 			tT8veWOK07.ArrangeFormatCombo(tT8veWOK07.SingleCategory);
-			ARjvAtjXZs.MouseWheel += new MouseEventHandler(m_lvFormat_MouseWheel);
-			m_tmrRefreshControlsState.Start();
+			fileList.MouseWheel += new MouseEventHandler(fileList_MouseWheel);
+			refreshStateTimer.Start();
 		}
 
-		private void fileListView_SelectedIndexChanged(object sender, EventArgs e)
+		private void fileList_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			UpdateSelectedIndex();
 		}
 
 		private void fileContextMenu_Opening(object sender, CancelEventArgs e)
 		{
-			menuItem9.DropDownItems.Clear();
+			audioTrackMenuItem.DropDownItems.Clear();
 			ConversionItem item = firstSelectedItem;
-			menuItem9.Enabled = item != null && ((TrackSet)item.TrackSet).Tracks.Count > 0;
-			if (!menuItem9.Enabled)
+			audioTrackMenuItem.Enabled = item != null && ((TrackSet)item.TrackSet).Tracks.Count > 0;
+			if (!audioTrackMenuItem.Enabled)
 				return;
 
 			List<int> selected = ((ConversionInfo)item.Info).SelectedAudioTrackIds;
@@ -56,7 +56,7 @@ namespace FreeVideoToApp
 				ToolStripMenuItem trackItem = new ToolStripMenuItem(tracks[i].ToString(), null, AudioTrackMenuItem_Click);
 				trackItem.Tag = i;
 				trackItem.Checked = selected.Count > 0 && selected[0] == i;
-				menuItem9.DropDownItems.Add(trackItem);
+				audioTrackMenuItem.DropDownItems.Add(trackItem);
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace FreeVideoToApp
 
 		private bool CheckPlayerAlive()
 		{
-			return rAWv3lYTw9 != null;
+			return audioPlayer != null;
 		}
 	}
 }

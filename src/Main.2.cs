@@ -100,7 +100,7 @@ namespace FreeVideoToApp
 			{
 				GetProgressForm().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
 			}
-			else if (errCount >= ARjvAtjXZs.Items.Count)
+			else if (errCount >= fileList.Items.Count)
 			{
 				// All files failed.
 				GetProgressForm().AddProcessString(GetAllFailedText(), FormProgress.CommonIcons.Error, GetProgressForm().GetColor(ProgressColorKind.Error));
@@ -143,7 +143,7 @@ namespace FreeVideoToApp
 
 			r = 0;
 			q = percentage;
-			y.Enabled = true;
+			closeTimer.Enabled = true;
 		}
 		#endregion // Progress Updating while Converting
 
@@ -153,30 +153,30 @@ namespace FreeVideoToApp
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] private void PresetCategoryCombo_Init()
 		{
-			int index = TFvbnsnicG.SelectedIndex;
+			int index = categoryComboBox.SelectedIndex;
 
-			TFvbnsnicG.Items.Clear();
+			categoryComboBox.Items.Clear();
 			foreach (string categoryName in BAwvNlKPrH.Categories)
 			{
 				string localizedName = wObv2RlWB4.GetString(categoryName);
-				TFvbnsnicG.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
+				categoryComboBox.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
 			}
 
 			// The stored last index is read only when the combo had no selection before the
 			// refill; a live selection is kept across the refill.
-			if (index == -1) index = HjLvxx3qG1.Get<int>(LastCategoryIndex_PN, TFvbnsnicG.SelectedIndex);
+			if (index == -1) index = HjLvxx3qG1.Get<int>(LastCategoryIndex_PN, categoryComboBox.SelectedIndex);
 
 			// An index that is out of range for the current category list, or still -1, falls back
 			// to the default category, which itself may resolve to -1 if its name is not in the
 			// list.
-			if (index >= TFvbnsnicG.Items.Count || index == -1)
+			if (index >= categoryComboBox.Items.Count || index == -1)
 			{
 				// Get default category index.
-				TFvbnsnicG.SelectedIndex = indexOfCategory(BAwvNlKPrH.DefaultCategory);
+				categoryComboBox.SelectedIndex = indexOfCategory(BAwvNlKPrH.DefaultCategory);
 				return;
 			}
 
-			TFvbnsnicG.SelectedIndex = index;
+			categoryComboBox.SelectedIndex = index;
 		} // PresetCategoryCombo_Init()
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace FreeVideoToApp
 			if (categoryIndex >= BAwvNlKPrH.Categories.Count) categoryIndex = 0;
 			if (categoryIndex == -1) return;
 
-			int formatIndex = e3UbqvmuFP.SelectedIndex;
+			int formatIndex = presetComboBox.SelectedIndex;
 
 			IList<Preset> allPresets = BAwvNlKPrH.Presets;
 			IList<Preset> presets = new List<Preset>();
@@ -200,25 +200,25 @@ namespace FreeVideoToApp
 			{
 				if (preset.Category == selectedCategory) presets.Add(preset);
 			}
-			e3UbqvmuFP.SetItems(GuiLib.CreateCustomItemsList(presets));
+			presetComboBox.SetItems(GuiLib.CreateCustomItemsList(presets));
 
 			// The previous preset position is reused only when it still fits the new list, even
 			// though that position may now point at a different preset of another category.
-			if (formatIndex != -1 && formatIndex < e3UbqvmuFP.Items.Count)
+			if (formatIndex != -1 && formatIndex < presetComboBox.Items.Count)
 			{
 				// Select preset index as it was before refill.
-				e3UbqvmuFP.SelectedIndex = formatIndex;
+				presetComboBox.SelectedIndex = formatIndex;
 			}
-			else if (e3UbqvmuFP.Items.Count > 0)
+			else if (presetComboBox.Items.Count > 0)
 			{
 				// Select last used format preset.
 				int lastPresetIndex = HjLvxx3qG1.Get<int>(LastPresetIndex_PN, 0);
 				// A stored preset index that does not fit this category's list is replaced by 0.
-				if (lastPresetIndex == -1 || lastPresetIndex >= e3UbqvmuFP.Items.Count) lastPresetIndex = 0;
-				e3UbqvmuFP.SelectedIndex = lastPresetIndex;
+				if (lastPresetIndex == -1 || lastPresetIndex >= presetComboBox.Items.Count) lastPresetIndex = 0;
+				presetComboBox.SelectedIndex = lastPresetIndex;
 			}
 
-			e3UbqvmuFP.Refresh();
+			presetComboBox.Refresh();
 		} // RefillVideoFormatPresetCombo()
 
 		/// <summary>
@@ -232,7 +232,7 @@ namespace FreeVideoToApp
 			// exists, matching how items were added.
 			if (!string.IsNullOrEmpty(newName)) name = newName;
 
-			return TFvbnsnicG.Items.IndexOf(name);
+			return categoryComboBox.Items.IndexOf(name);
 		}
 		#endregion
 
@@ -243,16 +243,16 @@ namespace FreeVideoToApp
 		{
 			TalvVi6sU6 = NativeMethods.IsThemeActive() == 0;
 
-			TFvbnsnicG.Items.Clear();
+			categoryComboBox.Items.Clear();
 			foreach (string categoryName in BAwvNlKPrH.Categories)
 			{
 				string localizedName = wObv2RlWB4.GetString(categoryName);
-				TFvbnsnicG.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
+				categoryComboBox.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
 			}
 
 			// The handler is attached before the selection is set, so the initial selection below
 			// also refills the preset list.
-			TFvbnsnicG.SelectedIndexChanged += new EventHandler(cmbFormatList_SelectedIndexChanged);
+			categoryComboBox.SelectedIndexChanged += new EventHandler(cmbFormatList_SelectedIndexChanged);
 			PresetCategoryCombo_Init();
 		}
 
@@ -266,10 +266,10 @@ namespace FreeVideoToApp
 			// are not set.
 			try
 			{
-				mt4bNvBXSH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1464)));
-				Vmublj5tfH.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1530)));
-				sw9brPB2oi.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1600)));
-				lRCbgTZ3y7.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1698)));
+				moveUpButton.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1464)));
+				moveDownButton.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1530)));
+				editPresetsButton.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1600)));
+				optionsButton.Image = new Bitmap(typeof(Main).Assembly.GetManifestResourceStream(StringTable.Get(1698)));
 			}
 			catch
 			{
@@ -277,17 +277,17 @@ namespace FreeVideoToApp
 
 			if (!FormattingFunctions.IsTrueValue(propman[DvsMain.App_TagsEditingEnabled_EN]))
 			{
-				pSNv6BhNWu.Enabled = false;
+				editTagsButton.Enabled = false;
 			}
 
-			UPZvUDAvaU.Filter = GetInputFileFilter();
+			addFilesDialog.Filter = GetInputFileFilter();
 
 			// An empty filter from the app falls back to the generic video filter so the dialog
 			// always has one.
-			if (string.IsNullOrEmpty(UPZvUDAvaU.Filter))
+			if (string.IsNullOrEmpty(addFilesDialog.Filter))
 			{
 				// Set default video format filter
-				UPZvUDAvaU.Filter = VideoDefs.AllVideoFormatsFileDialogFilter;
+				addFilesDialog.Filter = VideoDefs.AllVideoFormatsFileDialogFilter;
 			}
 		} // InitButtonsAndDialog()
 		#endregion

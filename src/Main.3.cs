@@ -29,8 +29,8 @@ namespace FreeVideoToApp
 
             // Labels are shown unless the theme sets ShowLabels to an explicit false value. They
             // are also shown when the property is missing or no theme is loaded.
-            wwXvTAItDM.Visible = string.IsNullOrEmpty( labelsVisibility ) || !FormattingFunctions.IsFalseValue( labelsVisibility );
-            lccbKMlpnu.Visible = wwXvTAItDM.Visible;
+            presetLabel.Visible = string.IsNullOrEmpty( labelsVisibility ) || !FormattingFunctions.IsFalseValue( labelsVisibility );
+            outputFolderLabel.Visible = presetLabel.Visible;
 
             if ( adjustBackground )
                 tT8veWOK07.Repaint();
@@ -44,8 +44,8 @@ namespace FreeVideoToApp
             if ( !themeLoader.Loaded )
                 return;
 
-            ARjvAtjXZs.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
-            jZuvDMAmWK.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
+            fileList.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
+            outputFolderTextBox.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
 
             if ( tT8veWOK07.Initialized )
                 tT8veWOK07.Adjust( themeLoader.IsBorderless, true );
@@ -134,13 +134,13 @@ namespace FreeVideoToApp
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void UpdateButtonsState()
         {
-            PIdv5mEr29.Enabled = ARjvAtjXZs.SelectedIndices.Count > 0;
+            removeButton.Enabled = fileList.SelectedIndices.Count > 0;
 
             // With a DummyExtender, the second button simply mirrors the first. Otherwise the
             // extender decides the button state.
             if ( DYyvgmYnok is DummyExtender )
             {
-                pSNv6BhNWu.Enabled = PIdv5mEr29.Enabled;
+                editTagsButton.Enabled = removeButton.Enabled;
             }
             else
             {
@@ -150,24 +150,24 @@ namespace FreeVideoToApp
                 DYyvgmYnok.DoAction( Defs.ACT.CheckButtonsState.ToString(), null, null, null );
             }
 
-            N1wvp44jsL.Enabled = ARjvAtjXZs.Items.Count > 0;
+            convertButton.Enabled = fileList.Items.Count > 0;
 
             // The move-down button stays disabled when nothing is selected, when there is only one
             // item, or when any selected item is already last.
-            Vmublj5tfH.Enabled = ARjvAtjXZs.SelectedIndices.Count != 0 && ARjvAtjXZs.Items.Count > 1;
-            foreach ( int index in ARjvAtjXZs.SelectedIndices )
+            moveDownButton.Enabled = fileList.SelectedIndices.Count != 0 && fileList.Items.Count > 1;
+            foreach ( int index in fileList.SelectedIndices )
             {
-                if ( index == ARjvAtjXZs.Items.Count - 1 )
-                    Vmublj5tfH.Enabled = false;
+                if ( index == fileList.Items.Count - 1 )
+                    moveDownButton.Enabled = false;
             }
 
             // The move-up button follows the same rule, except that a selected first item is what
             // disables it.
-            mt4bNvBXSH.Enabled = ARjvAtjXZs.SelectedIndices.Count != 0 && ARjvAtjXZs.Items.Count > 1;
-            foreach ( int index in ARjvAtjXZs.SelectedIndices )
+            moveUpButton.Enabled = fileList.SelectedIndices.Count != 0 && fileList.Items.Count > 1;
+            foreach ( int index in fileList.SelectedIndices )
             {
                 if ( index == 0 )
-                    mt4bNvBXSH.Enabled = false;
+                    moveUpButton.Enabled = false;
             }
         }
 
@@ -179,8 +179,8 @@ namespace FreeVideoToApp
             if ( HjLvxx3qG1 == null || string.IsNullOrEmpty( HjLvxx3qG1.GetString( LastOutputFolder_PN ) ) )
                 return appPersonalProfileDir;
 
-            // A trailing backslash is added only when jZuvDMAmWK has text.
-            return HjLvxx3qG1.GetString( LastOutputFolder_PN ) + ( jZuvDMAmWK.Text == "" ? "" : @"\" );
+            // A trailing backslash is added only when outputFolderTextBox has text.
+            return HjLvxx3qG1.GetString( LastOutputFolder_PN ) + ( outputFolderTextBox.Text == "" ? "" : @"\" );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -214,9 +214,9 @@ namespace FreeVideoToApp
 
             // Detaching the handler keeps the refill of the combo box from firing a selection
             // change for every item. It is attached again right after.
-            TFvbnsnicG.SelectedIndexChanged -= new EventHandler( cmbFormatList_SelectedIndexChanged );
+            categoryComboBox.SelectedIndexChanged -= new EventHandler( cmbFormatList_SelectedIndexChanged );
             PresetCategoryCombo_Init();
-            TFvbnsnicG.SelectedIndexChanged += new EventHandler( cmbFormatList_SelectedIndexChanged );
+            categoryComboBox.SelectedIndexChanged += new EventHandler( cmbFormatList_SelectedIndexChanged );
 
             if ( tT8veWOK07.Initialized )
                 tT8veWOK07.Rebuild( themeLoader.IsBorderless );
@@ -228,8 +228,8 @@ namespace FreeVideoToApp
 
             // Re-running the selection handler refreshes the text that depends on the selection in
             // the new language.
-            if ( ARjvAtjXZs.Items.Count > 0 )
-                fileListView_SelectedIndexChanged( ARjvAtjXZs, new EventArgs() );
+            if ( fileList.Items.Count > 0 )
+                fileList_SelectedIndexChanged( fileList, new EventArgs() );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]

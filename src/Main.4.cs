@@ -20,11 +20,11 @@ namespace FreeVideoToApp {
 
         private Preset SelectedPreset {
             get {
-                if (e3UbqvmuFP.SelectedItem == null) {
+                if (presetComboBox.SelectedItem == null) {
                     return null;
                 }
 
-                return (e3UbqvmuFP.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
+                return (presetComboBox.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
             }
         }
 
@@ -42,9 +42,9 @@ namespace FreeVideoToApp {
             ConversionItem videoFile;
 
             if (isSelected == true) {
-                videoFile = (ConversionItem)ARjvAtjXZs.SelectedItems[videoFileIdx].Tag;
+                videoFile = (ConversionItem)fileList.SelectedItems[videoFileIdx].Tag;
             } else {
-                videoFile = (ConversionItem)ARjvAtjXZs.Items[videoFileIdx].Tag;
+                videoFile = (ConversionItem)fileList.Items[videoFileIdx].Tag;
             }
 
             ConvertFileNameForPreset(videoFile);
@@ -78,8 +78,8 @@ namespace FreeVideoToApp {
         private void UpdateOutputFilePattern(IList<ConversionItem> items) {
             // Assumes items is in the same order as SelectedItems and holds at least as many
             // entries. Each entry is written back to the Tag of the row at the same position.
-            for (int i = 0; i < ARjvAtjXZs.SelectedItems.Count; i++) {
-                ARjvAtjXZs.SelectedItems[i].Tag = items[i];
+            for (int i = 0; i < fileList.SelectedItems.Count; i++) {
+                fileList.SelectedItems[i].Tag = items[i];
             }
         }
 
@@ -91,14 +91,14 @@ namespace FreeVideoToApp {
             List<string> addedNames = new List<string>();
 
             if (isSelected == true) {
-                for (int i = 0; i < ARjvAtjXZs.SelectedItems.Count; i++) {
+                for (int i = 0; i < fileList.SelectedItems.Count; i++) {
                     items.Add(CreateVideoFileItem(i, preset.Extension, isSelected, addedNames));
                     // Each new name is recorded right after its item is built, so the following
                     // items are checked against all earlier ones.
                     addedNames.Add(Path.GetFileNameWithoutExtension(items[i].OutFileName));
                 }
             } else {
-                for (int i = 0; i < ARjvAtjXZs.Items.Count; i++) {
+                for (int i = 0; i < fileList.Items.Count; i++) {
                     items.Add(CreateVideoFileItem(i, preset.Extension, isSelected, addedNames));
                     addedNames.Add(Path.GetFileNameWithoutExtension(items[i].OutFileName));
                 }
@@ -125,7 +125,7 @@ namespace FreeVideoToApp {
 
             // Files are matched by full text, ignoring case. A duplicate throws before the file is
             // opened, so nothing is read or added.
-            foreach (ListViewItem lItem in ARjvAtjXZs.Items) {
+            foreach (ListViewItem lItem in fileList.Items) {
                 if (string.Compare(lItem.Text, fileName, true) == 0) {
                     throw new FileAdditionException("", FileAdditionException.ErrorTypeEnum.AlreadyExist);
                 }
@@ -166,7 +166,7 @@ namespace FreeVideoToApp {
                 durationStr = ts.ToString().Substring(0, 8);
             }
 
-            plistItem = ARjvAtjXZs.Items.Add(fileName);
+            plistItem = fileList.Items.Add(fileName);
             plistItem.Name = fileName;
 
             plistItem.SubItems.Add(durationStr);
@@ -257,8 +257,8 @@ namespace FreeVideoToApp {
         private ConversionItem firstSelectedItem {
             get {
                 // Null unless exactly one row is selected.
-                if (ARjvAtjXZs.SelectedItems.Count == 1) {
-                    return ARjvAtjXZs.SelectedItems[0].Tag as ConversionItem;
+                if (fileList.SelectedItems.Count == 1) {
+                    return fileList.SelectedItems[0].Tag as ConversionItem;
                 }
 
                 return null;
@@ -273,7 +273,7 @@ namespace FreeVideoToApp {
             int
                 index = 0;
 
-            index = e3UbqvmuFP.IndexOf(preset);
+            index = presetComboBox.IndexOf(preset);
 
             // If the preset is not in the list shown now, the matching category is switched in and
             // the preset is looked up again. Presets unknown to BAwvNlKPrH are ignored.
@@ -282,20 +282,20 @@ namespace FreeVideoToApp {
                     return;
                 }
 
-                TFvbnsnicG.SelectedIndex = indexOfCategory(preset.Category);
+                categoryComboBox.SelectedIndex = indexOfCategory(preset.Category);
 
-                index = e3UbqvmuFP.IndexOf(preset);
+                index = presetComboBox.IndexOf(preset);
             }
 
-            e3UbqvmuFP.SelectedIndex = index;
-            e3UbqvmuFP.Refresh();
+            presetComboBox.SelectedIndex = index;
+            presetComboBox.Refresh();
         }
 
         private void cmdBrowseUserDir_Click(object sender, EventArgs e) {
-            if (GCAvMRGc2U.ShowDialog() == DialogResult.OK) {
-                jZuvDMAmWK.Text = GCAvMRGc2U.SelectedPath;
-                jZuvDMAmWK.Tag = true;
-                jZuvDMAmWK.Focus();
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK) {
+                outputFolderTextBox.Text = folderBrowserDialog.SelectedPath;
+                outputFolderTextBox.Tag = true;
+                outputFolderTextBox.Focus();
             }
         }
 
@@ -339,7 +339,7 @@ namespace FreeVideoToApp {
 
             Directory.CreateDirectory(GetAndCreatePersonalPresetsDir());
 
-            if (ARjvAtjXZs.SelectedItems.Count > 1) {
+            if (fileList.SelectedItems.Count > 1) {
                 GetProgressForm().DisplayMode = ProgressDisplayMode.ProgressDetailed;
             } else {
                 GetProgressForm().DisplayMode = ProgressDisplayMode.ProgressSimple;

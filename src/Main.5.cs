@@ -24,22 +24,22 @@ namespace FreeVideoToApp
 		{
 			// Lets one dialog pick many files; RestoreDirectory puts the process current directory
 			// back after the dialog closes.
-			UPZvUDAvaU.Multiselect = true;
-			UPZvUDAvaU.RestoreDirectory = true;
+			addFilesDialog.Multiselect = true;
+			addFilesDialog.RestoreDirectory = true;
 			StringBuilder errors = new StringBuilder();
 
-			if (UPZvUDAvaU.ShowDialog() == DialogResult.OK)
+			if (addFilesDialog.ShowDialog() == DialogResult.OK)
 			{
 				UseWaitCursor = true;
 				Refresh();
 				Cursor.Current = Cursors.WaitCursor;
 
-				string[] fileNames = UPZvUDAvaU.FileNames;
+				string[] fileNames = addFilesDialog.FileNames;
 				// Past 10 items in all (new plus existing), the list is hidden while adding so it
 				// does not repaint on each item; it is shown again after the loop even if the
 				// dialog was cancelled.
-				if (fileNames.Length > 10 || fileNames.Length + ARjvAtjXZs.Items.Count > 10)
-					ARjvAtjXZs.Visible = false;
+				if (fileNames.Length > 10 || fileNames.Length + fileList.Items.Count > 10)
+					fileList.Visible = false;
 
 				for (int i = 0; i < fileNames.Length; i++)
 				{
@@ -67,17 +67,17 @@ namespace FreeVideoToApp
 				}
 			}
 
-			ARjvAtjXZs.Visible = true;
-			if (ARjvAtjXZs.Items.Count > 0)
+			fileList.Visible = true;
+			if (fileList.Items.Count > 0)
 			{
 				// Selects, focuses and scrolls to the last item so the newest file is the current
 				// one.
-				int lastIndex = ARjvAtjXZs.Items.Count - 1;
-				ARjvAtjXZs.SelectedItems.Clear();
-				ARjvAtjXZs.Items[lastIndex].Selected = true;
-				ARjvAtjXZs.Focus();
-				ARjvAtjXZs.Items[lastIndex].Focused = true;
-				ARjvAtjXZs.EnsureVisible(lastIndex);
+				int lastIndex = fileList.Items.Count - 1;
+				fileList.SelectedItems.Clear();
+				fileList.Items[lastIndex].Selected = true;
+				fileList.Focus();
+				fileList.Items[lastIndex].Focused = true;
+				fileList.EnsureVisible(lastIndex);
 				tT8veWOK07.UpdateListBackground();
 			}
 
@@ -96,51 +96,51 @@ namespace FreeVideoToApp
 		private void UpdateSelectedIndex()
 		{
 			A9VvQBwVpR = -1;
-			int count = ARjvAtjXZs.Items.Count;
-			if (count != 0 && ARjvAtjXZs.SelectedItems.Count == 1)
-				A9VvQBwVpR = ARjvAtjXZs.SelectedItems[0].Index;
+			int count = fileList.Items.Count;
+			if (count != 0 && fileList.SelectedItems.Count == 1)
+				A9VvQBwVpR = fileList.SelectedItems[0].Index;
 			UpdateButtonsState();
 		}
 
 		private void RemoveFiles_Click(object sender, EventArgs e)
 		{
-			ARjvAtjXZs.BeginUpdate();
+			fileList.BeginUpdate();
 			// Count is read once because every pass removes SelectedItems[0], which shrinks the
 			// selection; the loop therefore always works on the first selected item.
-			int selectedCount = ARjvAtjXZs.SelectedItems.Count;
+			int selectedCount = fileList.SelectedItems.Count;
 			if (selectedCount < 1)
 			{
-				ARjvAtjXZs.EndUpdate();
+				fileList.EndUpdate();
 				return;
 			}
 
 			// Index of the first selected item, kept so that after removal the item now at that
 			// place, or the last item if the list got shorter, is selected.
-			int index = ARjvAtjXZs.SelectedItems[0].Index;
+			int index = fileList.SelectedItems[0].Index;
 			for (int i = 0; i < selectedCount; i++)
 			{
 				// If the item being removed is the file open in the player, the play/stop handler
 				// runs first so playback stops before its row is gone.
-				if (string.Equals(rAWv3lYTw9.FileName, ARjvAtjXZs.SelectedItems[0].Name))
-					m_miListenFile_Click(I0cboVZ1Uw, new EventArgs());
-				ARjvAtjXZs.SelectedItems[0].Remove();
+				if (string.Equals(audioPlayer.FileName, fileList.SelectedItems[0].Name))
+					m_miListenFile_Click(playMenuItem, new EventArgs());
+				fileList.SelectedItems[0].Remove();
 			}
 
-			if (ARjvAtjXZs.Focused && ARjvAtjXZs.FocusedItem != null)
+			if (fileList.Focused && fileList.FocusedItem != null)
 			{
-				ARjvAtjXZs.FocusedItem.Selected = true;
-				ARjvAtjXZs.FocusedItem.EnsureVisible();
+				fileList.FocusedItem.Selected = true;
+				fileList.FocusedItem.EnsureVisible();
 			}
-			else if (ARjvAtjXZs.Items.Count != 0)
+			else if (fileList.Items.Count != 0)
 			{
-				if (index >= ARjvAtjXZs.Items.Count)
-					index = ARjvAtjXZs.Items.Count - 1;
-				ARjvAtjXZs.Items[index].Focused = true;
-				ARjvAtjXZs.Items[index].Selected = true;
+				if (index >= fileList.Items.Count)
+					index = fileList.Items.Count - 1;
+				fileList.Items[index].Focused = true;
+				fileList.Items[index].Selected = true;
 			}
 
-			ARjvAtjXZs.Focus();
-			ARjvAtjXZs.EndUpdate();
+			fileList.Focus();
+			fileList.EndUpdate();
 			tT8veWOK07.UpdateListBackground();
 			UpdateSelectedIndex();
 
@@ -156,11 +156,11 @@ namespace FreeVideoToApp
 			// closed with the button text set back to Play.
 			NMob2K7oFt.Stop();
 			NMob2K7oFt.Dispose();
-			ARjvAtjXZs.Refresh(false);
-			if (rAWv3lYTw9.IsOpen)
+			fileList.Refresh(false);
+			if (audioPlayer.IsOpen)
 			{
-				rAWv3lYTw9.Close();
-				I0cboVZ1Uw.Text = CommonData.Play;
+				audioPlayer.Close();
+				playMenuItem.Text = CommonData.Play;
 			}
 		}
 
@@ -180,35 +180,35 @@ namespace FreeVideoToApp
 
 		private void ClearList_Click(object sender, EventArgs e)
 		{
-			ARjvAtjXZs.Items.Clear();
+			fileList.Items.Clear();
 			tT8veWOK07.UpdateListBackground();
 			UpdateSelectedIndex();
 		}
 
 		private void SaveList_Click(object sender, EventArgs e)
 		{
-			if (NLubIohtJd.ShowDialog(this) != DialogResult.OK)
+			if (saveListDialog.ShowDialog(this) != DialogResult.OK)
 				return;
 
-			int count = ARjvAtjXZs.Items.Count;
+			int count = fileList.Items.Count;
 			StringBuilder list = new StringBuilder();
 			for (int i = 0; i < count; i++)
-				list.AppendFormat("", ARjvAtjXZs.Items[i].Name);
+				list.AppendFormat("", fileList.Items[i].Name);
 
-			StreamWriter writer = new StreamWriter(NLubIohtJd.FileName);
+			StreamWriter writer = new StreamWriter(saveListDialog.FileName);
 			writer.Write(list.ToString());
 			writer.Close();
 		}
 
 		private void LoadList_Click(object sender, EventArgs e)
 		{
-			if (jDVbBDgXMO.ShowDialog(this) != DialogResult.OK)
+			if (loadListDialog.ShowDialog(this) != DialogResult.OK)
 				return;
 
 			// Loading replaces the current list rather than adding to it.
 			ClearList_Click(sender, e);
 			StringBuilder errors = new StringBuilder();
-			using (TextReader reader = new StreamReader(jDVbBDgXMO.FileName))
+			using (TextReader reader = new StreamReader(loadListDialog.FileName))
 			{
 				string fileName = reader.ReadLine();
 				// Reading stops at end of file or at the first empty line, so entries after a blank
@@ -251,32 +251,32 @@ namespace FreeVideoToApp
 			{
 				// Only called for its ArgumentException on illegal path characters; the result is
 				// ignored.
-				Path.IsPathRooted(jZuvDMAmWK.Text);
+				Path.IsPathRooted(outputFolderTextBox.Text);
 			}
 			catch (ArgumentException ex)
 			{
 				if (Log.IsErrorEnabled)
 					Log.Error(string.Concat("", ex.Message, ""));
-				jZuvDMAmWK.Text = lastFolder;
-				jZuvDMAmWK.Tag = false;
+				outputFolderTextBox.Text = lastFolder;
+				outputFolderTextBox.Tag = false;
 				return;
 			}
 
-			if (jZuvDMAmWK.Text == "" || !Path.IsPathRooted(jZuvDMAmWK.Text))
+			if (outputFolderTextBox.Text == "" || !Path.IsPathRooted(outputFolderTextBox.Text))
 			{
-				jZuvDMAmWK.Text = lastFolder;
-				jZuvDMAmWK.Tag = false;
+				outputFolderTextBox.Text = lastFolder;
+				outputFolderTextBox.Tag = false;
 			}
 
 			// Tag true means the user typed since the last check; only then is the folder created
 			// and saved.
-			if (jZuvDMAmWK.Tag != null && (bool)jZuvDMAmWK.Tag)
+			if (outputFolderTextBox.Tag != null && (bool)outputFolderTextBox.Tag)
 			{
-				if (FileUtils.CreateDirectoryWithAlternate(jZuvDMAmWK.Text, appPersonalProfileDir))
+				if (FileUtils.CreateDirectoryWithAlternate(outputFolderTextBox.Text, appPersonalProfileDir))
 				{
-					jZuvDMAmWK.Tag = false;
-					registry.SetValueSafe(LastOutputFolder_PN, jZuvDMAmWK.Text);
-					HjLvxx3qG1.Set(LastOutputFolder_PN, jZuvDMAmWK.Text);
+					outputFolderTextBox.Tag = false;
+					registry.SetValueSafe(LastOutputFolder_PN, outputFolderTextBox.Text);
+					HjLvxx3qG1.Set(LastOutputFolder_PN, outputFolderTextBox.Text);
 				}
 				else
 				{
@@ -285,9 +285,9 @@ namespace FreeVideoToApp
 					if (Directory.Exists(appPersonalProfileDir))
 					{
 						HjLvxx3qG1.Set(LastOutputFolder_PN, appPersonalProfileDir);
-						jZuvDMAmWK.Text = appPersonalProfileDir;
+						outputFolderTextBox.Text = appPersonalProfileDir;
 					}
-					jZuvDMAmWK.Focus();
+					outputFolderTextBox.Focus();
 				}
 			}
 		}
@@ -297,7 +297,7 @@ namespace FreeVideoToApp
 			// Any key but Tab marks the text as edited, so just tabbing through does not trigger
 			// creating the folder.
 			if (e.KeyCode != Keys.Tab)
-				jZuvDMAmWK.Tag = true;
+				outputFolderTextBox.Tag = true;
 		}
 
 		#endregion

@@ -53,16 +53,16 @@ namespace FreeVideoToApp
 				// Path.GetExtension keeps the leading dot and is lower-cased here, so "clip.AVI"
 				// is looked up as ".avi". Dropped files whose extension is not in the filter are
 				// skipped without notice.
-				if( UPZvUDAvaU.Filter.Contains( Path.GetExtension( obj ).ToLower() ) )
+				if( addFilesDialog.Filter.Contains( Path.GetExtension( obj ).ToLower() ) )
 				{
 					AddFileToList( obj );
 				}
 			}
 			// Scrolls to the last row, where newly added files appear, but only when the list has
 			// any rows.
-			if( ARjvAtjXZs.Items.Count > 0 )
+			if( fileList.Items.Count > 0 )
 			{
-				ARjvAtjXZs.EnsureVisible( ARjvAtjXZs.Items.Count - 1 );
+				fileList.EnsureVisible( fileList.Items.Count - 1 );
 			}
 			tT8veWOK07.UpdateListBackground();
 			UpdateButtonsState();
@@ -78,18 +78,18 @@ namespace FreeVideoToApp
 			int from;
 			ListViewItem pItem;
 
-			ARjvAtjXZs.BeginUpdate();
+			fileList.BeginUpdate();
 			// Moving up stops as a whole when the first selected item is already at the top, so no
 			// selected item moves and their spacing stays the same.
-			if( ARjvAtjXZs.SelectedIndices.Count != 0 && ARjvAtjXZs.SelectedIndices[0] < 1 )
+			if( fileList.SelectedIndices.Count != 0 && fileList.SelectedIndices[0] < 1 )
 			{
-				ARjvAtjXZs.EndUpdate();
+				fileList.EndUpdate();
 				return;
 			}
 
 			// Selected indices are walked in ascending order, so each item is swapped into the
 			// slot above before the next selected item below reaches that slot.
-			IEnumerator enu = ARjvAtjXZs.SelectedIndices.GetEnumerator();
+			IEnumerator enu = fileList.SelectedIndices.GetEnumerator();
 			try
 			{
 				while( enu.MoveNext() )
@@ -98,14 +98,14 @@ namespace FreeVideoToApp
 					// Clones are swapped in because a ListViewItem can belong to only one list
 					// position at a time. Assigning the live items across would place one item in
 					// two slots.
-					pItem = ARjvAtjXZs.Items[from].Clone() as ListViewItem;
-					ARjvAtjXZs.Items[from] = ARjvAtjXZs.Items[from - 1].Clone() as ListViewItem;
-					ARjvAtjXZs.Items[from - 1] = pItem;
-					ARjvAtjXZs.EndUpdate();
-					ARjvAtjXZs.Items[from].Selected = false;
-					ARjvAtjXZs.Items[from - 1].Focused = true;
-					ARjvAtjXZs.Items[from - 1].Selected = true;
-					ARjvAtjXZs.Items[from - 1].EnsureVisible();
+					pItem = fileList.Items[from].Clone() as ListViewItem;
+					fileList.Items[from] = fileList.Items[from - 1].Clone() as ListViewItem;
+					fileList.Items[from - 1] = pItem;
+					fileList.EndUpdate();
+					fileList.Items[from].Selected = false;
+					fileList.Items[from - 1].Focused = true;
+					fileList.Items[from - 1].Selected = true;
+					fileList.Items[from - 1].EnsureVisible();
 				}
 			}
 			finally
@@ -113,7 +113,7 @@ namespace FreeVideoToApp
 				System.IDisposable disposableEnu = enu as System.IDisposable;
 				if ( disposableEnu != null ) disposableEnu.Dispose();
 			}
-			ARjvAtjXZs.EndUpdate();
+			fileList.EndUpdate();
 		}
 
 		private void btnMoveDown_Click(object sender, System.EventArgs e)
@@ -122,13 +122,13 @@ namespace FreeVideoToApp
 			int itemIndex;
 			ListViewItem item;
 
-			ARjvAtjXZs.BeginUpdate();
-			count = ARjvAtjXZs.SelectedIndices.Count;
+			fileList.BeginUpdate();
+			count = fileList.SelectedIndices.Count;
 			// Moving down stops as a whole when the last selected index is the final row. With 5
 			// items, index 4 is greater than 3 and nothing moves.
-			if( count != 0 && ARjvAtjXZs.SelectedIndices[count - 1] > ARjvAtjXZs.Items.Count - 2 )
+			if( count != 0 && fileList.SelectedIndices[count - 1] > fileList.Items.Count - 2 )
 			{
-				ARjvAtjXZs.EndUpdate();
+				fileList.EndUpdate();
 				return;
 			}
 
@@ -136,17 +136,17 @@ namespace FreeVideoToApp
 			// before the one above takes its old place.
 			for( int i = count - 1 ; i >= 0 ; i-- )
 			{
-				itemIndex = ARjvAtjXZs.SelectedIndices[i];
-				item = ARjvAtjXZs.Items[itemIndex].Clone() as ListViewItem;
-				ARjvAtjXZs.Items[itemIndex] = ARjvAtjXZs.Items[itemIndex + 1].Clone() as ListViewItem;
-				ARjvAtjXZs.Items[itemIndex + 1] = item;
-				ARjvAtjXZs.EndUpdate();
-				ARjvAtjXZs.Items[itemIndex].Selected = false;
-				ARjvAtjXZs.Items[itemIndex + 1].Focused = true;
-				ARjvAtjXZs.Items[itemIndex + 1].Selected = true;
-				ARjvAtjXZs.Items[itemIndex + 1].EnsureVisible();
+				itemIndex = fileList.SelectedIndices[i];
+				item = fileList.Items[itemIndex].Clone() as ListViewItem;
+				fileList.Items[itemIndex] = fileList.Items[itemIndex + 1].Clone() as ListViewItem;
+				fileList.Items[itemIndex + 1] = item;
+				fileList.EndUpdate();
+				fileList.Items[itemIndex].Selected = false;
+				fileList.Items[itemIndex + 1].Focused = true;
+				fileList.Items[itemIndex + 1].Selected = true;
+				fileList.Items[itemIndex + 1].EnsureVisible();
 			}
-			ARjvAtjXZs.EndUpdate();
+			fileList.EndUpdate();
 		}
 
 		/// <summary>
@@ -160,8 +160,8 @@ namespace FreeVideoToApp
 				return;
 			}
 
-			int selectedConfigFormat = TFvbnsnicG.SelectedIndex;
-			int selectedIndex = e3UbqvmuFP.SelectedIndex;
+			int selectedConfigFormat = categoryComboBox.SelectedIndex;
+			int selectedIndex = presetComboBox.SelectedIndex;
 
 			// These entries are written before the editor opens, so it sees the current formats,
 			// codecs and extensions. The extender entry is added only once and never for a
@@ -179,9 +179,9 @@ namespace FreeVideoToApp
 			InitPresetEditor( presetEditor , BAwvNlKPrH );
 
 			Preset selectedPreset;
-			if( e3UbqvmuFP.SelectedItem != null )
+			if( presetComboBox.SelectedItem != null )
 			{
-				selectedPreset = ( e3UbqvmuFP.SelectedItem as CustomListItem<CustomListItemRow> ).Object as Preset;
+				selectedPreset = ( presetComboBox.SelectedItem as CustomListItem<CustomListItemRow> ).Object as Preset;
 			}
 			else
 			{
@@ -194,35 +194,35 @@ namespace FreeVideoToApp
 			{
 				BAwvNlKPrH = (PresetCollection)GetEditorPresetCollection( presetEditor );
 				BAwvNlKPrH.Save();
-				RefillVideoFormatPresetCombo( TFvbnsnicG.SelectedIndex );
+				RefillVideoFormatPresetCombo( categoryComboBox.SelectedIndex );
 
-				TFvbnsnicG.Items.Clear();
+				categoryComboBox.Items.Clear();
 				foreach( string category in BAwvNlKPrH.Categories )
 				{
-					TFvbnsnicG.Items.Add( category );
+					categoryComboBox.Items.Add( category );
 				}
 
 				// Editing can remove categories, so a saved category index that is now out of
 				// range falls back to the first one.
-				if( selectedConfigFormat >= TFvbnsnicG.Items.Count )
+				if( selectedConfigFormat >= categoryComboBox.Items.Count )
 				{
 					selectedConfigFormat = 0;
 				}
 				UpdateButtonsState();
-				TFvbnsnicG.SelectedIndex = selectedConfigFormat;
+				categoryComboBox.SelectedIndex = selectedConfigFormat;
 
 				// Index 0 is not restored here, but the else branch picks 0 anyway when the list
 				// has items and -1 when it is empty.
-				if( selectedIndex < e3UbqvmuFP.Items.Count && selectedIndex > 0 )
+				if( selectedIndex < presetComboBox.Items.Count && selectedIndex > 0 )
 				{
-					e3UbqvmuFP.SelectedIndex = selectedIndex;
+					presetComboBox.SelectedIndex = selectedIndex;
 				}
 				else
 				{
-					e3UbqvmuFP.SelectedIndex = e3UbqvmuFP.Items.Count > 0 ? 0 : -1;
+					presetComboBox.SelectedIndex = presetComboBox.Items.Count > 0 ? 0 : -1;
 				}
-				e3UbqvmuFP.Refresh();
-				TFvbnsnicG.Refresh();
+				presetComboBox.Refresh();
+				categoryComboBox.Refresh();
 			}
 
 			// This check runs even when ShowModal returned false, so any returned preset is still
@@ -329,8 +329,8 @@ namespace FreeVideoToApp
 
 		private void Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			registry.SetValueSafe(LastCategoryIndex_PN, TFvbnsnicG.SelectedIndex);
-			registry.SetValueSafe(LastPresetIndex_PN, e3UbqvmuFP.SelectedIndex);
+			registry.SetValueSafe(LastCategoryIndex_PN, categoryComboBox.SelectedIndex);
+			registry.SetValueSafe(LastPresetIndex_PN, presetComboBox.SelectedIndex);
 		}
 
 		#endregion

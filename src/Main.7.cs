@@ -43,31 +43,31 @@ namespace FreeVideoToApp
 
             Functions.OpenUrl(sbUrl.ToString());
 		}
-		private void OnShown_m_lvFormat(object sender, EventArgs e)
+		private void Main_Shown(object sender, EventArgs e)
 		{
-			for (int i = 0; i < m_lvFormat.Items.Count; i++)
+			for (int i = 0; i < fileList.Items.Count; i++)
 			{
-				m_lvFormat.Items[i].Selected = true;
+				fileList.Items[i].Selected = true;
 			}
 		}
 
-		private void OnTimer_m_tmrRefreshControlsState(object sender, EventArgs e)
+		private void refreshStateTimer_Tick(object sender, EventArgs e)
 		{
 			// One-shot timer: disabling first keeps the refresh from repeating on every tick.
-			m_tmrRefreshControlsState.Enabled = false;
+			refreshStateTimer.Enabled = false;
 			UpdateButtonsState();
 		}
 
-		private void m_lvFormat_MouseWheel(object sender, MouseEventArgs e)
+		private void fileList_MouseWheel(object sender, MouseEventArgs e)
 		{
 			// Scrolling can clear the selection; when none remains, reselect the last item so a
 			// format is always chosen.
-			if (m_lvFormat.SelectedIndices.Count != 0)
+			if (fileList.SelectedIndices.Count != 0)
 				return;
 
-			if (0 < m_lvFormat.Items.Count)
+			if (0 < fileList.Items.Count)
 			{
-				m_lvFormat.SelectedIndices.Add(m_lvFormat.Items.Count - 1);
+				fileList.SelectedIndices.Add(fileList.Items.Count - 1);
 			}
 		}
 
@@ -75,40 +75,40 @@ namespace FreeVideoToApp
 		{
 			// Assumes at least one format is selected; with an empty selection SelectedIndices[0]
 			// throws, which the mouse-wheel and shown handlers try to prevent.
-			string target = ((ConversionItem)m_lvFormat.Items[m_lvFormat.SelectedIndices[0]].Tag).FileName;
+			string target = ((ConversionItem)fileList.Items[fileList.SelectedIndices[0]].Tag).FileName;
 
 			bool isAudio = !VideoDefs.IsVideoFormat(target);
 
 			// For an audio format an open player means this item acts as a stop toggle, so a
 			// second click stops playback instead of restarting it.
-			if (isAudio && m_audioFilePlayer.IsOpen)
+			if (isAudio && audioPlayer.IsOpen)
 			{
-				m_audioFilePlayer.Close();
-				m_miListenFile.Text = strListen;
+				audioPlayer.Close();
+				playMenuItem.Text = CommonData.Play;
 				return;
 			}
 
-			if (m_audioFilePlayer.IsOpen)
+			if (audioPlayer.IsOpen)
 			{
-				m_audioFilePlayer.Close();
+				audioPlayer.Close();
 			}
 
 			// Setting up audio
-			m_audioFilePlayer.Open(target);
+			audioPlayer.Open(target);
 
 			// Open can fail silently, so the label is reset to the listen text rather than left
 			// showing stop.
-			if (!m_audioFilePlayer.IsOpen)
+			if (!audioPlayer.IsOpen)
 			{
-				m_miListenFile.Text = strListen;
+				playMenuItem.Text = CommonData.Play;
 				return;
 			}
 
-			m_audioFilePlayer.Play(false);
+			audioPlayer.Play(false);
 
 			if (isAudio)
 			{
-				m_miListenFile.Text = strStopListen;
+				playMenuItem.Text = CommonData.Stop;
 			}
 		}
 

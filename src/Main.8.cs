@@ -19,48 +19,48 @@ namespace FreeVideoToApp
 			folderBrowserDialog = new FolderBrowserDialog();
 			addFilesDialog = new OpenFileDialog();
 			fileContextMenu = new ContextMenuStrip(components);
-			menuItem1 = new ToolStripMenuItem();
+			addFilesMenuItem = new ToolStripMenuItem();
 			separator1 = new ToolStripSeparator();
-			menuItem2 = new ToolStripMenuItem();
-			menuItem3 = new ToolStripMenuItem();
-			menuItem4 = new ToolStripMenuItem();
+			playMenuItem = new ToolStripMenuItem();
+			removeMenuItem = new ToolStripMenuItem();
+			clearListMenuItem = new ToolStripMenuItem();
 			separator2 = new ToolStripSeparator();
-			menuItem5 = new ToolStripMenuItem();
+			editTagsMenuItem = new ToolStripMenuItem();
 			separator3 = new ToolStripSeparator();
-			menuItem6 = new ToolStripMenuItem();
-			menuItem7 = new ToolStripMenuItem();
+			saveListMenuItem = new ToolStripMenuItem();
+			loadListMenuItem = new ToolStripMenuItem();
 			separator4 = new ToolStripSeparator();
-			menuItem8 = new ToolStripMenuItem();
+			productPageMenuItem = new ToolStripMenuItem();
 			separator5 = new ToolStripSeparator();
-			menuItem9 = new ToolStripMenuItem();
-			menuItem10 = new ToolStripMenuItem();
-			menuItem11 = new ToolStripMenuItem();
-			saveFileDialog = new SaveFileDialog();
-			openFileDialog = new OpenFileDialog();
-			timer1 = new Timer(components);
+			audioTrackMenuItem = new ToolStripMenuItem();
+			newTaskMenuItem = new ToolStripMenuItem();
+			convertMenuItem = new ToolStripMenuItem();
+			saveListDialog = new SaveFileDialog();
+			loadListDialog = new OpenFileDialog();
+			closeTimer = new Timer(components);
 			toolTip = new ToolTip(components);
-			button1 = new Button();
-			button2 = new Button();
-			button3 = new Button();
-			button4 = new Button();
-			button5 = new Button();
-			timer2 = new Timer(components);
-			label1 = new Label();
-			comboBox1 = new ComboBox();
-			label2 = new Label();
-			label3 = new Label();
-			button6 = new Button();
-			button7 = new Button();
-			button8 = new Button();
-			button9 = new Button();
-			textBox1 = new TextBox();
-			button10 = new Button();
-			button11 = new Button();
-			label4 = new Label();
-			presetCombo = new DoubleCombo();
-			fileListView = new SkinListView();
-			columnHeader1 = new ColumnHeader();
-			columnHeader2 = new ColumnHeader();
+			editPresetsButton = new Button();
+			optionsButton = new Button();
+			nameFormatButton = new Button();
+			moveUpButton = new Button();
+			moveDownButton = new Button();
+			refreshStateTimer = new Timer(components);
+			presetLabel = new Label();
+			categoryComboBox = new ComboBox();
+			categoryLabel = new Label();
+			outputFolderLabel = new Label();
+			browseButton = new Button();
+			removeButton = new Button();
+			addFilesButton = new Button();
+			openOutputFolderButton = new Button();
+			outputFolderTextBox = new TextBox();
+			editTagsButton = new Button();
+			convertButton = new Button();
+			hintLabel = new Label();
+			presetComboBox = new DoubleCombo();
+			fileList = new SkinListView();
+			fileColumn = new ColumnHeader();
+			durationColumn = new ColumnHeader();
 			fileContextMenu.SuspendLayout();
 			SuspendLayout();
 
@@ -68,244 +68,244 @@ namespace FreeVideoToApp
 
 			fileContextMenu.Items.AddRange(new ToolStripItem[]
 			{
-				menuItem1,
+				addFilesMenuItem,
 				separator1,
-				menuItem2,
-				menuItem3,
-				menuItem4,
+				playMenuItem,
+				removeMenuItem,
+				clearListMenuItem,
 				separator2,
-				menuItem5,
+				editTagsMenuItem,
 				separator3,
-				menuItem6,
-				menuItem7,
+				saveListMenuItem,
+				loadListMenuItem,
 				separator4,
-				menuItem8,
+				productPageMenuItem,
 				separator5,
-				menuItem9,
-				menuItem10,
-				menuItem11
+				audioTrackMenuItem,
+				newTaskMenuItem,
+				convertMenuItem
 			});
 			fileContextMenu.Name = StringTable.Get(4478);
 			resources.ApplyResources(fileContextMenu, StringTable.Get(4514));
 			fileContextMenu.Opening += new CancelEventHandler(fileContextMenu_Opening);
 
-			menuItem1.Name = StringTable.Get(4550);
-			resources.ApplyResources(menuItem1, StringTable.Get(4586));
-			menuItem1.Click += new EventHandler(AddFiles_Click);
+			addFilesMenuItem.Name = StringTable.Get(4550);
+			resources.ApplyResources(addFilesMenuItem, StringTable.Get(4586));
+			addFilesMenuItem.Click += new EventHandler(AddFiles_Click);
 
 			separator1.Name = StringTable.Get(4622);
 			resources.ApplyResources(separator1, StringTable.Get(4664));
 
-			menuItem2.Name = StringTable.Get(4706);
-			resources.ApplyResources(menuItem2, StringTable.Get(4744));
-			menuItem2.Click += new EventHandler(m_miListenFile_Click);
+			playMenuItem.Name = StringTable.Get(4706);
+			resources.ApplyResources(playMenuItem, StringTable.Get(4744));
+			playMenuItem.Click += new EventHandler(m_miListenFile_Click);
 
-			menuItem3.Name = StringTable.Get(4782);
-			resources.ApplyResources(menuItem3, StringTable.Get(4814));
-			menuItem3.Click += new EventHandler(RemoveFiles_Click);
+			removeMenuItem.Name = StringTable.Get(4782);
+			resources.ApplyResources(removeMenuItem, StringTable.Get(4814));
+			removeMenuItem.Click += new EventHandler(RemoveFiles_Click);
 
-			menuItem4.Name = StringTable.Get(4846);
-			resources.ApplyResources(menuItem4, StringTable.Get(4884));
-			menuItem4.Click += new EventHandler(ClearList_Click);
+			clearListMenuItem.Name = StringTable.Get(4846);
+			resources.ApplyResources(clearListMenuItem, StringTable.Get(4884));
+			clearListMenuItem.Click += new EventHandler(ClearList_Click);
 
 			separator2.Name = StringTable.Get(4922);
 			resources.ApplyResources(separator2, StringTable.Get(4964));
 
-			menuItem5.Name = StringTable.Get(5006);
-			resources.ApplyResources(menuItem5, StringTable.Get(5034));
-			menuItem5.Click += new EventHandler(bntConvert_Click);
+			editTagsMenuItem.Name = StringTable.Get(5006);
+			resources.ApplyResources(editTagsMenuItem, StringTable.Get(5034));
+			editTagsMenuItem.Click += new EventHandler(bntConvert_Click);
 
 			separator3.Name = StringTable.Get(5062);
 			resources.ApplyResources(separator3, StringTable.Get(5104));
 
-			menuItem6.Name = StringTable.Get(5146);
-			resources.ApplyResources(menuItem6, StringTable.Get(5182));
-			menuItem6.Click += new EventHandler(SaveList_Click);
+			saveListMenuItem.Name = StringTable.Get(5146);
+			resources.ApplyResources(saveListMenuItem, StringTable.Get(5182));
+			saveListMenuItem.Click += new EventHandler(SaveList_Click);
 
-			menuItem7.Name = StringTable.Get(5218);
-			resources.ApplyResources(menuItem7, StringTable.Get(5272));
-			menuItem7.Click += new EventHandler(LoadList_Click);
+			loadListMenuItem.Name = StringTable.Get(5218);
+			resources.ApplyResources(loadListMenuItem, StringTable.Get(5272));
+			loadListMenuItem.Click += new EventHandler(LoadList_Click);
 
 			separator4.Name = StringTable.Get(5326);
 			resources.ApplyResources(separator4, StringTable.Get(5368));
 
-			menuItem8.Name = StringTable.Get(5410);
-			resources.ApplyResources(menuItem8, StringTable.Get(5456));
-			menuItem8.Click += new EventHandler(m_miRegisterApp_Click);
+			productPageMenuItem.Name = StringTable.Get(5410);
+			resources.ApplyResources(productPageMenuItem, StringTable.Get(5456));
+			productPageMenuItem.Click += new EventHandler(m_miRegisterApp_Click);
 
 			separator5.Name = StringTable.Get(5502);
 			resources.ApplyResources(separator5, StringTable.Get(5578));
 
-			menuItem9.Name = StringTable.Get(5654);
-			resources.ApplyResources(menuItem9, StringTable.Get(5698));
+			audioTrackMenuItem.Name = StringTable.Get(5654);
+			resources.ApplyResources(audioTrackMenuItem, StringTable.Get(5698));
 
-			menuItem10.Name = StringTable.Get(5742);
-			resources.ApplyResources(menuItem10, StringTable.Get(5806));
-			menuItem10.Click += new EventHandler(OnClick_miNewTask);
+			newTaskMenuItem.Name = StringTable.Get(5742);
+			resources.ApplyResources(newTaskMenuItem, StringTable.Get(5806));
+			newTaskMenuItem.Click += new EventHandler(OnClick_miNewTask);
 
-			menuItem11.Name = StringTable.Get(5870);
-			resources.ApplyResources(menuItem11, StringTable.Get(5934));
-			menuItem11.Click += new EventHandler(cmdConvert_Click);
+			convertMenuItem.Name = StringTable.Get(5870);
+			resources.ApplyResources(convertMenuItem, StringTable.Get(5934));
+			convertMenuItem.Click += new EventHandler(cmdConvert_Click);
 
-			saveFileDialog.DefaultExt = StringTable.Get(5998);
-			resources.ApplyResources(saveFileDialog, StringTable.Get(6010));
+			saveListDialog.DefaultExt = StringTable.Get(5998);
+			resources.ApplyResources(saveListDialog, StringTable.Get(6010));
 
-			resources.ApplyResources(openFileDialog, StringTable.Get(6050));
+			resources.ApplyResources(loadListDialog, StringTable.Get(6050));
 
-			timer1.Tick += new EventHandler(Main_Timeout);
+			closeTimer.Tick += new EventHandler(Main_Timeout);
 
-			resources.ApplyResources(button1, StringTable.Get(6090));
-			button1.Name = StringTable.Get(6130);
-			toolTip.SetToolTip(button1, resources.GetString(StringTable.Get(6170)));
-			button1.UseVisualStyleBackColor = true;
-			button1.Click += new EventHandler(Cmb_preset_list_selected_index_changed);
+			resources.ApplyResources(editPresetsButton, StringTable.Get(6090));
+			editPresetsButton.Name = StringTable.Get(6130);
+			toolTip.SetToolTip(editPresetsButton, resources.GetString(StringTable.Get(6170)));
+			editPresetsButton.UseVisualStyleBackColor = true;
+			editPresetsButton.Click += new EventHandler(Cmb_preset_list_selected_index_changed);
 
-			resources.ApplyResources(button2, StringTable.Get(6226));
-			button2.Name = StringTable.Get(6254);
-			toolTip.SetToolTip(button2, resources.GetString(StringTable.Get(6282)));
-			button2.UseVisualStyleBackColor = true;
-			button2.Click += new EventHandler(OptionsForm_Click);
+			resources.ApplyResources(optionsButton, StringTable.Get(6226));
+			optionsButton.Name = StringTable.Get(6254);
+			toolTip.SetToolTip(optionsButton, resources.GetString(StringTable.Get(6282)));
+			optionsButton.UseVisualStyleBackColor = true;
+			optionsButton.Click += new EventHandler(OptionsForm_Click);
 
-			resources.ApplyResources(button3, StringTable.Get(6326));
-			button3.Name = StringTable.Get(6358);
-			toolTip.SetToolTip(button3, resources.GetString(StringTable.Get(6390)));
-			button3.UseVisualStyleBackColor = true;
-			button3.Click += new EventHandler(ShowExtensionDialog_Click);
+			resources.ApplyResources(nameFormatButton, StringTable.Get(6326));
+			nameFormatButton.Name = StringTable.Get(6358);
+			toolTip.SetToolTip(nameFormatButton, resources.GetString(StringTable.Get(6390)));
+			nameFormatButton.UseVisualStyleBackColor = true;
+			nameFormatButton.Click += new EventHandler(ShowExtensionDialog_Click);
 
-			resources.ApplyResources(button4, StringTable.Get(6438));
-			button4.Name = StringTable.Get(6466);
-			toolTip.SetToolTip(button4, resources.GetString(StringTable.Get(6494)));
-			button4.UseVisualStyleBackColor = true;
-			button4.Click += new EventHandler(btnMoveUp_Click);
+			resources.ApplyResources(moveUpButton, StringTable.Get(6438));
+			moveUpButton.Name = StringTable.Get(6466);
+			toolTip.SetToolTip(moveUpButton, resources.GetString(StringTable.Get(6494)));
+			moveUpButton.UseVisualStyleBackColor = true;
+			moveUpButton.Click += new EventHandler(btnMoveUp_Click);
 
-			resources.ApplyResources(button5, StringTable.Get(6538));
-			button5.Name = StringTable.Get(6566);
-			toolTip.SetToolTip(button5, resources.GetString(StringTable.Get(6594)));
-			button5.UseVisualStyleBackColor = true;
-			button5.Click += new EventHandler(btnMoveDown_Click);
+			resources.ApplyResources(moveDownButton, StringTable.Get(6538));
+			moveDownButton.Name = StringTable.Get(6566);
+			toolTip.SetToolTip(moveDownButton, resources.GetString(StringTable.Get(6594)));
+			moveDownButton.UseVisualStyleBackColor = true;
+			moveDownButton.Click += new EventHandler(btnMoveDown_Click);
 
-			timer2.Tick += new EventHandler(OnTimer_m_tmrRefreshControlsState);
+			refreshStateTimer.Tick += new EventHandler(refreshStateTimer_Tick);
 
-			label1.ForeColor = Color.DimGray;
-			resources.ApplyResources(label1, StringTable.Get(6638));
-			label1.Name = StringTable.Get(6668);
+			presetLabel.ForeColor = Color.DimGray;
+			resources.ApplyResources(presetLabel, StringTable.Get(6638));
+			presetLabel.Name = StringTable.Get(6668);
 
-			comboBox1.DropDownStyle = ComboBoxStyle.DropDownList;
-			resources.ApplyResources(comboBox1, StringTable.Get(6698));
-			comboBox1.FormattingEnabled = true;
-			comboBox1.Name = StringTable.Get(6728);
-			comboBox1.Tag = "";
-			comboBox1.SelectedIndexChanged += new EventHandler(cmbFormatList_SelectedIndexChanged);
+			categoryComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+			resources.ApplyResources(categoryComboBox, StringTable.Get(6698));
+			categoryComboBox.FormattingEnabled = true;
+			categoryComboBox.Name = StringTable.Get(6728);
+			categoryComboBox.Tag = "";
+			categoryComboBox.SelectedIndexChanged += new EventHandler(cmbFormatList_SelectedIndexChanged);
 
-			resources.ApplyResources(label2, StringTable.Get(6758));
-			label2.ForeColor = Color.Gray;
-			label2.Name = StringTable.Get(6788);
+			resources.ApplyResources(categoryLabel, StringTable.Get(6758));
+			categoryLabel.ForeColor = Color.Gray;
+			categoryLabel.Name = StringTable.Get(6788);
 
-			label3.ForeColor = Color.DimGray;
-			resources.ApplyResources(label3, StringTable.Get(6818));
-			label3.Name = StringTable.Get(6848);
+			outputFolderLabel.ForeColor = Color.DimGray;
+			resources.ApplyResources(outputFolderLabel, StringTable.Get(6818));
+			outputFolderLabel.Name = StringTable.Get(6848);
 
-			resources.ApplyResources(button6, StringTable.Get(6878));
-			button6.Name = StringTable.Get(6908);
-			button6.UseVisualStyleBackColor = true;
-			button6.Click += new EventHandler(cmdBrowseUserDir_Click);
+			resources.ApplyResources(browseButton, StringTable.Get(6878));
+			browseButton.Name = StringTable.Get(6908);
+			browseButton.UseVisualStyleBackColor = true;
+			browseButton.Click += new EventHandler(cmdBrowseUserDir_Click);
 
-			resources.ApplyResources(button7, StringTable.Get(6938));
-			button7.Name = StringTable.Get(6966);
-			button7.UseVisualStyleBackColor = true;
-			button7.Click += new EventHandler(RemoveFiles_Click);
+			resources.ApplyResources(removeButton, StringTable.Get(6938));
+			removeButton.Name = StringTable.Get(6966);
+			removeButton.UseVisualStyleBackColor = true;
+			removeButton.Click += new EventHandler(RemoveFiles_Click);
 
-			button8.ForeColor = Color.Black;
-			resources.ApplyResources(button8, StringTable.Get(6994));
-			button8.Name = StringTable.Get(7026);
-			button8.UseVisualStyleBackColor = true;
-			button8.Click += new EventHandler(AddFiles_Click);
+			addFilesButton.ForeColor = Color.Black;
+			resources.ApplyResources(addFilesButton, StringTable.Get(6994));
+			addFilesButton.Name = StringTable.Get(7026);
+			addFilesButton.UseVisualStyleBackColor = true;
+			addFilesButton.Click += new EventHandler(AddFiles_Click);
 
-			resources.ApplyResources(button9, StringTable.Get(7058));
-			button9.Name = StringTable.Get(7088);
-			button9.UseVisualStyleBackColor = true;
-			button9.Click += new EventHandler(cmdOpenOutputDir_Click);
+			resources.ApplyResources(openOutputFolderButton, StringTable.Get(7058));
+			openOutputFolderButton.Name = StringTable.Get(7088);
+			openOutputFolderButton.UseVisualStyleBackColor = true;
+			openOutputFolderButton.Click += new EventHandler(cmdOpenOutputDir_Click);
 
-			textBox1.ForeColor = SystemColors.GrayText;
-			resources.ApplyResources(textBox1, StringTable.Get(7118));
-			textBox1.Name = StringTable.Get(7154);
-			textBox1.KeyDown += new KeyEventHandler(OutputFolderTextBox_KeyDown);
-			textBox1.Leave += new EventHandler(OutputFolderTextBox_Leave);
+			outputFolderTextBox.ForeColor = SystemColors.GrayText;
+			resources.ApplyResources(outputFolderTextBox, StringTable.Get(7118));
+			outputFolderTextBox.Name = StringTable.Get(7154);
+			outputFolderTextBox.KeyDown += new KeyEventHandler(OutputFolderTextBox_KeyDown);
+			outputFolderTextBox.Leave += new EventHandler(OutputFolderTextBox_Leave);
 
-			resources.ApplyResources(button10, StringTable.Get(7190));
-			button10.Name = StringTable.Get(7214);
-			button10.UseVisualStyleBackColor = true;
-			button10.Click += new EventHandler(bntConvert_Click);
+			resources.ApplyResources(editTagsButton, StringTable.Get(7190));
+			editTagsButton.Name = StringTable.Get(7214);
+			editTagsButton.UseVisualStyleBackColor = true;
+			editTagsButton.Click += new EventHandler(bntConvert_Click);
 
-			resources.ApplyResources(button11, StringTable.Get(7238));
-			button11.Name = StringTable.Get(7274);
-			button11.UseVisualStyleBackColor = true;
-			button11.Click += new EventHandler(cmdConvert_Click);
+			resources.ApplyResources(convertButton, StringTable.Get(7238));
+			convertButton.Name = StringTable.Get(7274);
+			convertButton.UseVisualStyleBackColor = true;
+			convertButton.Click += new EventHandler(cmdConvert_Click);
 
-			resources.ApplyResources(label4, StringTable.Get(7310));
-			label4.ForeColor = Color.Gray;
-			label4.Name = StringTable.Get(7336);
+			resources.ApplyResources(hintLabel, StringTable.Get(7310));
+			hintLabel.ForeColor = Color.Gray;
+			hintLabel.Name = StringTable.Get(7336);
 
-			presetCombo.DrawMode = DrawMode.OwnerDrawVariable;
-			presetCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-			presetCombo.DynamicItemHeight = true;
-			resources.ApplyResources(presetCombo, StringTable.Get(7362));
-			presetCombo.FormattingEnabled = true;
-			presetCombo.Line1Font = new Font(StringTable.Get(7388), 8.1f);
-			presetCombo.Line2Font = new Font(StringTable.Get(7404), 7.9f);
-			presetCombo.MaximumSize = new Size(560, 0);
-			presetCombo.Name = StringTable.Get(7420);
-			presetCombo.PreciseHeight = 30;
+			presetComboBox.DrawMode = DrawMode.OwnerDrawVariable;
+			presetComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+			presetComboBox.DynamicItemHeight = true;
+			resources.ApplyResources(presetComboBox, StringTable.Get(7362));
+			presetComboBox.FormattingEnabled = true;
+			presetComboBox.Line1Font = new Font(StringTable.Get(7388), 8.1f);
+			presetComboBox.Line2Font = new Font(StringTable.Get(7404), 7.9f);
+			presetComboBox.MaximumSize = new Size(560, 0);
+			presetComboBox.Name = StringTable.Get(7420);
+			presetComboBox.PreciseHeight = 30;
 
-			fileListView.AllowDrop = true;
-			fileListView.Columns.AddRange(new ColumnHeader[]
+			fileList.AllowDrop = true;
+			fileList.Columns.AddRange(new ColumnHeader[]
 			{
-				columnHeader1,
-				columnHeader2
+				fileColumn,
+				durationColumn
 			});
-			fileListView.ContextMenuStrip = fileContextMenu;
-			fileListView.DrawBackgroundImage = true;
-			fileListView.FullRowSelect = true;
-			fileListView.HeaderStyle = ColumnHeaderStyle.None;
-			fileListView.HideSelection = false;
-			resources.ApplyResources(fileListView, StringTable.Get(7446));
-			fileListView.Name = StringTable.Get(7470);
-			fileListView.UseCompatibleStateImageBehavior = false;
-			fileListView.View = View.Details;
-			fileListView.SelectedIndexChanged += new EventHandler(fileListView_SelectedIndexChanged);
-			fileListView.DragDrop += new DragEventHandler(Main_DragDrop);
-			fileListView.DragEnter += new DragEventHandler(Main_DragOver);
-			fileListView.MouseDoubleClick += new MouseEventHandler(m_miListenFile_Click);
+			fileList.ContextMenuStrip = fileContextMenu;
+			fileList.DrawBackgroundImage = true;
+			fileList.FullRowSelect = true;
+			fileList.HeaderStyle = ColumnHeaderStyle.None;
+			fileList.HideSelection = false;
+			resources.ApplyResources(fileList, StringTable.Get(7446));
+			fileList.Name = StringTable.Get(7470);
+			fileList.UseCompatibleStateImageBehavior = false;
+			fileList.View = View.Details;
+			fileList.SelectedIndexChanged += new EventHandler(fileList_SelectedIndexChanged);
+			fileList.DragDrop += new DragEventHandler(Main_DragDrop);
+			fileList.DragEnter += new DragEventHandler(Main_DragOver);
+			fileList.MouseDoubleClick += new MouseEventHandler(m_miListenFile_Click);
 
-			resources.ApplyResources(columnHeader1, StringTable.Get(7494));
+			resources.ApplyResources(fileColumn, StringTable.Get(7494));
 
 			AutoScaleMode = AutoScaleMode.None;
 			resources.ApplyResources(this, StringTable.Get(7524));
-			Controls.Add(label1);
-			Controls.Add(button1);
-			Controls.Add(presetCombo);
-			Controls.Add(button2);
-			Controls.Add(button3);
-			Controls.Add(comboBox1);
-			Controls.Add(label2);
-			Controls.Add(label3);
-			Controls.Add(button6);
-			Controls.Add(fileListView);
-			Controls.Add(button7);
-			Controls.Add(button8);
-			Controls.Add(button9);
-			Controls.Add(textBox1);
-			Controls.Add(button10);
-			Controls.Add(button4);
-			Controls.Add(button5);
-			Controls.Add(button11);
-			Controls.Add(label4);
+			Controls.Add(presetLabel);
+			Controls.Add(editPresetsButton);
+			Controls.Add(presetComboBox);
+			Controls.Add(optionsButton);
+			Controls.Add(nameFormatButton);
+			Controls.Add(categoryComboBox);
+			Controls.Add(categoryLabel);
+			Controls.Add(outputFolderLabel);
+			Controls.Add(browseButton);
+			Controls.Add(fileList);
+			Controls.Add(removeButton);
+			Controls.Add(addFilesButton);
+			Controls.Add(openOutputFolderButton);
+			Controls.Add(outputFolderTextBox);
+			Controls.Add(editTagsButton);
+			Controls.Add(moveUpButton);
+			Controls.Add(moveDownButton);
+			Controls.Add(convertButton);
+			Controls.Add(hintLabel);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = false;
 			Name = StringTable.Get(7538);
 			Load += new EventHandler(Main_Load);
 			Closing += new CancelEventHandler(Main_Closing);
-			Shown += new EventHandler(OnShown_m_lvFormat);
+			Shown += new EventHandler(Main_Shown);
 			fileContextMenu.ResumeLayout(false);
 			ResumeLayout(false);
 			PerformLayout();

@@ -112,7 +112,7 @@ namespace FreeVideoToApp
 			{
 				// Any single taggable output name makes this false; an empty list yields true.
 				bool taggable = false;
-				foreach (ListViewItem listViewItem in this.ARjvAtjXZs.Items)
+				foreach (ListViewItem listViewItem in this.fileList.Items)
 				{
 					taggable |= VideoDefs.IsTaggableFormat((listViewItem.Tag as ConversionItem).OutFileName);
 				}
@@ -149,7 +149,7 @@ namespace FreeVideoToApp
 		public override void OnSystemThemeChanged(bool visualStylesEnabled)
 		{
 			base.OnSystemThemeChanged(visualStylesEnabled);
-			this.e3UbqvmuFP.AdjustTheme();
+			this.presetComboBox.AdjustTheme();
 			this.UpdateThemeControls(true);
 			// Reads the field updated by the base call, so it must come after it.
 			this.TalvVi6sU6 = !this.visualStylesEnabled;

@@ -51,7 +51,7 @@ namespace FreeVideoToApp.Tests
 				foreach (string file in new[] { Clips.TwoAudio, Clips.OneAudio, broken })
 					main.Form.AddFileToList(file);
 				File.WriteAllText(broken, "no longer a video");
-				((ConversionInfo)((ConversionItem)main.Get<ListView>("fileListView").Items[1].Tag).Info).TagTitle = "Given title";
+				((ConversionInfo)((ConversionItem)main.Get<ListView>("fileList").Items[1].Tag).Info).TagTitle = "Given title";
 				StandIn.Requests.Clear();
 
 				List<string> lines = Convert(main);
@@ -73,7 +73,7 @@ namespace FreeVideoToApp.Tests
 			using (MainDriver main = new MainDriver("LastOutputFolder", output))
 			{
 				main.Form.AddFileToList(Clips.OneAudio);
-				main.Get<ComboBox>("comboBox1").SelectedItem = "Audio";
+				main.Get<ComboBox>("categoryComboBox").SelectedItem = "Audio";
 
 				Assert.Equal("Done.", Convert(main).Last());
 				Assert.Equal("Done.", Convert(main).Last());
@@ -126,7 +126,7 @@ namespace FreeVideoToApp.Tests
 			string typed = Path.Combine(Clips.Folder, "typed");
 			using (MainDriver main = new MainDriver())
 			{
-				TextBox folder = main.Get<TextBox>("textBox1");
+				TextBox folder = main.Get<TextBox>("outputFolderTextBox");
 				MainDriver.AnswerDialog(main.Get<FolderBrowserDialog>("folderBrowserDialog"), chosen);
 				main.Click("cmdBrowseUserDir_Click");
 				Assert.Equal(chosen, folder.Text);

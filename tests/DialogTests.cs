@@ -37,14 +37,14 @@ namespace FreeVideoToApp.Tests
 				Answer<PresetEditorForm>("okButton", form => MainDriver.Find<TextBox>(form, "nameBox").Text = "MP4 small");
 				main.Click("Cmb_preset_list_selected_index_changed");
 
-				Assert.Equal("MP4 small", main.Get<DoubleCombo>("presetCombo").SelectedItem.ToString());
+				Assert.Equal("MP4 small", main.Get<DoubleCombo>("presetComboBox").SelectedItem.ToString());
 				string saved = File.ReadAllText(RoamingPresets);
 				Assert.Contains("Name=\"MP4 small\"", saved);
 
 				Answer<PresetEditorForm>("cancelButton", form => MainDriver.Find<TextBox>(form, "nameBox").Text = "Other");
 				main.Click("Cmb_preset_list_selected_index_changed");
 				Assert.Equal(saved, File.ReadAllText(RoamingPresets));
-				Assert.Equal("MP4 small", main.Get<DoubleCombo>("presetCombo").SelectedItem.ToString());
+				Assert.Equal("MP4 small", main.Get<DoubleCombo>("presetComboBox").SelectedItem.ToString());
 			}
 		}
 
@@ -68,12 +68,12 @@ namespace FreeVideoToApp.Tests
 				main.Click("OptionsForm_Click");
 
 				Assert.StartsWith("check for updates http://127.0.0.1:8080/update?version=", StandIn.Requests.Single());
-				Assert.False(main.Get<Label>("label1").Visible);
+				Assert.False(main.Get<Label>("presetLabel").Visible);
 				Assert.Equal("de-DE", Settings().GetValue("CurrentCulture"));
 			}
 			using (MainDriver main = new MainDriver(false))
 			{
-				Assert.False(main.Get<Label>("label1").Visible);
+				Assert.False(main.Get<Label>("presetLabel").Visible);
 				Assert.Equal("de-DE", System.Threading.Thread.CurrentThread.CurrentUICulture.Name);
 				Assert.Equal(1, main.Get<PropsProvider>("v8Hv8NUkeH").Get(OptionsForm.ConvertShutdown_PN, 0));
 			}
@@ -86,11 +86,11 @@ namespace FreeVideoToApp.Tests
 			{
 				main.Form.AddFileToList(Clips.OneAudio);
 				main.Form.AddFileToList(Clips.Tone);
-				main.Get<ListView>("fileListView").Items[0].Selected = true;
+				main.Get<ListView>("fileList").Items[0].Selected = true;
 				Answer<TagsForm>("okButton", form => MainDriver.Find<TextBox>(form, "titleBox").Text = "New title");
 				main.Click("bntConvert_Click");
 
-				ListView list = main.Get<ListView>("fileListView");
+				ListView list = main.Get<ListView>("fileList");
 				Assert.Equal("New title", ((ConversionInfo)((ConversionItem)list.Items[0].Tag).Info).TagTitle);
 				Assert.Null(((ConversionInfo)((ConversionItem)list.Items[1].Tag).Info).TagTitle);
 			}

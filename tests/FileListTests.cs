@@ -10,7 +10,7 @@ namespace FreeVideoToApp.Tests
 {
 	public class FileListTests
 	{
-		private static SkinListView List(MainDriver main) { return main.Get<SkinListView>("fileListView"); }
+		private static SkinListView List(MainDriver main) { return main.Get<SkinListView>("fileList"); }
 
 		private static string[] Rows(MainDriver main) { return List(main).Items.Cast<ListViewItem>().Select(i => i.Name).ToArray(); }
 
@@ -45,7 +45,7 @@ namespace FreeVideoToApp.Tests
 				Assert.Equal("Clip Title", ((ConversionInfo)first.Info).TagTitle);
 				Assert.Equal(2, ((TrackSet)first.TrackSet).Tracks.Count);
 				Assert.True(List(main).Items[1].Selected);
-				Assert.True(main.Get<Button>("button11").Enabled);
+				Assert.True(main.Get<Button>("convertButton").Enabled);
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace FreeVideoToApp.Tests
 
 				Assert.Equal(new[] { Clips.Tone }, Rows(main));
 				Assert.True(List(main).Items[0].Selected);
-				Assert.False(main.Get<Button>("button4").Enabled);
+				Assert.False(main.Get<Button>("moveUpButton").Enabled);
 			}
 		}
 
@@ -85,8 +85,8 @@ namespace FreeVideoToApp.Tests
 				main.Click("ClearList_Click");
 
 				Assert.Empty(Rows(main));
-				Assert.False(main.Get<Button>("button11").Enabled);
-				Assert.False(main.Get<Button>("button7").Enabled);
+				Assert.False(main.Get<Button>("convertButton").Enabled);
+				Assert.False(main.Get<Button>("removeButton").Enabled);
 			}
 		}
 
@@ -114,11 +114,11 @@ namespace FreeVideoToApp.Tests
 			File.WriteAllLines(listFile, new[] { Clips.OneAudio, Clips.Tone, "", Clips.TwoAudio });
 			using (MainDriver main = WithFiles(Clips.TwoAudio))
 			{
-				MainDriver.AnswerDialog(main.Get<OpenFileDialog>("openFileDialog"), listFile);
+				MainDriver.AnswerDialog(main.Get<OpenFileDialog>("loadListDialog"), listFile);
 				main.Click("LoadList_Click");
 
 				Assert.Equal(new[] { Clips.OneAudio, Clips.Tone }, Rows(main));
-				Assert.True(main.Get<Button>("button11").Enabled);
+				Assert.True(main.Get<Button>("convertButton").Enabled);
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace FreeVideoToApp.Tests
 			File.Delete(listFile);
 			using (MainDriver main = WithFiles(Clips.TwoAudio))
 			{
-				MainDriver.AnswerDialog(main.Get<SaveFileDialog>("saveFileDialog"), listFile);
+				MainDriver.AnswerDialog(main.Get<SaveFileDialog>("saveListDialog"), listFile);
 				main.Click("SaveList_Click");
 
 				Assert.True(File.Exists(listFile));
@@ -141,8 +141,8 @@ namespace FreeVideoToApp.Tests
 		{
 			using (MainDriver main = WithFiles(Clips.TwoAudio, Clips.Tone))
 			{
-				AudioFilePlayer player = main.Get<AudioFilePlayer>("rAWv3lYTw9");
-				ToolStripMenuItem play = main.Get<ToolStripMenuItem>("menuItem2");
+				AudioFilePlayer player = main.Get<AudioFilePlayer>("audioPlayer");
+				ToolStripMenuItem play = main.Get<ToolStripMenuItem>("playMenuItem");
 				Select(main, 1);
 				main.Click("m_miListenFile_Click");
 				Assert.True(player.IsOpen);
@@ -162,7 +162,7 @@ namespace FreeVideoToApp.Tests
 			{
 				Select(main, 1);
 				main.Call("fileContextMenu_Opening", main.Form, new System.ComponentModel.CancelEventArgs());
-				ToolStripMenuItem tracks = main.Get<ToolStripMenuItem>("menuItem9");
+				ToolStripMenuItem tracks = main.Get<ToolStripMenuItem>("audioTrackMenuItem");
 				Assert.Equal(2, tracks.DropDownItems.Count);
 				Assert.True(((ToolStripMenuItem)tracks.DropDownItems[0]).Checked);
 

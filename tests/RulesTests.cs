@@ -22,7 +22,7 @@ namespace FreeVideoToApp.Tests
 			using (MainDriver main = new MainDriver(false))
 			{
 				Assert.Equal("<Presets", File.ReadAllText(Path.Combine(MainDriver.Roaming, "Presets.deprecated (1).xml")));
-				Assert.Equal(3, main.Get<ComboBox>("comboBox1").Items.Count);
+				Assert.Equal(3, main.Get<ComboBox>("categoryComboBox").Items.Count);
 			}
 		}
 
@@ -31,13 +31,13 @@ namespace FreeVideoToApp.Tests
 		{
 			using (MainDriver main = new MainDriver())
 			{
-				main.Get<ComboBox>("comboBox1").SelectedItem = "Audio";
-				main.Get<DoubleCombo>("presetCombo").SelectedIndex = 1;
+				main.Get<ComboBox>("categoryComboBox").SelectedItem = "Audio";
+				main.Get<DoubleCombo>("presetComboBox").SelectedIndex = 1;
 			}
 			using (MainDriver main = new MainDriver(false))
 			{
-				Assert.Equal("Audio", main.Get<ComboBox>("comboBox1").SelectedItem);
-				Assert.Equal("MP3 128 kbps", main.Get<DoubleCombo>("presetCombo").SelectedItem.ToString());
+				Assert.Equal("Audio", main.Get<ComboBox>("categoryComboBox").SelectedItem);
+				Assert.Equal("MP3 128 kbps", main.Get<DoubleCombo>("presetComboBox").SelectedItem.ToString());
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace FreeVideoToApp.Tests
 			string stored = Path.Combine(Clips.Folder, "stored");
 			using (MainDriver main = new MainDriver("LastOutputFolder", stored))
 			{
-				TextBox folder = main.Get<TextBox>("textBox1");
+				TextBox folder = main.Get<TextBox>("outputFolderTextBox");
 				folder.Text = "relative/folder";
 				main.Call("OutputFolderTextBox_KeyDown", folder, new KeyEventArgs(Keys.A));
 				main.Click("OutputFolderTextBox_Leave");

@@ -16,14 +16,14 @@ namespace FreeVideoToApp.Tests
 			List<string> categories = presets.Root.Elements("Preset").Select(p => (string)p.Attribute("Category")).Distinct().ToList();
 			using (MainDriver main = new MainDriver())
 			{
-				ComboBox categoryCombo = main.Get<ComboBox>("comboBox1");
-				DoubleCombo presetCombo = main.Get<DoubleCombo>("presetCombo");
+				ComboBox categoryCombo = main.Get<ComboBox>("categoryComboBox");
+				DoubleCombo presetComboBox = main.Get<DoubleCombo>("presetComboBox");
 				Assert.Equal(categories, categoryCombo.Items.Cast<string>().ToList());
 				Assert.Equal(0, categoryCombo.SelectedIndex);
 				List<string> firstCategoryPresets = presets.Root.Elements("Preset").Where(p => (string)p.Attribute("Category") == categories[0]).Select(p => (string)p.Attribute("Name")).ToList();
-				Assert.Equal(firstCategoryPresets, presetCombo.Items.Cast<object>().Select(i => i.ToString()).ToList());
-				Assert.Equal(0, presetCombo.SelectedIndex);
-				Assert.False(string.IsNullOrEmpty(main.Get<TextBox>("textBox1").Text));
+				Assert.Equal(firstCategoryPresets, presetComboBox.Items.Cast<object>().Select(i => i.ToString()).ToList());
+				Assert.Equal(0, presetComboBox.SelectedIndex);
+				Assert.False(string.IsNullOrEmpty(main.Get<TextBox>("outputFolderTextBox").Text));
 			}
 		}
 	}
