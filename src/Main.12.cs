@@ -43,26 +43,26 @@ namespace FreeVideoToApp
 
 		private static readonly string iTunesPlaylistEnabled_PN, LastOutputFolder_PN, LastPresetIndex_PN, LastCategoryIndex_PN;
 
-		private IAVConverter H1fvlXgUhL;
-		private string FvIvEAKE2N;
-		private FormProgress WG9vof18ca, pTQvwgbDMF;
-		private DVDVideoSoft.AVConverter.MediaTagsWriter Qi5vXiyFxM;
-		private IPresetEditor LiTvYKvXh5;
-		private OptionsForm vnBvCfSPuG;
-		private TagsForm M9SvPsyTOi;
-		private NameFormatForm ROjvZri7YH;
-		private PropsProvider n, Zhqvjl8dre, HjLvxx3qG1, v8Hv8NUkeH;
-		private ToolTip UJYvLXnZwR;
-		private IAppExtender DYyvgmYnok;
-		private PresetCollection BAwvNlKPrH;
-		private ResourceManager wObv2RlWB4, loc;
-		private IList<ConversionItem> p;
-		private int r, q, A9VvQBwVpR;
-		private bool s, TalvVi6sU6, showOfferScreen, nqavrbnP18;
-		private bool? q8WvKsc9aW;
+		private IAVConverter avConverter;
+		private string appFolder;
+		private FormProgress progressForm, conversionProgressForm;
+		private DVDVideoSoft.AVConverter.MediaTagsWriter tagsWriter;
+		private IPresetEditor presetEditorForm;
+		private OptionsForm optionsForm;
+		private TagsForm tagsForm;
+		private NameFormatForm nameFormatForm;
+		private PropsProvider presetEditorProps, tagsProps, appSettings, appOptions;
+		private ToolTip presetEditorToolTip;
+		private IAppExtender appExtender;
+		private PresetCollection presetCollection;
+		private ResourceManager formResources;
+		private IList<ConversionItem> conversionItems;
+		private int countdownElapsed, countdownLength, selectedItemIndex;
+		private bool presetsRecoveryTried, themeInactive, showOfferScreen, hideCompletedDialog;
+		private bool? playerAlive;
 		private AudioFilePlayer audioPlayer = new AudioFilePlayer();
-		private Timer NMob2K7oFt = new Timer();
-		private MainLayoutAdjuster tT8veWOK07;
+		private Timer playerTimer = new Timer();
+		private MainLayoutAdjuster layoutAdjuster;
 
 		#endregion
 	}

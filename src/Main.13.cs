@@ -16,22 +16,22 @@ namespace FreeVideoToApp
 		public Main()
 		{
 			InitializeComponent();
-			wObv2RlWB4 = loc = new ComponentResourceManager(typeof(Main));
-			HjLvxx3qG1 = new PropsProvider(new RegistryPropsReader(appRegKey));
-			v8Hv8NUkeH = new PropsProvider(new RegistryPropsReader(appRegKey));
-			FvIvEAKE2N = propman[Defs.PN.AppPath.ToString()];
-			DYyvgmYnok = new DummyExtender();
-			tT8veWOK07 = new MainLayoutAdjuster();
+			formResources = new ComponentResourceManager(typeof(Main));
+			appSettings = new PropsProvider(new RegistryPropsReader(appRegKey));
+			appOptions = new PropsProvider(new RegistryPropsReader(appRegKey));
+			appFolder = propman[Defs.PN.AppPath.ToString()];
+			appExtender = new DummyExtender();
+			layoutAdjuster = new MainLayoutAdjuster();
 		}
 
 		private void Main_Load(object sender, EventArgs e)
 		{
-			tT8veWOK07.Init(this);
+			layoutAdjuster.Init(this);
 			InitPresetCategoryCombo();
 			InitButtonsAndDialog();
-			string lastFolder = HjLvxx3qG1.GetString(LastOutputFolder_PN);
+			string lastFolder = appSettings.GetString(LastOutputFolder_PN);
 			outputFolderTextBox.Text = string.IsNullOrEmpty(lastFolder) ? appPersonalProfileDir : lastFolder;
-			tT8veWOK07.ArrangeFormatCombo(tT8veWOK07.SingleCategory);
+			layoutAdjuster.ArrangeFormatCombo(layoutAdjuster.SingleCategory);
 			fileList.MouseWheel += new MouseEventHandler(fileList_MouseWheel);
 			refreshStateTimer.Start();
 		}
@@ -67,19 +67,19 @@ namespace FreeVideoToApp
 			for (int i = 0; i < errors.Count; i++)
 			{
 				if (errors[i] != null)
-					sb.AppendLine(p[i].FileName + ": " + errors[i].Exc.Message);
+					sb.AppendLine(conversionItems[i].FileName + ": " + errors[i].Exc.Message);
 			}
 			return sb.ToString();
 		}
 
 		private string GetCompletedDetails()
 		{
-			return string.Format("{0} file(s) converted to {1}", p.Count, GetAndCreatePersonalPresetsDir());
+			return string.Format("{0} file(s) converted to {1}", conversionItems.Count, GetOutputFolder());
 		}
 
 		private object GetPostConvertData()
 		{
-			return p;
+			return conversionItems;
 		}
 
 		private string GetAllFailedText()

@@ -27,14 +27,14 @@ namespace FreeVideoToApp
 		/// <summary>
 		/// Called when conversion file list completed.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)] private void AllFilesCompleted(object e, RunWorkerCompletedEventArgs o)
+		[MethodImpl(MethodImplOptions.NoInlining)] private void AllFilesCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1004));
 
-			pTQvwgbDMF.RemoveLastProcessString();
+			conversionProgressForm.RemoveLastProcessString();
 			Text = GetAppTitleWithVersion();
 
-			if (o.Cancelled)
+			if (e.Cancelled)
 			{
 				// Conversion cancelled.
 				GetProgressForm().HideAndClear();
@@ -76,17 +76,17 @@ namespace FreeVideoToApp
 			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1142));
 
 			// Invoke OnComplete action.
-			DYyvgmYnok.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(SelectedPreset.VideoWidth, SelectedPreset.VideoHeight), null);
+			appExtender.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(SelectedPreset.VideoWidth, SelectedPreset.VideoHeight), null);
 
 			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1232));
 
 			// Invoke after-convert action.
-			DYyvgmYnok.DoAction(Defs.ACT.PostConvert.ToString(), this, GetPostConvertData(), errCount);
+			appExtender.DoAction(Defs.ACT.PostConvert.ToString(), this, GetPostConvertData(), errCount);
 
 			// The shutdown check runs after both completion actions have been invoked, so those
 			// actions still run when the machine is about to shut down; the result line is then
 			// never added.
-			if (v8Hv8NUkeH.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
+			if (appOptions.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
 			{
 				// If user choosed Shutdown option, we do it in any case.
 				GetProgressForm().HideAndClear();
@@ -115,7 +115,7 @@ namespace FreeVideoToApp
 
 			// When this flag is set the completed dialog is hidden at once and progress is reset
 			// to 0, after the result line has already been added.
-			if (nqavrbnP18)
+			if (hideCompletedDialog)
 			{
 				GetProgressForm().HideAndClear();
 				if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1366));
@@ -141,8 +141,8 @@ namespace FreeVideoToApp
 				return;
 			}
 
-			r = 0;
-			q = percentage;
+			countdownElapsed = 0;
+			countdownLength = percentage;
 			closeTimer.Enabled = true;
 		}
 		#endregion // Progress Updating while Converting
@@ -156,15 +156,15 @@ namespace FreeVideoToApp
 			int index = categoryComboBox.SelectedIndex;
 
 			categoryComboBox.Items.Clear();
-			foreach (string categoryName in BAwvNlKPrH.Categories)
+			foreach (string categoryName in presetCollection.Categories)
 			{
-				string localizedName = wObv2RlWB4.GetString(categoryName);
+				string localizedName = formResources.GetString(categoryName);
 				categoryComboBox.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
 			}
 
 			// The stored last index is read only when the combo had no selection before the
 			// refill; a live selection is kept across the refill.
-			if (index == -1) index = HjLvxx3qG1.Get<int>(LastCategoryIndex_PN, categoryComboBox.SelectedIndex);
+			if (index == -1) index = appSettings.Get<int>(LastCategoryIndex_PN, categoryComboBox.SelectedIndex);
 
 			// An index that is out of range for the current category list, or still -1, falls back
 			// to the default category, which itself may resolve to -1 if its name is not in the
@@ -172,7 +172,7 @@ namespace FreeVideoToApp
 			if (index >= categoryComboBox.Items.Count || index == -1)
 			{
 				// Get default category index.
-				categoryComboBox.SelectedIndex = indexOfCategory(BAwvNlKPrH.DefaultCategory);
+				categoryComboBox.SelectedIndex = indexOfCategory(presetCollection.DefaultCategory);
 				return;
 			}
 
@@ -186,14 +186,14 @@ namespace FreeVideoToApp
 		{
 			// An index past the end of the category list is reset to the first category; -1 means
 			// no category is selected and leaves the preset list untouched.
-			if (categoryIndex >= BAwvNlKPrH.Categories.Count) categoryIndex = 0;
+			if (categoryIndex >= presetCollection.Categories.Count) categoryIndex = 0;
 			if (categoryIndex == -1) return;
 
 			int formatIndex = presetComboBox.SelectedIndex;
 
-			IList<Preset> allPresets = BAwvNlKPrH.Presets;
+			IList<Preset> allPresets = presetCollection.Presets;
 			IList<Preset> presets = new List<Preset>();
-			string selectedCategory = BAwvNlKPrH.Categories[categoryIndex];
+			string selectedCategory = presetCollection.Categories[categoryIndex];
 
 			// Copy only presets of the matching category.
 			foreach (Preset preset in allPresets)
@@ -212,7 +212,7 @@ namespace FreeVideoToApp
 			else if (presetComboBox.Items.Count > 0)
 			{
 				// Select last used format preset.
-				int lastPresetIndex = HjLvxx3qG1.Get<int>(LastPresetIndex_PN, 0);
+				int lastPresetIndex = appSettings.Get<int>(LastPresetIndex_PN, 0);
 				// A stored preset index that does not fit this category's list is replaced by 0.
 				if (lastPresetIndex == -1 || lastPresetIndex >= presetComboBox.Items.Count) lastPresetIndex = 0;
 				presetComboBox.SelectedIndex = lastPresetIndex;
@@ -227,7 +227,7 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)] private int indexOfCategory(string name)
 		{
 			// if the name is in fact a codename, get the actual name
-			string newName = wObv2RlWB4.GetString(name);
+			string newName = formResources.GetString(name);
 			// The combo holds localized names, so the lookup must use the localized form when one
 			// exists, matching how items were added.
 			if (!string.IsNullOrEmpty(newName)) name = newName;
@@ -241,12 +241,12 @@ namespace FreeVideoToApp
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] private void InitPresetCategoryCombo()
 		{
-			TalvVi6sU6 = NativeMethods.IsThemeActive() == 0;
+			themeInactive = NativeMethods.IsThemeActive() == 0;
 
 			categoryComboBox.Items.Clear();
-			foreach (string categoryName in BAwvNlKPrH.Categories)
+			foreach (string categoryName in presetCollection.Categories)
 			{
-				string localizedName = wObv2RlWB4.GetString(categoryName);
+				string localizedName = formResources.GetString(categoryName);
 				categoryComboBox.Items.Add(string.IsNullOrEmpty(localizedName) ? categoryName : localizedName);
 			}
 

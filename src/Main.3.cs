@@ -21,7 +21,7 @@ namespace FreeVideoToApp
         private void UpdateThemeControls( bool adjustBackground )
         {
             if ( adjustBackground )
-                tT8veWOK07.Adjust( themeLoader.IsBorderless, adjustBackground );
+                layoutAdjuster.Adjust( themeLoader.IsBorderless, adjustBackground );
 
             string labelsVisibility = null;
             if ( themeLoader.Loaded )
@@ -33,7 +33,7 @@ namespace FreeVideoToApp
             outputFolderLabel.Visible = presetLabel.Visible;
 
             if ( adjustBackground )
-                tT8veWOK07.Repaint();
+                layoutAdjuster.Repaint();
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -47,8 +47,8 @@ namespace FreeVideoToApp
             fileList.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
             outputFolderTextBox.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
 
-            if ( tT8veWOK07.Initialized )
-                tT8veWOK07.Adjust( themeLoader.IsBorderless, true );
+            if ( layoutAdjuster.Initialized )
+                layoutAdjuster.Adjust( themeLoader.IsBorderless, true );
 
             // Border styles are set before the base theme runs, and the labels are updated after
             // it.
@@ -71,7 +71,7 @@ namespace FreeVideoToApp
         [MethodImpl( MethodImplOptions.NoInlining )]
         protected override bool LoadPresets()
         {
-            BAwvNlKPrH = new PresetCollection();
+            presetCollection = new PresetCollection();
 
             string resourcePath = GetProfileXmlFileName();
             string presetsFilePath = appRoamingDir + @"\" + resourcePath;
@@ -90,23 +90,23 @@ namespace FreeVideoToApp
                     if ( Log.IsErrorEnabled )
                         Log.Error( "Can not copy presets from " + presetsResourcePath + " to " + presetsFilePath + "!" );
 
-                    // A failed copy leaves BAwvNlKPrH as a new, empty collection.
+                    // A failed copy leaves presetCollection as a new, empty collection.
                     return false;
                 }
             }
 
             try
             {
-                BAwvNlKPrH.Load( presetsFilePath );
+                presetCollection.Load( presetsFilePath );
             }
             catch ( Exception )
             {
                 // The flag allows only one recovery attempt per instance. An unreadable file is
                 // moved aside and the load is retried once. Any later failure returns false, so
                 // the recursion cannot loop.
-                if ( !s )
+                if ( !presetsRecoveryTried )
                 {
-                    s = true;
+                    presetsRecoveryTried = true;
 
                     // The new name is built from the same folder, base name, ".deprecated" and the
                     // original extension. For example, presets.xml becomes presets.deprecated.xml
@@ -138,7 +138,7 @@ namespace FreeVideoToApp
 
             // With a DummyExtender, the second button simply mirrors the first. Otherwise the
             // extender decides the button state.
-            if ( DYyvgmYnok is DummyExtender )
+            if ( appExtender is DummyExtender )
             {
                 editTagsButton.Enabled = removeButton.Enabled;
             }
@@ -147,7 +147,7 @@ namespace FreeVideoToApp
                 if ( Log.IsTraceEnabled )
                     Log.Trace( "Update preset list at least one time..." );
 
-                DYyvgmYnok.DoAction( Defs.ACT.CheckButtonsState.ToString(), null, null, null );
+                appExtender.DoAction( Defs.ACT.CheckButtonsState.ToString(), null, null, null );
             }
 
             convertButton.Enabled = fileList.Items.Count > 0;
@@ -172,15 +172,15 @@ namespace FreeVideoToApp
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
-        private string GetAndCreatePersonalPresetsDir()
+        private string GetOutputFolder()
         {
             // The personal profile folder is used when there are no settings or no stored last
             // output folder.
-            if ( HjLvxx3qG1 == null || string.IsNullOrEmpty( HjLvxx3qG1.GetString( LastOutputFolder_PN ) ) )
+            if ( appSettings == null || string.IsNullOrEmpty( appSettings.GetString( LastOutputFolder_PN ) ) )
                 return appPersonalProfileDir;
 
             // A trailing backslash is added only when outputFolderTextBox has text.
-            return HjLvxx3qG1.GetString( LastOutputFolder_PN ) + ( outputFolderTextBox.Text == "" ? "" : @"\" );
+            return appSettings.GetString( LastOutputFolder_PN ) + ( outputFolderTextBox.Text == "" ? "" : @"\" );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -195,7 +195,7 @@ namespace FreeVideoToApp
             if ( Log.IsTraceEnabled )
                 Log.Trace( "Notify on Culture Changed." );
 
-            DYyvgmYnok.DoAction( Defs.ACT.OnCultureChanged.ToString(), this, null, null );
+            appExtender.DoAction( Defs.ACT.OnCultureChanged.ToString(), this, null, null );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -207,8 +207,8 @@ namespace FreeVideoToApp
             Text = GetAppTitleWithVersion();
 
             // The single-category flag is true only when the one category is "All".
-            if ( tT8veWOK07.Initialized )
-                tT8veWOK07.SingleCategory = BAwvNlKPrH.Categories.Count == 1 && BAwvNlKPrH.Categories[0] == "All";
+            if ( layoutAdjuster.Initialized )
+                layoutAdjuster.SingleCategory = presetCollection.Categories.Count == 1 && presetCollection.Categories[0] == "All";
 
             GetProgressForm().SetCaptionBase( Application.ProductName, true );
 
@@ -218,13 +218,13 @@ namespace FreeVideoToApp
             PresetCategoryCombo_Init();
             categoryComboBox.SelectedIndexChanged += new EventHandler( cmbFormatList_SelectedIndexChanged );
 
-            if ( tT8veWOK07.Initialized )
-                tT8veWOK07.Rebuild( themeLoader.IsBorderless );
+            if ( layoutAdjuster.Initialized )
+                layoutAdjuster.Rebuild( themeLoader.IsBorderless );
 
             if ( Log.IsTraceEnabled )
                 Log.Trace( "Notify on Culture Changed." );
 
-            DYyvgmYnok.DoAction( Defs.ACT.OnCultureChanged.ToString(), this, null, null );
+            appExtender.DoAction( Defs.ACT.OnCultureChanged.ToString(), this, null, null );
 
             // Re-running the selection handler refreshes the text that depends on the selection in
             // the new language.
@@ -247,7 +247,7 @@ namespace FreeVideoToApp
             if ( Log.IsTraceEnabled )
                 Log.Trace( "Notify On AppTheme Changed." );
 
-            DYyvgmYnok.DoAction( Defs.ACT.OnAppThemeChanged.ToString(), this, themeLoader, null );
+            appExtender.DoAction( Defs.ACT.OnAppThemeChanged.ToString(), this, themeLoader, null );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -264,7 +264,7 @@ namespace FreeVideoToApp
             if ( Log.IsTraceEnabled )
                 Log.Trace( "MediaTool cancelled." );
 
-            DYyvgmYnok.DoAction( Defs.ACT.OnProcessingCancelled.ToString(), this, null, null );
+            appExtender.DoAction( Defs.ACT.OnProcessingCancelled.ToString(), this, null, null );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -281,7 +281,7 @@ namespace FreeVideoToApp
             {
                 // Any exception from the iTunes check or the option lookup leaves the playlist
                 // flag false instead of stopping the conversion.
-                iTunesPlaylistEnabled = IsiTunesInstalled() && ( v8Hv8NUkeH.GetInt( OptionsForm.SaveiTunesPlaylist_PN ) == 1 );
+                iTunesPlaylistEnabled = IsiTunesInstalled() && ( appOptions.GetInt( OptionsForm.SaveiTunesPlaylist_PN ) == 1 );
             }
             catch { }
 
@@ -298,10 +298,10 @@ namespace FreeVideoToApp
 
             iTunesPlaylistEnabled = iTunesPlaylistEnabled && ( extraAudio || SelectedPreset.Extension.ToLower() == ".m4v" );
 
-            pTQvwgbDMF = GetProgressForm();
+            conversionProgressForm = GetProgressForm();
             // Both progress values are set to 1 before MediaTool.Convert starts.
-            pTQvwgbDMF.SetProgress( 1 );
-            pTQvwgbDMF.SetTotalProgress( 1 );
+            conversionProgressForm.SetProgress( 1 );
+            conversionProgressForm.SetTotalProgress( 1 );
 
             Preset currentPreset = SelectedPreset;
 

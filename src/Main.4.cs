@@ -32,7 +32,7 @@ namespace FreeVideoToApp {
             // The output name is the source file name (without its folder) run through NameMaker,
             // made safe and placed under OutputFolder. OutputFolder is joined by plain
             // concatenation, so it must already end with a separator.
-            videoFile.OutFileName = GetAndCreatePersonalPresetsDir() + FileUtils.MakeSafeName(GetNameFormatForm().MakeName(Path.GetFileName(videoFile.FileName), true));
+            videoFile.OutFileName = GetOutputFolder() + FileUtils.MakeSafeName(GetNameFormatForm().MakeName(Path.GetFileName(videoFile.FileName), true));
 
             return videoFile;
         }
@@ -119,9 +119,9 @@ namespace FreeVideoToApp {
             ListViewItem
                 plistItem = null;
             TrackSet
-                ats;
+                audioTracks;
             BasicInfo
-                oi;
+                fileTags;
 
             // Files are matched by full text, ignoring case. A duplicate throws before the file is
             // opened, so nothing is read or added.
@@ -133,7 +133,7 @@ namespace FreeVideoToApp {
 
             GetConverter().Open(fileName);
 
-            duration = H1fvlXgUhL.Duration;
+            duration = avConverter.Duration;
 
             cInfo = new ConversionInfo();
 
@@ -158,7 +158,7 @@ namespace FreeVideoToApp {
 
             // A duration of -1 means unknown and shows the localized text instead of a time.
             if (duration == -1) {
-                durationStr = (string)loc.GetObject("strUnknownDuration");
+                durationStr = (string)formResources.GetObject("strUnknownDuration");
             } else {
                 // Seconds are turned into ticks and cut to the first 8 characters, "hh:mm:ss". For
                 // example, 3725.5 s gives "01:02:05.5000000", shown as "01:02:05".
@@ -174,34 +174,34 @@ namespace FreeVideoToApp {
             GetNameFormatForm().Extension = PresetExtension;
 
             // The audio tracks must be read before FileReader.Close().
-            ats = GetConverter().GetAudioTracks() as TrackSet;
+            audioTracks = GetConverter().GetAudioTracks() as TrackSet;
 
             GetConverter().Close();
 
             // With audio, the first track is selected; with none, the selection is emptied.
-            if (ats.Tracks.Count > 0) {
+            if (audioTracks.Tracks.Count > 0) {
                 cInfo.SelectedAudioTrackIds[0] = 0;
             } else {
                 cInfo.SelectedAudioTrackIds.Clear();
             }
 
-            oi = null;
+            fileTags = null;
 
             // Tag reading is optional. If it fails, or the format takes no tags, the item keeps
             // empty tags.
             try {
                 if (GetTagsWriter() != null && VideoDefs.IsTaggableFormat(fileName)) {
-                    oi = (GetTagsWriter() as IMediaTagsReader).Read(fileName);
+                    fileTags = (GetTagsWriter() as IMediaTagsReader).Read(fileName);
 
-                    if (oi != null) {
-                        cInfo.TagTrack = oi.TagTrack;
-                        cInfo.TagTitle = oi.TagTitle;
-                        cInfo.TagComment = oi.TagComment;
-                        cInfo.TagYear = oi.TagYear;
-                        cInfo.TagArtWork = oi.TagArtWork;
-                        cInfo.TagAlbum = oi.TagAlbum;
-                        cInfo.TagArtist = oi.TagArtist;
-                        cInfo.TagGenreName = oi.TagGenreName;
+                    if (fileTags != null) {
+                        cInfo.TagTrack = fileTags.TagTrack;
+                        cInfo.TagTitle = fileTags.TagTitle;
+                        cInfo.TagComment = fileTags.TagComment;
+                        cInfo.TagYear = fileTags.TagYear;
+                        cInfo.TagArtWork = fileTags.TagArtWork;
+                        cInfo.TagAlbum = fileTags.TagAlbum;
+                        cInfo.TagArtist = fileTags.TagArtist;
+                        cInfo.TagGenreName = fileTags.TagGenreName;
                     }
                 }
             } catch (Exception exc) {
@@ -213,31 +213,31 @@ namespace FreeVideoToApp {
             plistItem.Tag = new ConversionItem(
                     fileName,
                     Path.GetFileName(fileName),
-                    cInfo, ats
+                    cInfo, audioTracks
                 );
 
-            A9VvQBwVpR = plistItem.Index;
+            selectedItemIndex = plistItem.Index;
 
             if (Log.IsTraceEnabled) {
                 Log.Trace("Add file : Actions.OnAddItem");
             }
 
-            DYyvgmYnok.DoAction(Defs.ACT.AddItem.ToString(), this, null, null);
+            appExtender.DoAction(Defs.ACT.AddItem.ToString(), this, null, null);
         }
 
         private bool ConnectPlayer {
             get {
                 // The result is cached after the first check. It is set to false before the check,
                 // so a throwing check counts as "not alive" and is not retried.
-                if (q8WvKsc9aW == null) {
-                    q8WvKsc9aW = false;
+                if (playerAlive == null) {
+                    playerAlive = false;
 
                     try {
-                        q8WvKsc9aW = CheckPlayerAlive();
+                        playerAlive = CheckPlayerAlive();
                     } catch { }
                 }
 
-                return (bool)q8WvKsc9aW;
+                return (bool)playerAlive;
             }
         }
 
@@ -276,9 +276,9 @@ namespace FreeVideoToApp {
             index = presetComboBox.IndexOf(preset);
 
             // If the preset is not in the list shown now, the matching category is switched in and
-            // the preset is looked up again. Presets unknown to BAwvNlKPrH are ignored.
+            // the preset is looked up again. Presets unknown to presetCollection are ignored.
             if (index == -1) {
-                if (BAwvNlKPrH.Presets.IndexOf(preset) == -1) {
+                if (presetCollection.Presets.IndexOf(preset) == -1) {
                     return;
                 }
 
@@ -302,7 +302,7 @@ namespace FreeVideoToApp {
         private void cmdOpenOutputDir_Click(object sender, EventArgs e)
         {
             string
-                txtDir = GetAndCreatePersonalPresetsDir();
+                txtDir = GetOutputFolder();
 
             // The folder is created first so that opening it works even before any conversion;
             // nothing happens if it already exists.
@@ -323,7 +323,7 @@ namespace FreeVideoToApp {
             object
                 o;
 
-            o = DYyvgmYnok.DoAction(Defs.ACT.OnMainAction.ToString(), this, SelectedPreset, null);
+            o = appExtender.DoAction(Defs.ACT.OnMainAction.ToString(), this, SelectedPreset, null);
 
             // A non-null true result means the main action took over the conversion, and nothing
             // else is done here.
@@ -337,7 +337,7 @@ namespace FreeVideoToApp {
                 return;
             }
 
-            Directory.CreateDirectory(GetAndCreatePersonalPresetsDir());
+            Directory.CreateDirectory(GetOutputFolder());
 
             if (fileList.SelectedItems.Count > 1) {
                 GetProgressForm().DisplayMode = ProgressDisplayMode.ProgressDetailed;
@@ -347,7 +347,7 @@ namespace FreeVideoToApp {
 
             // Output names are built for every row in the list, not only the selected ones.
             GetNameFormatForm().Extension = PresetExtension;
-            p = CreateOutputFileNameList(false);
+            conversionItems = CreateOutputFileNameList(false);
 
             StringBuilder sb = new StringBuilder();
 
@@ -355,7 +355,7 @@ namespace FreeVideoToApp {
                 Log.Debug("checking for empty tracksets");
             }
 
-            foreach (ConversionItem ci in p) {
+            foreach (ConversionItem ci in conversionItems) {
                 sb.Remove(0, sb.Length);
                 sb.AppendFormat("output file : {0}", ci.OutFileName);
 
@@ -375,17 +375,17 @@ namespace FreeVideoToApp {
                 Log.Trace("creating conversion items");
             }
 
-            DYyvgmYnok.DoAction(Defs.ACT.OnCreateConversionItems.ToString(), this, p, null);
+            appExtender.DoAction(Defs.ACT.OnCreateConversionItems.ToString(), this, conversionItems, null);
 
             // This replaces the mode set above from the selection count: the mode now depends on
             // how many items actually go to conversion.
-            GetProgressForm().DisplayMode = p.Count > 1 ? ProgressDisplayMode.ProgressDetailed : ProgressDisplayMode.ProgressSimple;
+            GetProgressForm().DisplayMode = conversionItems.Count > 1 ? ProgressDisplayMode.ProgressDetailed : ProgressDisplayMode.ProgressSimple;
 
-            PerformConversion(p);
+            PerformConversion(conversionItems);
 
-            GetProgressForm().ShowProgressForm(GetAndCreatePersonalPresetsDir());
+            GetProgressForm().ShowProgressForm(GetOutputFolder());
 
-            p = null;
+            conversionItems = null;
         }
         #endregion Events
     }

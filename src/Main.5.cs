@@ -78,7 +78,7 @@ namespace FreeVideoToApp
 				fileList.Focus();
 				fileList.Items[lastIndex].Focused = true;
 				fileList.EnsureVisible(lastIndex);
-				tT8veWOK07.UpdateListBackground();
+				layoutAdjuster.UpdateListBackground();
 			}
 
 			Cursor.Current = Cursors.Default;
@@ -90,15 +90,15 @@ namespace FreeVideoToApp
 			if (Log.IsTraceEnabled)
 				Log.Trace("");
 
-			DYyvgmYnok.DoAction(Defs.ACT.ItemsChanged.ToString(), this, null, null);
+			appExtender.DoAction(Defs.ACT.ItemsChanged.ToString(), this, null, null);
 		}
 
 		private void UpdateSelectedIndex()
 		{
-			A9VvQBwVpR = -1;
+			selectedItemIndex = -1;
 			int count = fileList.Items.Count;
 			if (count != 0 && fileList.SelectedItems.Count == 1)
-				A9VvQBwVpR = fileList.SelectedItems[0].Index;
+				selectedItemIndex = fileList.SelectedItems[0].Index;
 			UpdateButtonsState();
 		}
 
@@ -141,21 +141,21 @@ namespace FreeVideoToApp
 
 			fileList.Focus();
 			fileList.EndUpdate();
-			tT8veWOK07.UpdateListBackground();
+			layoutAdjuster.UpdateListBackground();
 			UpdateSelectedIndex();
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("");
 
-			DYyvgmYnok.DoAction(Defs.ACT.ItemsChanged.ToString(), this, null, null);
+			appExtender.DoAction(Defs.ACT.ItemsChanged.ToString(), this, null, null);
 		}
 
 		private void PlayerTimer_Tick(object sender, EventArgs e)
 		{
 			// The timer fires once: it is stopped and disposed on the first tick, and playback is
 			// closed with the button text set back to Play.
-			NMob2K7oFt.Stop();
-			NMob2K7oFt.Dispose();
+			playerTimer.Stop();
+			playerTimer.Dispose();
 			fileList.Refresh(false);
 			if (audioPlayer.IsOpen)
 			{
@@ -181,7 +181,7 @@ namespace FreeVideoToApp
 		private void ClearList_Click(object sender, EventArgs e)
 		{
 			fileList.Items.Clear();
-			tT8veWOK07.UpdateListBackground();
+			layoutAdjuster.UpdateListBackground();
 			UpdateSelectedIndex();
 		}
 
@@ -231,7 +231,7 @@ namespace FreeVideoToApp
 				}
 				reader.Close();
 			}
-			tT8veWOK07.UpdateListBackground();
+			layoutAdjuster.UpdateListBackground();
 			UpdateButtonsState();
 
 			if (errors.Length > 0)
@@ -246,7 +246,7 @@ namespace FreeVideoToApp
 		{
 			// Fallback value, read before the text is checked, used whenever the typed folder is
 			// rejected.
-			string lastFolder = HjLvxx3qG1.GetString(LastOutputFolder_PN);
+			string lastFolder = appSettings.GetString(LastOutputFolder_PN);
 			try
 			{
 				// Only called for its ArgumentException on illegal path characters; the result is
@@ -276,7 +276,7 @@ namespace FreeVideoToApp
 				{
 					outputFolderTextBox.Tag = false;
 					registry.SetValueSafe(LastOutputFolder_PN, outputFolderTextBox.Text);
-					HjLvxx3qG1.Set(LastOutputFolder_PN, outputFolderTextBox.Text);
+					appSettings.Set(LastOutputFolder_PN, outputFolderTextBox.Text);
 				}
 				else
 				{
@@ -284,7 +284,7 @@ namespace FreeVideoToApp
 					// and focus goes back to the box.
 					if (Directory.Exists(appPersonalProfileDir))
 					{
-						HjLvxx3qG1.Set(LastOutputFolder_PN, appPersonalProfileDir);
+						appSettings.Set(LastOutputFolder_PN, appPersonalProfileDir);
 						outputFolderTextBox.Text = appPersonalProfileDir;
 					}
 					outputFolderTextBox.Focus();

@@ -19,7 +19,7 @@ namespace FreeVideoToApp
 		private void cmbFormatList_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			RefillVideoFormatPresetCombo( ( sender as ComboBox ).SelectedIndex );
-			HjLvxx3qG1.Set( Main.LastCategoryIndex_PN , ( sender as ComboBox ).SelectedIndex );
+			appSettings.Set( Main.LastCategoryIndex_PN , ( sender as ComboBox ).SelectedIndex );
 		}
 
 		private void cmbPresets_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -28,7 +28,7 @@ namespace FreeVideoToApp
 			{
 				Log.Trace( "Enabling button" );
 			}
-			DYyvgmYnok.DoAction( Defs.ACT.CheckButtonsState.ToString() , null , null , null );
+			appExtender.DoAction( Defs.ACT.CheckButtonsState.ToString() , null , null , null );
 		}
 
 		private void cmbFormatList_DropDown(object sender, System.EventArgs e)
@@ -38,24 +38,24 @@ namespace FreeVideoToApp
 
 		private void Main_DragDrop(Object sender, DragEventArgs e)
 		{
-			string[] objs;
-			string obj;
+			string[] droppedFiles;
+			string droppedFile;
 
 			// Drops that carry no file list, such as plain text, are ignored.
 			if( !e.Data.GetDataPresent( DataFormats.FileDrop ) )
 				return;
 
-			objs = (string[])e.Data.GetData( DataFormats.FileDrop );
+			droppedFiles = (string[])e.Data.GetData( DataFormats.FileDrop );
 
-			for( int i = 0 ; i < objs.Length ; i++ )
+			for( int i = 0 ; i < droppedFiles.Length ; i++ )
 			{
-				obj = objs[ i ];
+				droppedFile = droppedFiles[ i ];
 				// Path.GetExtension keeps the leading dot and is lower-cased here, so "clip.AVI"
 				// is looked up as ".avi". Dropped files whose extension is not in the filter are
 				// skipped without notice.
-				if( addFilesDialog.Filter.Contains( Path.GetExtension( obj ).ToLower() ) )
+				if( addFilesDialog.Filter.Contains( Path.GetExtension( droppedFile ).ToLower() ) )
 				{
-					AddFileToList( obj );
+					AddFileToList( droppedFile );
 				}
 			}
 			// Scrolls to the last row, where newly added files appear, but only when the list has
@@ -64,7 +64,7 @@ namespace FreeVideoToApp
 			{
 				fileList.EnsureVisible( fileList.Items.Count - 1 );
 			}
-			tT8veWOK07.UpdateListBackground();
+			layoutAdjuster.UpdateListBackground();
 			UpdateButtonsState();
 		}
 
@@ -150,9 +150,9 @@ namespace FreeVideoToApp
 		}
 
 		/// <summary>
-		/// Cmb_preset_list_selected_index_changed
+		/// EditPresets_Click
 		/// </summary>
-		private void Cmb_preset_list_selected_index_changed(object sender, System.EventArgs e)
+		private void EditPresets_Click(object sender, System.EventArgs e)
 		{
 			IPresetEditor presetEditor = GetPresetEditor();
 			if( presetEditor == null )
@@ -166,17 +166,17 @@ namespace FreeVideoToApp
 			// These entries are written before the editor opens, so it sees the current formats,
 			// codecs and extensions. The extender entry is added only once and never for a
 			// DummyExtender.
-			n.Set( (string)GetFormatListName( presetEditor ) , GetConverter().SupportedVideoFormats );
-			n.Set( (string)GetCodecListName( presetEditor ) , GetConverter().SupportedVideoCodecs );
-			if( !( DYyvgmYnok is DummyExtender ) )
+			presetEditorProps.Set( (string)GetFormatListName( presetEditor ) , GetConverter().SupportedVideoFormats );
+			presetEditorProps.Set( (string)GetCodecListName( presetEditor ) , GetConverter().SupportedVideoCodecs );
+			if( !( appExtender is DummyExtender ) )
 			{
-				if( !n.ContainsKey( (string)GetAppExtenderName( presetEditor ) ) )
+				if( !presetEditorProps.ContainsKey( (string)GetAppExtenderName( presetEditor ) ) )
 				{
-					n.Set( (string)GetAppExtenderName( presetEditor ) , DYyvgmYnok );
+					presetEditorProps.Set( (string)GetAppExtenderName( presetEditor ) , appExtender );
 				}
 			}
-			n.Set( (string)GetVideoExtensionListName( presetEditor ) , GetConverter().VideoExtensions );
-			InitPresetEditor( presetEditor , BAwvNlKPrH );
+			presetEditorProps.Set( (string)GetVideoExtensionListName( presetEditor ) , GetConverter().VideoExtensions );
+			InitPresetEditor( presetEditor , presetCollection );
 
 			Preset selectedPreset;
 			if( presetComboBox.SelectedItem != null )
@@ -190,14 +190,14 @@ namespace FreeVideoToApp
 
 			Preset result;
 
-			if( presetEditor.ShowModal( this , n , selectedPreset , out result ) )
+			if( presetEditor.ShowModal( this , presetEditorProps , selectedPreset , out result ) )
 			{
-				BAwvNlKPrH = (PresetCollection)GetEditorPresetCollection( presetEditor );
-				BAwvNlKPrH.Save();
+				presetCollection = (PresetCollection)GetEditorPresetCollection( presetEditor );
+				presetCollection.Save();
 				RefillVideoFormatPresetCombo( categoryComboBox.SelectedIndex );
 
 				categoryComboBox.Items.Clear();
-				foreach( string category in BAwvNlKPrH.Categories )
+				foreach( string category in presetCollection.Categories )
 				{
 					categoryComboBox.Items.Add( category );
 				}
@@ -235,11 +235,11 @@ namespace FreeVideoToApp
 
 		private void Main_Timeout(object sender, EventArgs e)
 		{
-			// r adds up the elapsed milliseconds of each tick. With a 500 ms interval and q =
-			// 3000, the call runs from the seventh tick on.
-			r += ( sender as System.Windows.Forms.Timer ).Interval;
+			// countdownElapsed adds up the elapsed milliseconds of each tick. With a 500 ms interval
+			// and countdownLength = 3000, the call runs from the seventh tick on.
+			countdownElapsed += ( sender as System.Windows.Forms.Timer ).Interval;
 
-			if( r > q )
+			if( countdownElapsed > countdownLength )
 			{
 				CloseForm( this );
 			}
@@ -259,26 +259,26 @@ namespace FreeVideoToApp
 			// Any other value, including a missing one, reports iTunes as not installed.
 			if (!string.IsNullOrEmpty(iTunesSupport) && iTunesSupport == csTrueRegValue)
 			{
-				v8Hv8NUkeH.Set(OptionsForm.ITunesInstalled_PN,IsiTunesInstalled());
+				appOptions.Set(OptionsForm.ITunesInstalled_PN,IsiTunesInstalled());
 			}
 			else
 			{
-				v8Hv8NUkeH.Set(OptionsForm.ITunesInstalled_PN,false);
+				appOptions.Set(OptionsForm.ITunesInstalled_PN,false);
 			}
 
-			v8Hv8NUkeH.Set(Defs.PN.AvailableThemes.ToString(),availableThemes);
+			appOptions.Set(Defs.PN.AvailableThemes.ToString(),availableThemes);
 
 			if (themeLoader != null)
 			{
-				v8Hv8NUkeH.Set(Defs.PN.CurrentTheme.ToString(),themeLoader.Name);
+				appOptions.Set(Defs.PN.CurrentTheme.ToString(),themeLoader.Name);
 			}
 			else
 			{
-				v8Hv8NUkeH.Set(Defs.PN.CurrentTheme.ToString(),"");
+				appOptions.Set(Defs.PN.CurrentTheme.ToString(),"");
 			}
 
-			v8Hv8NUkeH.Set(Defs.PN.CurrentCulture.ToString(),locMgr.CurrentCulture);
-			v8Hv8NUkeH.Set(Defs.PN.VersionStr.ToString(),versionStr);
+			appOptions.Set(Defs.PN.CurrentCulture.ToString(),locMgr.CurrentCulture);
+			appOptions.Set(Defs.PN.VersionStr.ToString(),versionStr);
 			GetOptionsForm();
 
 			if (Log.IsTraceEnabled)
@@ -288,18 +288,18 @@ namespace FreeVideoToApp
 
 			// Both configuration actions fire whether the dialog is confirmed or cancelled.
 			// Settings are written to the registry only on OK.
-			this.DYyvgmYnok.DoAction(Defs.ACT.BeforeConfigurationChanged.ToString(),this,this.HjLvxx3qG1,null);
+			this.appExtender.DoAction(Defs.ACT.BeforeConfigurationChanged.ToString(),this,this.appSettings,null);
 
-			if (GetOptionsForm().ShowModal(v8Hv8NUkeH) == DialogResult.OK)
+			if (GetOptionsForm().ShowModal(appOptions) == DialogResult.OK)
 			{
-				((IPropsSaveToHelper)v8Hv8NUkeH).SaveTo(new RegistryPropsWriter(appRegKey));
+				((IPropsSaveToHelper)appOptions).SaveTo(new RegistryPropsWriter(appRegKey));
 			}
 
 			if (Log.IsTraceEnabled)
 			{
 				Log.Trace("Main::OptionsForm_Click : OptionsForm closed");
 			}
-			this.DYyvgmYnok.DoAction(Defs.ACT.ConfigurationChanged.ToString(),this,this.HjLvxx3qG1,null);
+			this.appExtender.DoAction(Defs.ACT.ConfigurationChanged.ToString(),this,this.appSettings,null);
 
 			if (Log.IsDebugEnabled)
 			{
@@ -315,7 +315,7 @@ namespace FreeVideoToApp
 
 		#region new layout events
 
-		private void bntConvert_Click(object sender, EventArgs e)
+		private void EditTags_Click(object sender, EventArgs e)
 		{
 			IList<DVDVideoSoft.Utils.ConversionItem> items;
 

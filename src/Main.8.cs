@@ -113,7 +113,7 @@ namespace FreeVideoToApp
 
 			editTagsMenuItem.Name = StringTable.Get(5006);
 			resources.ApplyResources(editTagsMenuItem, StringTable.Get(5034));
-			editTagsMenuItem.Click += new EventHandler(bntConvert_Click);
+			editTagsMenuItem.Click += new EventHandler(EditTags_Click);
 
 			separator3.Name = StringTable.Get(5062);
 			resources.ApplyResources(separator3, StringTable.Get(5104));
@@ -158,7 +158,7 @@ namespace FreeVideoToApp
 			editPresetsButton.Name = StringTable.Get(6130);
 			toolTip.SetToolTip(editPresetsButton, resources.GetString(StringTable.Get(6170)));
 			editPresetsButton.UseVisualStyleBackColor = true;
-			editPresetsButton.Click += new EventHandler(Cmb_preset_list_selected_index_changed);
+			editPresetsButton.Click += new EventHandler(EditPresets_Click);
 
 			resources.ApplyResources(optionsButton, StringTable.Get(6226));
 			optionsButton.Name = StringTable.Get(6254);
@@ -235,7 +235,7 @@ namespace FreeVideoToApp
 			resources.ApplyResources(editTagsButton, StringTable.Get(7190));
 			editTagsButton.Name = StringTable.Get(7214);
 			editTagsButton.UseVisualStyleBackColor = true;
-			editTagsButton.Click += new EventHandler(bntConvert_Click);
+			editTagsButton.Click += new EventHandler(EditTags_Click);
 
 			resources.ApplyResources(convertButton, StringTable.Get(7238));
 			convertButton.Name = StringTable.Get(7274);

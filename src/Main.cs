@@ -16,56 +16,56 @@ namespace FreeVideoToApp
 		{
 			// The converter is built and wired only once; later calls reuse it, so handlers are
 			// never attached twice.
-			if (this.H1fvlXgUhL == null)
+			if (this.avConverter == null)
 			{
-				this.H1fvlXgUhL = new DVDVideoSoft.AVConverter.AVConverter(Log);
+				this.avConverter = new DVDVideoSoft.AVConverter.AVConverter(Log);
 				// The tags writer is created before the converter is initialised and may be null
 				// when it failed to initialise.
-				this.H1fvlXgUhL.Init(this.GetTagsWriter(), this.FvIvEAKE2N, false);
-				this.H1fvlXgUhL.ProgressChanged += new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged);
-				this.H1fvlXgUhL.Complete += new EventHandler<RunWorkerCompletedEventArgs>(this.AllFilesCompleted);
-				this.H1fvlXgUhL.ItemProcessed += new EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed);
-				this.H1fvlXgUhL.ProceedToNextItem += new EventHandler<EventArgs<int>>(this.OnProceedToNextItem);
+				this.avConverter.Init(this.GetTagsWriter(), this.appFolder, false);
+				this.avConverter.ProgressChanged += new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged);
+				this.avConverter.Complete += new EventHandler<RunWorkerCompletedEventArgs>(this.AllFilesCompleted);
+				this.avConverter.ItemProcessed += new EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed);
+				this.avConverter.ProceedToNextItem += new EventHandler<EventArgs<int>>(this.OnProceedToNextItem);
 				// Links the progress form to the converter's ClientIsReadyToReceiveNotifications
 				// handler, so the converter learns when the window can take updates.
-				AddLoadHandler(this.GetProgressForm(), new EventHandler(this.H1fvlXgUhL.ClientIsReadyToReceiveNotifications));
+				AddLoadHandler(this.GetProgressForm(), new EventHandler(this.avConverter.ClientIsReadyToReceiveNotifications));
 			}
 			// The temp path is reapplied on every call, not just at creation, so a changed setting
 			// reaches the existing converter.
-			this.H1fvlXgUhL.SetTempPath(this.GetAndCreatePersonalPresetsDir());
-			return this.H1fvlXgUhL;
+			this.avConverter.SetTempPath(this.GetOutputFolder());
+			return this.avConverter;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private FormProgress GetProgressForm()
 		{
-			if (this.WG9vof18ca == null)
+			if (this.progressForm == null)
 			{
-				this.WG9vof18ca = new FormProgress(new FormProgress.StopProgressHandler(this.CancelProcessing), this);
-				this.WG9vof18ca.ShowProgressInCaption = false;
-				this.WG9vof18ca.Icon = Icon;
-				this.locMgr.Add(this.WG9vof18ca);
+				this.progressForm = new FormProgress(new FormProgress.StopProgressHandler(this.CancelProcessing), this);
+				this.progressForm.ShowProgressInCaption = false;
+				this.progressForm.Icon = Icon;
+				this.locMgr.Add(this.progressForm);
 			}
-			return this.WG9vof18ca;
+			return this.progressForm;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private IMediaTagsWriter GetTagsWriter()
 		{
-			if (this.Qi5vXiyFxM == null)
+			if (this.tagsWriter == null)
 			{
-				this.Qi5vXiyFxM = new DVDVideoSoft.AVConverter.MediaTagsWriter();
-				this.Qi5vXiyFxM.Init(this.FvIvEAKE2N);
-				if (this.Qi5vXiyFxM.Initialized)
+				this.tagsWriter = new DVDVideoSoft.AVConverter.MediaTagsWriter();
+				this.tagsWriter.Init(this.appFolder);
+				if (this.tagsWriter.Initialized)
 				{
-					this.Qi5vXiyFxM.SetLogger(Log);
+					this.tagsWriter.SetLogger(Log);
 				}
 			}
 			// Returns null rather than a half-initialised writer; a failed Init is kept, so later
 			// calls also return null.
-			if (this.Qi5vXiyFxM.Initialized)
+			if (this.tagsWriter.Initialized)
 			{
-				return this.Qi5vXiyFxM;
+				return this.tagsWriter;
 			}
 			return null;
 		}
@@ -76,33 +76,33 @@ namespace FreeVideoToApp
 			// Unlike the other getters this one is not cached: each call fetches the editor again,
 			// adds another theme handler, registers it again and replaces the props provider and
 			// tooltip.
-			this.LiTvYKvXh5 = this.propman.GetCodeObject(DvsMain.PresetEditor_PN) as DVDVideoSoft.PresetEditor.IPresetEditor;
-			if (this.LiTvYKvXh5 != null)
+			this.presetEditorForm = this.propman.GetCodeObject(DvsMain.PresetEditor_PN) as DVDVideoSoft.PresetEditor.IPresetEditor;
+			if (this.presetEditorForm != null)
 			{
-				this.systemThemeChangedEvent += new LocalizableForm.SystemThemeChangedHandler((this.LiTvYKvXh5 as ILocalizable).OnSystemThemeChanged);
-				this.locMgr.Add((ILocalizable)this.LiTvYKvXh5);
-				this.LiTvYKvXh5.Icon = Icon;
+				this.systemThemeChangedEvent += new LocalizableForm.SystemThemeChangedHandler((this.presetEditorForm as ILocalizable).OnSystemThemeChanged);
+				this.locMgr.Add((ILocalizable)this.presetEditorForm);
+				this.presetEditorForm.Icon = Icon;
 			}
-			this.n = new PropsProvider(new RegistryPropsReader(this.appRegKey));
-			this.UJYvLXnZwR = new ToolTip(this.components);
-			return this.LiTvYKvXh5;
+			this.presetEditorProps = new PropsProvider(new RegistryPropsReader(this.appRegKey));
+			this.presetEditorToolTip = new ToolTip(this.components);
+			return this.presetEditorForm;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private OptionsForm GetOptionsForm()
 		{
-			if (this.vnBvCfSPuG == null)
+			if (this.optionsForm == null)
 			{
-				this.vnBvCfSPuG = new OptionsForm(this);
-				this.vnBvCfSPuG.Icon = Icon;
-				this.vnBvCfSPuG.CultureChanged += new VoidStringDelegate(this.SetCultureTo);
-				this.vnBvCfSPuG.AppThemeChanged += new VoidStringDelegate(this.SetTheme);
-				this.vnBvCfSPuG.CheckUpdatesClicked += new EventHandler<EventArgs>(this.checkUpdatesButton_Click);
+				this.optionsForm = new OptionsForm(this);
+				this.optionsForm.Icon = Icon;
+				this.optionsForm.CultureChanged += new VoidStringDelegate(this.SetCultureTo);
+				this.optionsForm.AppThemeChanged += new VoidStringDelegate(this.SetTheme);
+				this.optionsForm.CheckUpdatesClicked += new EventHandler<EventArgs>(this.checkUpdatesButton_Click);
 				Log.Trace(StringTable.Get(672));
-				this.DYyvgmYnok.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), this.vnBvCfSPuG, null, null);
-				this.locMgr.Add(this.vnBvCfSPuG);
+				this.appExtender.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), this.optionsForm, null, null);
+				this.locMgr.Add(this.optionsForm);
 			}
-			return this.vnBvCfSPuG;
+			return this.optionsForm;
 		}
 
 		private bool NoTaggableOutput
@@ -123,26 +123,26 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private TagsForm GetTagsForm()
 		{
-			if (this.M9SvPsyTOi == null)
+			if (this.tagsForm == null)
 			{
-				this.M9SvPsyTOi = new TagsForm(Log);
-				this.M9SvPsyTOi.Icon = Icon;
-				this.locMgr.Add(this.M9SvPsyTOi);
-				this.Zhqvjl8dre = new PropsProvider(new RegistryPropsReader(this.appRegKey));
+				this.tagsForm = new TagsForm(Log);
+				this.tagsForm.Icon = Icon;
+				this.locMgr.Add(this.tagsForm);
+				this.tagsProps = new PropsProvider(new RegistryPropsReader(this.appRegKey));
 			}
-			return this.M9SvPsyTOi;
+			return this.tagsForm;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private NameFormatForm GetNameFormatForm()
 		{
-			if (this.ROjvZri7YH == null)
+			if (this.nameFormatForm == null)
 			{
-				this.ROjvZri7YH = new NameFormatForm(StringTable.Get(760), this.appRegKey, false);
-				this.ROjvZri7YH.Icon = Icon;
-				this.locMgr.Add(this.ROjvZri7YH);
+				this.nameFormatForm = new NameFormatForm(StringTable.Get(760), this.appRegKey, false);
+				this.nameFormatForm.Icon = Icon;
+				this.locMgr.Add(this.nameFormatForm);
 			}
-			return this.ROjvZri7YH;
+			return this.nameFormatForm;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -152,7 +152,7 @@ namespace FreeVideoToApp
 			this.presetComboBox.AdjustTheme();
 			this.UpdateThemeControls(true);
 			// Reads the field updated by the base call, so it must come after it.
-			this.TalvVi6sU6 = !this.visualStylesEnabled;
+			this.themeInactive = !this.visualStylesEnabled;
 			this.SetTheme(false);
 		}
 
@@ -167,11 +167,11 @@ namespace FreeVideoToApp
 			{
 				if (progressState.IsTotal)
 				{
-					this.pTQvwgbDMF.SetTotalProgress((int)progressState.Value);
+					this.conversionProgressForm.SetTotalProgress((int)progressState.Value);
 				}
 				else
 				{
-					this.pTQvwgbDMF.SetProgress((int)progressState.Value);
+					this.conversionProgressForm.SetProgress((int)progressState.Value);
 				}
 				this.Invoke(new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged), new object[] { sender, e });
 				return;
@@ -201,15 +201,15 @@ namespace FreeVideoToApp
 			}
 			// The last argument reports whether the item failed, that is, whether State is a
 			// BasicErrorInfo.
-			this.DYyvgmYnok.DoAction(Defs.ACT.OnItemComplete.ToString(), null, this.p[e.Index], (e.State as BasicErrorInfo) != null);
+			this.appExtender.DoAction(Defs.ACT.OnItemComplete.ToString(), null, this.conversionItems[e.Index], (e.State as BasicErrorInfo) != null);
 			BasicErrorInfo basicErrorInfo = e.State as BasicErrorInfo;
 			if (basicErrorInfo != null)
 			{
 				// Removes two lines, the file's name and its in-progress marker, and replaces them
 				// below with an error line and a new marker.
-				this.pTQvwgbDMF.RemoveLastProcessString();
-				this.pTQvwgbDMF.RemoveLastProcessString();
-				StringBuilder builder = new StringBuilder(this.p[e.Index].FileName);
+				this.conversionProgressForm.RemoveLastProcessString();
+				this.conversionProgressForm.RemoveLastProcessString();
+				StringBuilder builder = new StringBuilder(this.conversionItems[e.Index].FileName);
 				MediaConvertionException ex = basicErrorInfo.Exc as MediaConvertionException;
 				if (ex != null)
 				{
@@ -221,8 +221,8 @@ namespace FreeVideoToApp
 						builder.AppendFormat(StringTable.Get(878), StringTable.Get(894));
 					}
 				}
-				this.pTQvwgbDMF.AddProcessString(new ProcessingString(builder.ToString(), this.pTQvwgbDMF.GetColor(ProgressColorKind.Error)));
-				this.pTQvwgbDMF.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
+				this.conversionProgressForm.AddProcessString(new ProcessingString(builder.ToString(), this.conversionProgressForm.GetColor(ProgressColorKind.Error)));
+				this.conversionProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
 			}
 			if (Log.IsTraceEnabled)
 			{
@@ -240,10 +240,10 @@ namespace FreeVideoToApp
 			}
 			// Removes the in-progress marker, then adds the next file's name followed by a new
 			// marker. The bar restarts at 1.
-			this.pTQvwgbDMF.RemoveLastProcessString();
-			this.pTQvwgbDMF.SetProgress(1);
-			this.pTQvwgbDMF.AddProcessString(new ProcessingString(this.p[e.Value].FileName, this.pTQvwgbDMF.GetColor(ProgressColorKind.Current)));
-			this.pTQvwgbDMF.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
+			this.conversionProgressForm.RemoveLastProcessString();
+			this.conversionProgressForm.SetProgress(1);
+			this.conversionProgressForm.AddProcessString(new ProcessingString(this.conversionItems[e.Value].FileName, this.conversionProgressForm.GetColor(ProgressColorKind.Current)));
+			this.conversionProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace FreeVideoToApp.Tests
 		private static List<string> Convert(MainDriver main)
 		{
 			List<string> lines = new List<string>();
-			MainDriver.WhenShown(() => main.Get<FormProgress>("WG9vof18ca"), form => WhenCompleted((FormProgress)form, lines));
+			MainDriver.WhenShown(() => main.Get<FormProgress>("progressForm"), form => WhenCompleted((FormProgress)form, lines));
 			main.Click("cmdConvert_Click");
 			return lines;
 		}
@@ -90,11 +90,11 @@ namespace FreeVideoToApp.Tests
 			{
 				main.Form.AddFileToList(Clips.Long);
 				main.Form.AddFileToList(Clips.OneAudio);
-				MainDriver.WhenShown(() => main.Get<FormProgress>("WG9vof18ca"), form => MainDriver.Find<Button>(form, "stop").PerformClick());
+				MainDriver.WhenShown(() => main.Get<FormProgress>("progressForm"), form => MainDriver.Find<Button>(form, "stop").PerformClick());
 
 				main.Click("cmdConvert_Click");
 
-				Assert.False(main.Get<FormProgress>("WG9vof18ca").Visible);
+				Assert.False(main.Get<FormProgress>("progressForm").Visible);
 				Assert.Empty(Directory.GetFiles(output));
 			}
 		}

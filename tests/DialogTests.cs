@@ -35,14 +35,14 @@ namespace FreeVideoToApp.Tests
 			using (MainDriver main = new MainDriver())
 			{
 				Answer<PresetEditorForm>("okButton", form => MainDriver.Find<TextBox>(form, "nameBox").Text = "MP4 small");
-				main.Click("Cmb_preset_list_selected_index_changed");
+				main.Click("EditPresets_Click");
 
 				Assert.Equal("MP4 small", main.Get<DoubleCombo>("presetComboBox").SelectedItem.ToString());
 				string saved = File.ReadAllText(RoamingPresets);
 				Assert.Contains("Name=\"MP4 small\"", saved);
 
 				Answer<PresetEditorForm>("cancelButton", form => MainDriver.Find<TextBox>(form, "nameBox").Text = "Other");
-				main.Click("Cmb_preset_list_selected_index_changed");
+				main.Click("EditPresets_Click");
 				Assert.Equal(saved, File.ReadAllText(RoamingPresets));
 				Assert.Equal("MP4 small", main.Get<DoubleCombo>("presetComboBox").SelectedItem.ToString());
 			}
@@ -75,7 +75,7 @@ namespace FreeVideoToApp.Tests
 			{
 				Assert.False(main.Get<Label>("presetLabel").Visible);
 				Assert.Equal("de-DE", System.Threading.Thread.CurrentThread.CurrentUICulture.Name);
-				Assert.Equal(1, main.Get<PropsProvider>("v8Hv8NUkeH").Get(OptionsForm.ConvertShutdown_PN, 0));
+				Assert.Equal(1, main.Get<PropsProvider>("appOptions").Get(OptionsForm.ConvertShutdown_PN, 0));
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace FreeVideoToApp.Tests
 				main.Form.AddFileToList(Clips.Tone);
 				main.Get<ListView>("fileList").Items[0].Selected = true;
 				Answer<TagsForm>("okButton", form => MainDriver.Find<TextBox>(form, "titleBox").Text = "New title");
-				main.Click("bntConvert_Click");
+				main.Click("EditTags_Click");
 
 				ListView list = main.Get<ListView>("fileList");
 				Assert.Equal("New title", ((ConversionInfo)((ConversionItem)list.Items[0].Tag).Info).TagTitle);
