@@ -61,7 +61,7 @@ public sealed partial class Main : DvsMain
         public override void Init(System.Windows.Forms.Form e)
         {
             base.Init(e);
-            mainForm = (object)form as Main;
+            mainForm = form as Main;
             initialDimensions[mainForm.outputFolderTextBox.Name] = mainForm.outputFolderTextBox.Width;
             ColumnHeader firstColumn = mainForm.fileList.Columns[0];
             // The column width is keyed by the header's ToString text, and UpdateListBackground

@@ -92,7 +92,7 @@ namespace FreeVideoToApp
 				GetProgressForm().HideAndClear();
 				if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1308));
 				Functions.Shutdown(false, true);
-				UpdateConvertionProgress(50);
+				UpdateConversionProgress(50);
 				return;
 			}
 
@@ -119,7 +119,7 @@ namespace FreeVideoToApp
 			{
 				GetProgressForm().HideAndClear();
 				if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1366));
-				UpdateConvertionProgress(0);
+				UpdateConversionProgress(0);
 			}
 
 			if (Log.IsTraceEnabled) Log.Trace(StringTable.Get(1418));
@@ -130,14 +130,14 @@ namespace FreeVideoToApp
 		/// <summary>
 		/// Update conversion progress.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)] private void UpdateConvertionProgress(int percentage)
+		[MethodImpl(MethodImplOptions.NoInlining)] private void UpdateConversionProgress(int percentage)
 		{
 			// Invoke is needed because this can be called from the conversion completion path, and
 			// the timer and fields below belong to the UI thread; the call re-enters this method
 			// on that thread and returns.
 			if (InvokeRequired)
 			{
-				Invoke(new VoidIntDelegate(UpdateConvertionProgress), new object[] { percentage });
+				Invoke(new VoidIntDelegate(UpdateConversionProgress), new object[] { percentage });
 				return;
 			}
 

@@ -120,9 +120,7 @@ namespace FreeVideoToApp
                     File.Move( presetsFilePath, deprecationPath );
 
                     // chain re-loading in case there are still errors like access permission...
-                    bool result = LoadPresets();
-
-                    return result;
+                    return LoadPresets();
                 }
 
                 return false;
@@ -299,7 +297,7 @@ namespace FreeVideoToApp
             iTunesPlaylistEnabled = iTunesPlaylistEnabled && ( extraAudio || SelectedPreset.Extension.ToLower() == ".m4v" );
 
             conversionProgressForm = GetProgressForm();
-            // Both progress values are set to 1 before MediaTool.Convert starts.
+            // Both progress values are set to 1 before the converter starts.
             conversionProgressForm.SetProgress( 1 );
             conversionProgressForm.SetTotalProgress( 1 );
 

@@ -29,8 +29,8 @@ namespace FreeVideoToApp {
         }
 
         private ConversionItem ConvertFileNameForPreset(ConversionItem videoFile) {
-            // The output name is the source file name (without its folder) run through NameMaker,
-            // made safe and placed under OutputFolder. OutputFolder is joined by plain
+            // The output name is the source file name (without its folder) run through the name
+            // format, made safe and placed under the output folder, which is joined by plain
             // concatenation, so it must already end with a separator.
             videoFile.OutFileName = GetOutputFolder() + FileUtils.MakeSafeName(GetNameFormatForm().MakeName(Path.GetFileName(videoFile.FileName), true));
 
@@ -173,7 +173,7 @@ namespace FreeVideoToApp {
 
             GetNameFormatForm().Extension = PresetExtension;
 
-            // The audio tracks must be read before FileReader.Close().
+            // The audio tracks must be read before the converter closes the file.
             audioTracks = GetConverter().GetAudioTracks() as TrackSet;
 
             GetConverter().Close();

@@ -149,9 +149,6 @@ namespace FreeVideoToApp
 			fileList.EndUpdate();
 		}
 
-		/// <summary>
-		/// EditPresets_Click
-		/// </summary>
 		private void EditPresets_Click(object sender, System.EventArgs e)
 		{
 			IPresetEditor presetEditor = GetPresetEditor();
@@ -166,17 +163,17 @@ namespace FreeVideoToApp
 			// These entries are written before the editor opens, so it sees the current formats,
 			// codecs and extensions. The extender entry is added only once and never for a
 			// DummyExtender.
-			presetEditorProps.Set( (string)GetFormatListName( presetEditor ) , GetConverter().SupportedVideoFormats );
-			presetEditorProps.Set( (string)GetCodecListName( presetEditor ) , GetConverter().SupportedVideoCodecs );
+			presetEditorProps.Set( presetEditor.FormatList_PN , GetConverter().SupportedVideoFormats );
+			presetEditorProps.Set( presetEditor.CodecList_PN , GetConverter().SupportedVideoCodecs );
 			if( !( appExtender is DummyExtender ) )
 			{
-				if( !presetEditorProps.ContainsKey( (string)GetAppExtenderName( presetEditor ) ) )
+				if( !presetEditorProps.ContainsKey( presetEditor.AppExtender_PN ) )
 				{
-					presetEditorProps.Set( (string)GetAppExtenderName( presetEditor ) , appExtender );
+					presetEditorProps.Set( presetEditor.AppExtender_PN , appExtender );
 				}
 			}
-			presetEditorProps.Set( (string)GetVideoExtensionListName( presetEditor ) , GetConverter().VideoExtensions );
-			InitPresetEditor( presetEditor , presetCollection );
+			presetEditorProps.Set( presetEditor.VideoExtensioList_PN , GetConverter().VideoExtensions );
+			presetEditor.Init( presetCollection );
 
 			Preset selectedPreset;
 			if( presetComboBox.SelectedItem != null )
@@ -192,7 +189,7 @@ namespace FreeVideoToApp
 
 			if( presetEditor.ShowModal( this , presetEditorProps , selectedPreset , out result ) )
 			{
-				presetCollection = (PresetCollection)GetEditorPresetCollection( presetEditor );
+				presetCollection = presetEditor.GetPresetCollection();
 				presetCollection.Save();
 				RefillVideoFormatPresetCombo( categoryComboBox.SelectedIndex );
 
@@ -241,7 +238,7 @@ namespace FreeVideoToApp
 
 			if( countdownElapsed > countdownLength )
 			{
-				CloseForm( this );
+				Close();
 			}
 		}
 
@@ -292,7 +289,7 @@ namespace FreeVideoToApp
 
 			if (GetOptionsForm().ShowModal(appOptions) == DialogResult.OK)
 			{
-				((IPropsSaveToHelper)appOptions).SaveTo(new RegistryPropsWriter(appRegKey));
+				appOptions.SaveTo(new RegistryPropsWriter(appRegKey));
 			}
 
 			if (Log.IsTraceEnabled)
@@ -310,7 +307,7 @@ namespace FreeVideoToApp
 		private void ShowExtensionDialog_Click(object sender, EventArgs e)
 		{
 			GetNameFormatForm().Extension = PresetExtension;
-			ShowFormDialog( GetNameFormatForm() , this );
+			GetNameFormatForm().ShowDialog( this );
 		}
 
 		#region new layout events

@@ -61,7 +61,7 @@ namespace FreeVideoToApp
 		private void fileList_MouseWheel(object sender, MouseEventArgs e)
 		{
 			// Scrolling can clear the selection; when none remains, reselect the last item so a
-			// format is always chosen.
+			// file is always chosen.
 			if (fileList.SelectedIndices.Count != 0)
 				return;
 
@@ -73,7 +73,7 @@ namespace FreeVideoToApp
 
 		private void m_miListenFile_Click(object sender, EventArgs e)
 		{
-			// Assumes at least one format is selected; with an empty selection SelectedIndices[0]
+			// Assumes at least one file is selected; with an empty selection SelectedIndices[0]
 			// throws, which the mouse-wheel and shown handlers try to prevent.
 			string target = ((ConversionItem)fileList.Items[fileList.SelectedIndices[0]].Tag).FileName;
 

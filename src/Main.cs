@@ -28,7 +28,7 @@ namespace FreeVideoToApp
 				this.avConverter.ProceedToNextItem += new EventHandler<EventArgs<int>>(this.OnProceedToNextItem);
 				// Links the progress form to the converter's ClientIsReadyToReceiveNotifications
 				// handler, so the converter learns when the window can take updates.
-				AddLoadHandler(this.GetProgressForm(), new EventHandler(this.avConverter.ClientIsReadyToReceiveNotifications));
+				this.GetProgressForm().Load += new EventHandler(this.avConverter.ClientIsReadyToReceiveNotifications);
 			}
 			// The temp path is reapplied on every call, not just at creation, so a changed setting
 			// reaches the existing converter.
@@ -79,8 +79,8 @@ namespace FreeVideoToApp
 			this.presetEditorForm = this.propman.GetCodeObject(DvsMain.PresetEditor_PN) as DVDVideoSoft.PresetEditor.IPresetEditor;
 			if (this.presetEditorForm != null)
 			{
-				this.systemThemeChangedEvent += new LocalizableForm.SystemThemeChangedHandler((this.presetEditorForm as ILocalizable).OnSystemThemeChanged);
-				this.locMgr.Add((ILocalizable)this.presetEditorForm);
+				this.systemThemeChangedEvent += new LocalizableForm.SystemThemeChangedHandler(this.presetEditorForm.OnSystemThemeChanged);
+				this.locMgr.Add(this.presetEditorForm);
 				this.presetEditorForm.Icon = Icon;
 			}
 			this.presetEditorProps = new PropsProvider(new RegistryPropsReader(this.appRegKey));
