@@ -1,249 +1,114 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
+using Microsoft.Win32;
+
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFxApi;
-using DVDVideoSoft.DialogForms;
 using DVDVideoSoft.Utils;
+
 namespace FreeVideoToApp
 {
 	public sealed partial class Main : DvsMain
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private IAVConverter GetConverter()
+		public Main()
 		{
-			// The converter is built and wired only once; later calls reuse it, so handlers are
-			// never attached twice.
-			if (this.avConverter == null)
-			{
-				this.avConverter = new DVDVideoSoft.AVConverter.AVConverter(Log);
-				// The tags writer is created before the converter is initialised and may be null
-				// when it failed to initialise.
-				this.avConverter.Init(this.GetTagsWriter(), this.appFolder, false);
-				this.avConverter.ProgressChanged += new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged);
-				this.avConverter.Complete += new EventHandler<RunWorkerCompletedEventArgs>(this.AllFilesCompleted);
-				this.avConverter.ItemProcessed += new EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed);
-				this.avConverter.ProceedToNextItem += new EventHandler<EventArgs<int>>(this.OnProceedToNextItem);
-				// Links the progress form to the converter's ClientIsReadyToReceiveNotifications
-				// handler, so the converter learns when the window can take updates.
-				this.GetProgressForm().Load += new EventHandler(this.avConverter.ClientIsReadyToReceiveNotifications);
-			}
-			// The temp path is reapplied on every call, not just at creation, so a changed setting
-			// reaches the existing converter.
-			this.avConverter.SetTempPath(this.GetOutputFolder());
-			return this.avConverter;
+			InitializeComponent();
+			formResources = new ComponentResourceManager(typeof(Main));
+			appSettings = new PropsProvider(new RegistryPropsReader(appRegKey));
+			appOptions = new PropsProvider(new RegistryPropsReader(appRegKey));
+			appFolder = propman[Defs.PN.AppPath.ToString()];
+			appExtender = new DummyExtender();
+			layoutAdjuster = new MainLayoutAdjuster();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private FormProgress GetProgressForm()
+		private void Main_Load(object sender, EventArgs e)
 		{
-			if (this.progressForm == null)
-			{
-				this.progressForm = new FormProgress(new FormProgress.StopProgressHandler(this.CancelProcessing), this);
-				this.progressForm.ShowProgressInCaption = false;
-				this.progressForm.Icon = Icon;
-				this.locMgr.Add(this.progressForm);
-			}
-			return this.progressForm;
+			layoutAdjuster.Init(this);
+			InitPresetCategoryCombo();
+			InitButtonsAndDialog();
+			string lastFolder = appSettings.GetString(LastOutputFolder_PN);
+			outputFolderTextBox.Text = string.IsNullOrEmpty(lastFolder) ? appPersonalProfileDir : lastFolder;
+			layoutAdjuster.ArrangeFormatCombo(layoutAdjuster.SingleCategory);
+			fileList.MouseWheel += new MouseEventHandler(fileList_MouseWheel);
+			refreshStateTimer.Start();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private IMediaTagsWriter GetTagsWriter()
+		private void fileList_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (this.tagsWriter == null)
-			{
-				this.tagsWriter = new DVDVideoSoft.AVConverter.MediaTagsWriter();
-				this.tagsWriter.Init(this.appFolder);
-				if (this.tagsWriter.Initialized)
-				{
-					this.tagsWriter.SetLogger(Log);
-				}
-			}
-			// Returns null rather than a half-initialised writer; a failed Init is kept, so later
-			// calls also return null.
-			if (this.tagsWriter.Initialized)
-			{
-				return this.tagsWriter;
-			}
-			return null;
+			UpdateSelectedIndex();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private DVDVideoSoft.PresetEditor.IPresetEditor GetPresetEditor()
+		private void fileContextMenu_Opening(object sender, CancelEventArgs e)
 		{
-			// Unlike the other getters this one is not cached: each call fetches the editor again,
-			// adds another theme handler, registers it again and replaces the props provider and
-			// tooltip.
-			this.presetEditorForm = this.propman.GetCodeObject(DvsMain.PresetEditor_PN) as DVDVideoSoft.PresetEditor.IPresetEditor;
-			if (this.presetEditorForm != null)
-			{
-				this.systemThemeChangedEvent += new LocalizableForm.SystemThemeChangedHandler(this.presetEditorForm.OnSystemThemeChanged);
-				this.locMgr.Add(this.presetEditorForm);
-				this.presetEditorForm.Icon = Icon;
-			}
-			this.presetEditorProps = new PropsProvider(new RegistryPropsReader(this.appRegKey));
-			this.presetEditorToolTip = new ToolTip(this.components);
-			return this.presetEditorForm;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private OptionsForm GetOptionsForm()
-		{
-			if (this.optionsForm == null)
-			{
-				this.optionsForm = new OptionsForm(this);
-				this.optionsForm.Icon = Icon;
-				this.optionsForm.CultureChanged += new VoidStringDelegate(this.SetCultureTo);
-				this.optionsForm.AppThemeChanged += new VoidStringDelegate(this.SetTheme);
-				this.optionsForm.CheckUpdatesClicked += new EventHandler<EventArgs>(this.checkUpdatesButton_Click);
-				Log.Trace(StringTable.Get(672));
-				this.appExtender.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), this.optionsForm, null, null);
-				this.locMgr.Add(this.optionsForm);
-			}
-			return this.optionsForm;
-		}
-
-		private bool NoTaggableOutput
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get
-			{
-				// Any single taggable output name makes this false; an empty list yields true.
-				bool taggable = false;
-				foreach (ListViewItem listViewItem in this.fileList.Items)
-				{
-					taggable |= VideoDefs.IsTaggableFormat((listViewItem.Tag as ConversionItem).OutFileName);
-				}
-				return !taggable;
-			}
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private TagsForm GetTagsForm()
-		{
-			if (this.tagsForm == null)
-			{
-				this.tagsForm = new TagsForm(Log);
-				this.tagsForm.Icon = Icon;
-				this.locMgr.Add(this.tagsForm);
-				this.tagsProps = new PropsProvider(new RegistryPropsReader(this.appRegKey));
-			}
-			return this.tagsForm;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private NameFormatForm GetNameFormatForm()
-		{
-			if (this.nameFormatForm == null)
-			{
-				this.nameFormatForm = new NameFormatForm(StringTable.Get(760), this.appRegKey, false);
-				this.nameFormatForm.Icon = Icon;
-				this.locMgr.Add(this.nameFormatForm);
-			}
-			return this.nameFormatForm;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnSystemThemeChanged(bool visualStylesEnabled)
-		{
-			base.OnSystemThemeChanged(visualStylesEnabled);
-			this.presetComboBox.AdjustTheme();
-			this.UpdateThemeControls(true);
-			// Reads the field updated by the base call, so it must come after it.
-			this.themeInactive = !this.visualStylesEnabled;
-			this.SetTheme(false);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void OnConversionProgressChanged(object sender, ProgressChangedEventArgs e)
-		{
-			ProgressState progressState = e.UserState as ProgressState;
-			// On a worker thread the progress bars are set directly before marshalling, and the
-			// same event is then handled again on the UI thread, where only the caption is
-			// updated.
-			if (this.InvokeRequired)
-			{
-				if (progressState.IsTotal)
-				{
-					this.conversionProgressForm.SetTotalProgress((int)progressState.Value);
-				}
-				else
-				{
-					this.conversionProgressForm.SetProgress((int)progressState.Value);
-				}
-				this.Invoke(new EventHandler<ProgressChangedEventArgs>(this.OnConversionProgressChanged), new object[] { sender, e });
+			audioTrackMenuItem.DropDownItems.Clear();
+			ConversionItem item = firstSelectedItem;
+			audioTrackMenuItem.Enabled = item != null && ((TrackSet)item.TrackSet).Tracks.Count > 0;
+			if (!audioTrackMenuItem.Enabled)
 				return;
-			}
-			if (progressState.IsTotal)
+
+			List<int> selected = ((ConversionInfo)item.Info).SelectedAudioTrackIds;
+			IList<Track> tracks = ((TrackSet)item.TrackSet).Tracks;
+			for (int i = 0; i < tracks.Count; i++)
 			{
-				StringBuilder builder = new StringBuilder();
-				// The caption shows the total value together with the title and version, and is
-				// updated only for total progress.
-				builder.AppendFormat(StringTable.Get(766), progressState.Value, this.GetAppTitleWithVersion());
-				Text = builder.ToString();
+				ToolStripMenuItem trackItem = new ToolStripMenuItem(tracks[i].ToString(), null, AudioTrackMenuItem_Click);
+				trackItem.Tag = i;
+				trackItem.Checked = selected.Count > 0 && selected[0] == i;
+				audioTrackMenuItem.DropDownItems.Add(trackItem);
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void OnItemProcessed(object sender, ItemProcessedEventArgs e)
+		private string GetErrorDetails()
 		{
-			// All list changes below touch the progress form, so they must run on the UI thread.
-			if (this.InvokeRequired)
+			StringBuilder sb = new StringBuilder();
+			IList<BasicErrorInfo> errors = GetConverter().ErrorInfos;
+			for (int i = 0; i < errors.Count; i++)
 			{
-				this.Invoke(new EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed), new object[] { sender, e });
-				return;
+				if (errors[i] != null)
+					sb.AppendLine(conversionItems[i].FileName + ": " + errors[i].Exc.Message);
 			}
-			if (Log.IsTraceEnabled)
-			{
-				Log.Trace(StringTable.Get(796));
-			}
-			// The last argument reports whether the item failed, that is, whether State is a
-			// BasicErrorInfo.
-			this.appExtender.DoAction(Defs.ACT.OnItemComplete.ToString(), null, this.conversionItems[e.Index], (e.State as BasicErrorInfo) != null);
-			BasicErrorInfo basicErrorInfo = e.State as BasicErrorInfo;
-			if (basicErrorInfo != null)
-			{
-				// Removes two lines, the file's name and its in-progress marker, and replaces them
-				// below with an error line and a new marker.
-				this.conversionProgressForm.RemoveLastProcessString();
-				this.conversionProgressForm.RemoveLastProcessString();
-				StringBuilder builder = new StringBuilder(this.conversionItems[e.Index].FileName);
-				MediaConvertionException ex = basicErrorInfo.Exc as MediaConvertionException;
-				if (ex != null)
-				{
-					VideoDefs.DVSConverterError dVSConverterError = (VideoDefs.DVSConverterError)ex.Code;
-					// Only an invalid preset adds extra text; other converter errors show the file
-					// name alone.
-					if (dVSConverterError == VideoDefs.DVSConverterError.INVALID_PRESET)
-					{
-						builder.AppendFormat(StringTable.Get(878), StringTable.Get(894));
-					}
-				}
-				this.conversionProgressForm.AddProcessString(new ProcessingString(builder.ToString(), this.conversionProgressForm.GetColor(ProgressColorKind.Error)));
-				this.conversionProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
-			}
-			if (Log.IsTraceEnabled)
-			{
-				Log.Trace(StringTable.Get(944));
-			}
+			return sb.ToString();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void OnProceedToNextItem(object sender, EventArgs<int> e)
+		private string GetCompletedDetails()
 		{
-			if (this.InvokeRequired)
-			{
-				this.Invoke(new EventHandler<EventArgs<int>>(this.OnProceedToNextItem), new object[] { sender, e });
-				return;
-			}
-			// Removes the in-progress marker, then adds the next file's name followed by a new
-			// marker. The bar restarts at 1.
-			this.conversionProgressForm.RemoveLastProcessString();
-			this.conversionProgressForm.SetProgress(1);
-			this.conversionProgressForm.AddProcessString(new ProcessingString(this.conversionItems[e.Value].FileName, this.conversionProgressForm.GetColor(ProgressColorKind.Current)));
-			this.conversionProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
+			return string.Format("{0} file(s) converted to {1}", conversionItems.Count, GetOutputFolder());
+		}
+
+		private object GetPostConvertData()
+		{
+			return conversionItems;
+		}
+
+		private string GetAllFailedText()
+		{
+			return "All files failed to convert.";
+		}
+
+		private string GetSomeFailedText()
+		{
+			return "Some files failed to convert.";
+		}
+
+		private string GetInputFileFilter()
+		{
+			List<string> patterns = new List<string>();
+			foreach (string extension in GetConverter().VideoExtensions)
+				patterns.Add("*" + extension);
+			return patterns.Count == 0 ? "" : "Video files|" + string.Join(";", patterns);
+		}
+
+		private bool IsiTunesInstalled()
+		{
+			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Apple Computer, Inc.\iTunes"))
+				return key != null;
+		}
+
+		private bool CheckPlayerAlive()
+		{
+			return audioPlayer != null;
 		}
 	}
 }
