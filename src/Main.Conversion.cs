@@ -321,13 +321,13 @@ namespace FreeVideoToApp {
             }
 
             object
-                o;
+                actionResult;
 
-            o = appExtender.DoAction(Defs.ACT.OnMainAction.ToString(), this, SelectedPreset, null);
+            actionResult = appExtender.DoAction(Defs.ACT.OnMainAction.ToString(), this, SelectedPreset, null);
 
             // A non-null true result means the main action took over the conversion, and nothing
             // else is done here.
-            bool handled = o != null && (bool)o;
+            bool handled = actionResult != null && (bool)actionResult;
 
             if (handled) {
                 if (Log.IsInfoEnabled) {

@@ -213,10 +213,10 @@ namespace FreeVideoToApp
 				MediaConvertionException ex = basicErrorInfo.Exc as MediaConvertionException;
 				if (ex != null)
 				{
-					VideoDefs.DVSConverterError dVSConverterError = (VideoDefs.DVSConverterError)ex.Code;
+					VideoDefs.DVSConverterError converterError = (VideoDefs.DVSConverterError)ex.Code;
 					// Only an invalid preset adds extra text; other converter errors show the file
 					// name alone.
-					if (dVSConverterError == VideoDefs.DVSConverterError.INVALID_PRESET)
+					if (converterError == VideoDefs.DVSConverterError.INVALID_PRESET)
 					{
 						builder.AppendFormat(StringTable.Get(878), StringTable.Get(894));
 					}

@@ -58,9 +58,9 @@ public sealed partial class Main : DvsMain
         private Main mainForm;
         private int comboOriginalLeft;
         private bool lastStylesEnabled;
-        public override void Init(System.Windows.Forms.Form e)
+        public override void Init(System.Windows.Forms.Form form)
         {
-            base.Init(e);
+            base.Init(form);
             mainForm = form as Main;
             initialDimensions[mainForm.outputFolderTextBox.Name] = mainForm.outputFolderTextBox.Width;
             ColumnHeader firstColumn = mainForm.fileList.Columns[0];
@@ -92,17 +92,17 @@ public sealed partial class Main : DvsMain
             // DPI sizing is reapplied after every repositioning.
             AdjustOnDpiChange();
         }
-        protected override void AdjustOnThemeChange(bool e)
+        protected override void AdjustOnThemeChange(bool stylesEnabled)
         {
             // A call whose flag differs from the last one records the new flag; the background is
             // redrawn on every call.
-            if (e != lastStylesEnabled)
+            if (stylesEnabled != lastStylesEnabled)
             {
-                lastStylesEnabled = e;
+                lastStylesEnabled = stylesEnabled;
             }
             SkinListView listView = mainForm.fileList;
             Bitmap background = (Bitmap)mainForm.BackgroundImage;
-            if (e)
+            if (stylesEnabled)
             {
                 listView.SetBackground(GraphicsUtils.GetBitmapClip(background, listView.Location.X, listView.Location.Y, listView.Width, listView.Height));
             }
@@ -116,7 +116,7 @@ public sealed partial class Main : DvsMain
                     listView.Refresh();
                 }
             }
-            lastStylesEnabled = e;
+            lastStylesEnabled = stylesEnabled;
         }
         protected override void AdjustOnDpiChange()
         {
@@ -129,16 +129,16 @@ public sealed partial class Main : DvsMain
                 mainForm.presetComboBox.PreciseHeight = 34;
             }
         }
-        public override void Adjust(bool e, bool o)
+        public override void Adjust(bool stylesEnabled, bool themeChanged)
         {
             // Theme handling runs before the position adjustment, only when the second flag is
             // set.
-            if (o)
+            if (themeChanged)
             {
                 mainForm.presetComboBox.OnSystemThemeChanged(mainForm.visualStylesEnabled);
-                AdjustOnThemeChange(e);
+                AdjustOnThemeChange(stylesEnabled);
             }
-            AdjustControlPositions(e);
+            AdjustControlPositions(stylesEnabled);
         }
         public void UpdateListBackground()
         {
