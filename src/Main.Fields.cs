@@ -8,7 +8,6 @@ using DVDVideoSoft.AppFxApi;
 using DVDVideoSoft.Controls;
 using DVDVideoSoft.DialogForms;
 using DVDVideoSoft.PresetEditor;
-using DVDVideoSoft.Resources;
 using DVDVideoSoft.Utils;
 using DVDVideoSoft.VideoUtils;
 
