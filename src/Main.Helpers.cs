@@ -2,7 +2,6 @@ using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFxApi;
 using DVDVideoSoft.Controls;
 using DVDVideoSoft.DialogForms;
-using DVDVideoSoft.PresetEditor;
 using DVDVideoSoft.Resources;
 using DVDVideoSoft.Utils;
 using System;
@@ -413,42 +412,6 @@ namespace FreeVideoToApp
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetFormatListName(object editor)
-		{
-			return ((IPresetEditor)editor).FormatList_PN;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetCodecListName(object editor)
-		{
-			return ((IPresetEditor)editor).CodecList_PN;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetAppExtenderName(object editor)
-		{
-			return ((IPresetEditor)editor).AppExtender_PN;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetVideoExtensionListName(object editor)
-		{
-			return ((IPresetEditor)editor).VideoExtensioList_PN;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void InitPresetEditor(object editor, object presets)
-		{
-			((IPresetEditor)editor).Init((PresetCollection)presets);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetEditorPresetCollection(object editor)
-		{
-			return ((IPresetEditor)editor).GetPresetCollection();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetTimerInterval(object timer)
 		{
 			// In milliseconds.
@@ -456,24 +419,10 @@ namespace FreeVideoToApp
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void CloseForm(object form)
-		{
-			((Form)form).Close();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool StringsDiffer(object first, object second)
 		{
 			// Compares by value, ordinally. Two nulls are equal, and null differs from any string.
 			return (string)first != (string)second;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static DialogResult ShowFormDialog(object form, object owner)
-		{
-			// A form shown modally is not disposed when it closes, so the caller owns its disposal
-			// after this returns.
-			return ((Form)form).ShowDialog((IWin32Window)owner);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -37,10 +37,6 @@ public sealed partial class Main : DvsMain
     {
         ((System.Windows.Forms.Form)form).Activated += (System.EventHandler)handler;
     }
-    internal static void AddLoadHandler(object form, object handler)
-    {
-        ((System.Windows.Forms.Form)form).Load += (System.EventHandler)handler;
-    }
     internal static void ResumeControlLayout(object control, bool performLayout)
     {
         ((System.Windows.Forms.Control)control).ResumeLayout(performLayout);
